@@ -1,0 +1,555 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+public partial class MotherBrain : MonoBehaviour {
+
+	/// <summary>
+	/// whichFaction is 1-based. During hotseat play the local turn moves to that faction so its
+	/// player sees the message. The money is added only after the message finishes.
+	/// </summary>
+	public virtual IEnumerator gainMoney(int howMuch, int whichFaction){	if (DB.playerHostingHotseat){
+			DB.localTurn = whichFaction;
+		}
+		StartCoroutine(DB.displayMessage(whichFaction, "Faction " + players[whichFaction-1].ToString() + " gained " + howMuch.ToString() + " money!"));
+		yield return StartCoroutine(DB.waitForMessage());
+		money[whichFaction-1] += howMuch;
+	}
+	
+	public virtual IEnumerator resupply(){
+		Vector3 smokePoint;
+		for (int i = 0; i < grid.row.Length; i++){
+			// A building takes precedence, so a tile with both a building and a unit gets a single
+			// cloud.
+			for (int ii = 0; ii < grid.row[i].column.Length; ii++){	if (grid.row[i].column[ii].building && grid.row[i].column[ii].building.faction == activeFaction){
+					smokePoint = grid.row[i].column[ii].building.myTransform.position;
+					// Moving the cloud 0.08 along z places it in front of the sprite.
+					smokePoint.z -= 0.08f;
+					Instantiate(DB.smokeCloud, smokePoint, Quaternion.Euler(new Vector3(299, 0, 0)));
+				} else if (grid.row[i].column[ii].unit && grid.row[i].column[ii].unit.faction == activeFaction){
+					smokePoint = grid.row[i].column[ii].unit.myTransform.position;
+					smokePoint.z -= 0.08f;
+					Instantiate(DB.smokeCloud, smokePoint, Quaternion.Euler(new Vector3(299, 0, 0)));
+				}
+			}
+		}
+		DB.sfx.refresh();
+		// The coroutine waits for the smoke effect before the caller moves on.
+		yield return new WaitForSeconds(0.92f);
+	}
+	
+	public virtual void misc(){
+		if (fade){
+			if (!fader.enabled){
+				fader.enabled = true;
+			}
+			if (fader.material.color.a < 1){
+				Color fadeColor = fader.material.color;
+				fadeColor.a += (Time.deltaTime * fadeSpeed);
+				fader.material.color = fadeColor;
+			}
+		} else {
+			if (fader.material.color.a > 0){
+				Color fadeColor = fader.material.color;
+				fadeColor.a -= (Time.deltaTime * fadeSpeed);
+				fader.material.color = fadeColor;
+				// The fader is turned off once it is fully transparent, so it no longer draws.
+				if (fader.material.color.a <= 0){
+					fader.enabled = false;
+				}
+			}
+		}
+		
+		for (var i = 0; i < movementSound.Length; i ++){	if (moveSoundFade && movementSound[i].volume > 0){
+				// The fade rate scales with both volume settings. At full volume the sound fades
+				// out in 0.2 s.
+				movementSound[i].volume -= (Time.deltaTime * 5) * DB.masterVolume * DB.SFXVolume;
+				if (movementSound[i].volume <= 0){
+					movementSound[i].Stop();
+				}
+			}
+		}
+		
+		// "-" goes from fast (2.6) back to normal, and from any other speed to slow (0.1). "="
+		// goes from normal to fast, and from any other speed back to normal.
+		if (Input.GetKeyDown("-")){	if (Time.timeScale == 2.6f){
+				Time.timeScale = 1;
+			} else {
+				Time.timeScale = 0.1f;
+			}
+		} else if (Input.GetKeyDown("=")){	if (Time.timeScale == 1){
+				Time.timeScale = 2.6f;
+			} else {
+				Time.timeScale = 1;
+			}
+		}
+		//for damage preview
+		if (damagePreviewFlashTimer > 0){
+			Color flashColor = damagePreviewFlash.material.color;
+			// Alpha drops 5 per second and resets to 1 every 0.3 s, so the flash repeats while the
+			// timer stays positive. Setting the timer to 0 stops it.
+			flashColor.a -= (5 * Time.deltaTime);
+			damagePreviewFlash.material.color = flashColor;
+			damagePreviewFlashTimer -= Time.deltaTime;
+			if (damagePreviewFlashTimer <= 0){
+				damagePreviewFlashTimer = 0.3f;
+				flashColor = damagePreviewFlash.material.color;
+				flashColor.a = 1;
+				damagePreviewFlash.material.color = flashColor;
+			}
+		}
+	}
+	
+	public virtual void OnGUI(){
+		if (fadeAlpha > 0){
+			// A very low depth draws this overlay above all other GUI.
+			GUI.depth = -9999999;
+			Color guiColor = GUI.color;
+			guiColor.a = fadeAlpha;
+			GUI.color = guiColor;
+			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), tex);
+		}
+	}
+	
+	/// <summary>
+	/// The current camera view is drawn into renderTex, and OnGUI shows it as a full-screen
+	/// overlay. The day flag and unit effects switch while that image covers the screen.
+	/// crossFadeAnimation then lowers fadeAlpha by 0.5 per second, about 2 seconds from 1 to 0.
+	/// </summary>
+	public virtual IEnumerator crossFade(){	if (!transitionsOff){
+			fadeAlpha = 1;
+			if (!renderTex){
+				renderTex = new RenderTexture(Screen.width, Screen.height, 24);
+			}
+			if (day){
+				toggleWaterAnimation(false, true);
+				// transitionsOff stays true during the 2-second hold, so a second call made
+				// meanwhile does nothing.
+				transitionsOff = true;
+				cameraLens.targetTexture = renderTex;
+				tex = renderTex;
+				cameraLensNight.enabled = true;
+				cameraLens.enabled = true;
+				yield return new WaitForSeconds(2);
+				day = false;
+				// Called without a unit, so every tagged unit is updated and the transform effect
+				// plays.
+				evaluateDayNightEffects(true);
+				transitionsOff = false;
+				cameraLens.enabled = false;
+				cameraLens.targetTexture = null;
+				renderTex.Release();
+				toggleWaterAnimation(true, false);
+			} else if (!day){
+				toggleWaterAnimation(true, true);
+				transitionsOff = true;
+				cameraLensNight.targetTexture = renderTex;
+				tex = renderTex;
+				cameraLensNight.enabled = true;
+				cameraLens.enabled = true;
+				yield return new WaitForSeconds(2);
+				day = true;
+				evaluateDayNightEffects(true);
+				transitionsOff = false;
+				cameraLensNight.enabled = false;
+				cameraLensNight.targetTexture = null;
+				renderTex.Release();
+				toggleWaterAnimation(false, false);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Movement is always rebuilt from baseMovementRange, so repeated calls never stack bonuses.
+	/// Werewolves can attack, counter and capture only at night. Passing specificUnit updates just
+	/// that unit and plays no effect.
+	/// </summary>
+	public virtual void evaluateDayNightEffects(bool playPoofs, Unit specificUnit = null){
+		Unit thisUnit; 
+		if (specificUnit != null){
+			thisUnit = specificUnit;
+			if (day){
+				thisUnit.movementRange = thisUnit.baseMovementRange + thisUnit.bonusMoveDay;
+				if (thisUnit.unitType == UnitType.werewolf){
+					thisUnit.canAttack = false;
+					thisUnit.canCounter = false;
+					thisUnit.canCapture = false;
+				}
+			} else if (!day){
+				thisUnit.movementRange = thisUnit.baseMovementRange + thisUnit.bonusMoveAtNight;
+				if (thisUnit.unitType == UnitType.werewolf){
+					thisUnit.canAttack = true;
+					thisUnit.canCounter = true;
+					thisUnit.canCapture = true;
+				}
+			}
+		} else {
+			GameObject[] playerUnits = null;
+			playerUnits = GameObject.FindGameObjectsWithTag("Unit");
+			for (var i = 0; i < playerUnits.Length; i++){
+				thisUnit = playerUnits[i].GetComponent<Unit>();
+				if (thisUnit){	 if (thisUnit.transformEffect){
+						if (playPoofs){
+							thisUnit.transformEffect.Play(thisUnit.myTransform.position + new Vector3(0, 3, 0.07f));
+							thisUnit.updateFacingArt();
+						}
+					}
+					if (day){
+						thisUnit.movementRange = thisUnit.baseMovementRange + thisUnit.bonusMoveDay;
+						if (thisUnit.unitType == UnitType.werewolf){
+							thisUnit.canAttack = false;
+							thisUnit.canCounter = false;
+							thisUnit.canCapture = false;
+						}
+					} else if (!day){
+						thisUnit.movementRange = thisUnit.baseMovementRange + thisUnit.bonusMoveAtNight;
+						if (thisUnit.unitType == UnitType.werewolf){
+							thisUnit.canAttack = true;
+							thisUnit.canCounter = true;
+							thisUnit.canCapture = true;
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	public virtual IEnumerator oilDecay(float timeDelay){
+		if (timeDelay > 0){
+			yield return new WaitForSeconds(timeDelay);
+		}
+		for (var row = 0; row < grid.row.Length; row ++){
+			for (var col = 0; col < grid.row[row].column.Length; col ++){	if (grid.row[row].column[col] && grid.row[row].column[col].unit && grid.row[row].column[col].unit.snakeOilTurns > 0){
+					Unit thisUnit = grid.row[row].column[col].unit;
+					thisUnit.handleSnakeOil();
+					// In network mode, a unit with unitMode 0 reports to the server, and the local
+					// reset below is skipped.
+					if (DB.networkMode && (int)grid.row[row].column[col].unit.unitMode == 0){//network mode requires the server
+						GetComponent<NetworkView>().RPC("reportSnakeOil", RPCMode.Server, row, col);
+					} else {	if (thisUnit.snakeOilTurns <= 0){
+							thisUnit.snakeOilTurns = 0;
+							thisUnit.snakeOilPower = 0;
+							grid.row[row].column[col].unit.smog.Stop();
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	public virtual void crossFadeAnimation(){
+		if (fadeAlpha > 0){
+			fadeAlpha -= (Time.deltaTime * 0.5f);
+		}
+	}
+	
+	/// <summary>
+	/// Sections are split on "*" and fields on "|". Section 0 holds two single-digit characters per
+	/// tile (terrain, then variant). Sections 1 to 8 are the map, and 9 and 10 exist only in a
+	/// suspended game.
+	/// </summary>
+	public virtual void loadMap(int whichMap, bool suspendedMap){
+		string[] terrainParser1;
+		string[] terrainParser2;
+		if (suspendedMap){
+			// Cleared here so the suspended game is only resumed once.
+			DB.loadingSuspendedMap = false;
+			resuming = true;
+			// Section 10 is read before anything else because DB.levelToLoad is set here and later
+			// picks the unit permissions for this map.
+			terrainParser1 = DB.suspendedMap.Split("*"[0]);
+			terrainParser2 = terrainParser1[10].Split("|"[0]);
+			DB.levelToLoad = int.Parse(terrainParser2[0]); //current map
+			currentRound = int.Parse(terrainParser2[1]);
+			currentRoundText.text = currentRound.ToString();
+			activeFaction = int.Parse(terrainParser2[2]);
+			killsByPlayer = int.Parse(terrainParser2[3]);
+			deathsByPlayer = int.Parse(terrainParser2[4]);
+			DB.activeStoryChapter = int.Parse(terrainParser2[5]);
+			DB.activeChallengeChapter = int.Parse(terrainParser2[6]);
+			var i = 0;
+//player data
+			terrainParser2 = terrainParser1[9].Split("|"[0]);
+			// Each of the four players takes five fields: legend, money, team, status and
+			// handicap. Player i starts at 5*i, so the second player uses fields 5 to 9.
+			for (i = 0; i < 4; i ++){
+				legends[i] = (LegendEnum)int.Parse(terrainParser2[0 + (5 * i)]);
+				money[i] = int.Parse(terrainParser2[1 + (5 * i)]);
+				teams[i] = int.Parse(terrainParser2[2 + (5 * i)]);
+				players[i] = (PlayerStatus)int.Parse(terrainParser2[3 + (5 * i)]);
+				handicap[i] = int.Parse(terrainParser2[4 + (5 * i)]);
+			}
+			// In story or challenge play, the first player's legend becomes the solo legend.
+			if (DB.activeStoryChapter != -1 || DB.activeChallengeChapter != -1){
+				DB.soloLegend = legends[0];
+			}
+		} else {
+			terrainParser1 = DB.maps[whichMap].terrain.Split("*"[0]);
+		}//0 terrain
+		terrainParser2 = terrainParser1[1].Split("|"[0]);//1 world borders
+		Vector3 borderPosition = worldBorderSW.position;
+		borderPosition.x = float.Parse(terrainParser2[0]);
+		worldBorderSW.position = borderPosition;
+		borderPosition = worldBorderSW.position;
+		borderPosition.z = float.Parse(terrainParser2[1]);
+		worldBorderSW.position = borderPosition;
+		borderPosition = worldBorderNE.position;
+		borderPosition.x = float.Parse(terrainParser2[2]);
+		worldBorderNE.position = borderPosition;
+		borderPosition = worldBorderNE.position;
+		borderPosition.z = float.Parse(terrainParser2[3]);
+		worldBorderNE.position = borderPosition;
+		// The grid is rebuilt after the borders move, so it spans the new bounds before tiles are
+		// filled.
+		generateGrid();
+		string regEx = terrainParser1[0];
+		string regExSplitter = String.Empty;
+		var thisTile = 0;
+		for (var row = 0; row < grid.row.Length; row++){
+			for (var column = 0; column < grid.row[row].column.Length; column++){
+				if (grid.row[row].column[column]){
+					tempTile = grid.row[row].column[column];
+					var thisOne = 0;
+					// Each field is one character, so terrain types and variants can only be 0 to
+					// 9.
+					regExSplitter = String.Empty + regEx[thisTile];
+					thisOne = int.Parse(regExSplitter);//get terrain type
+					tempTile.terrain = (TerrainType)thisOne;
+					thisTile++;
+					regExSplitter = String.Empty + regEx[thisTile];
+					thisOne = int.Parse(regExSplitter);//get variant
+					tempTile.variant = thisOne;
+					thisTile++;
+				} else {
+					// An empty grid slot still uses its two characters, which keeps later tiles
+					// aligned with the string.
+					thisTile += 2;
+				}
+			}
+		}
+		// Any value other than "1" or "0" leaves the current day flag as it is.
+		if (terrainParser1[5] == "1"){
+			day = true;
+		} else if (terrainParser1[5] == "0"){
+			day = false;
+			cameraLensNight.enabled = true;
+			cameraLens.enabled = false;
+		}//2 doodad
+		if (terrainParser1[2] != String.Empty){
+			terrainParser2 = terrainParser1[2].Split("|"[0]);//prefabIndex,x,z
+			// Each doodad takes three fields, so the loop steps by 3. The instance is named after
+			// its prefab index.
+			for (var i = 0; i < terrainParser2.Length; i+=3){
+				tempGO = Instantiate(doodadPrefabs[int.Parse(terrainParser2[i])]);
+				tempGO.transform.name = terrainParser2[i];
+				Vector3 doodadPosition = tempGO.transform.position;
+				doodadPosition.x = float.Parse(terrainParser2[i + 1]);
+				tempGO.transform.position = doodadPosition;
+				doodadPosition = tempGO.transform.position;
+				doodadPosition.z = float.Parse(terrainParser2[i + 2]);
+				tempGO.transform.position = doodadPosition;
+			}
+		}//3 buildings
+		if (terrainParser1[3] != String.Empty){
+			terrainParser2 = terrainParser1[3].Split("|"[0]);//row, column, prefabIndex, faction, health
+			Building thisBuilding;
+			// Five fields per building: row, column, prefab index, faction and health.
+			for (var i = 0; i < terrainParser2.Length; i+=5){
+				tempGO = Instantiate(buildingPrefabs[int.Parse(terrainParser2[i + 2])]);
+				thisBuilding = tempGO.GetComponent<Building>();
+				thisBuilding.faction = int.Parse(terrainParser2[i + 3]);
+				thisBuilding.health = int.Parse(terrainParser2[i + 4]);
+				thisBuilding.updateHealthBar();
+				tempTile = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])];
+				tempTile.building = thisBuilding;
+				thisBuilding.myTile = tempTile;
+				tempGO.transform.position = tempTile.myTransform.position;
+			}
+		}//4 units
+		Unit thisUnit;
+		if (terrainParser1[4] != String.Empty){
+			terrainParser2 = terrainParser1[4].Split("|"[0]);//row, column, prefabIndex, faction, health, turn done
+			var buildingIndex = 0;
+			for (var i = 0; i < terrainParser2.Length; i+=6){
+				buildingIndex = int.Parse(terrainParser2[i + 2]);
+				var faction = int.Parse(terrainParser2[i + 3]);
+				// Outside the editor, prefab index 30 is replaced by the unit prefab of that
+				// faction's legend. Factions are 1-based.
+				if (buildingIndex == 30 && !editorMode){
+					buildingIndex = DB.legends[(int)legends[faction - 1]].unitPrefab;
+				}
+				// The loop steps by 6 because each unit has six fields: row, column, prefab index,
+				// faction, health and turn done.
+				tempGO = Instantiate(unitPrefabs[buildingIndex]);
+				thisUnit = tempGO.GetComponent<Unit>();
+				thisUnit.DB = DB;
+				thisUnit.faction = faction;
+				thisUnit.health = int.Parse(terrainParser2[i + 4]);
+				thisUnit.updateHealthBar();
+				tempTile = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])];
+				tempTile.unit = thisUnit;
+				thisUnit.myTile = tempTile;
+				thisUnit.updateFactionArt();
+				tempGO.transform.position = tempTile.myTransform.position;
+				// Perks and frozen state are applied only in play, so the editor shows units as
+				// placed.
+				if (!editorMode){	thisUnit.applyPerks((int)legends[thisUnit.faction - 1], DB.allUpgradesActive);
+					if (terrainParser2[i+5] == "1"){
+						thisUnit.turnDone = true;//freeze
+						StartCoroutine(thisUnit.freeze(0.1f));
+					}
+				}
+			}
+		}//cinematic pans
+		if (terrainParser1[6] != String.Empty){
+			terrainParser2 = terrainParser1[6].Split("|"[0]);//whichPair, x, y
+			var whichPair = 0;
+			for (var pairs = 0; pairs < terrainParser2.Length; pairs += 3){
+				whichPair = int.Parse(terrainParser2[pairs]);
+				cinematicTiles[whichPair].x = int.Parse(terrainParser2[pairs + 1]);
+				cinematicTiles[whichPair].y = int.Parse(terrainParser2[pairs + 2]);
+			}
+		}//group reinforcement
+		if (terrainParser1[7] != String.Empty){
+			terrainParser2 = terrainParser1[7].Split("|"[0]);//row, column
+			for (var i = 0; i < terrainParser2.Length; i+=2){
+				// Each entry is a row and column pair, and a unit must already stand on that tile.
+				thisUnit = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])].unit;
+				thisUnit.defending = true;
+			}
+		}//8 snake oil
+		if (terrainParser1[8] != String.Empty){
+			terrainParser2 = terrainParser1[8].Split("|"[0]);//row, column, turns, power
+			for (var i = 0; i < terrainParser2.Length; i+=4){
+				// Snake oil entries point at units that were placed in section 4, so this runs
+				// after units.
+				thisUnit = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])].unit;
+				thisUnit.snakeOilTurns = int.Parse(terrainParser2[i + 2]);
+				thisUnit.snakeOilPower = float.Parse(terrainParser2[i + 3]);
+			}
+		}
+		for (var i = 0; i < unitPermissions.Length; i++){
+				unitPermissions[i].whichUnit = DB.maps[DB.levelToLoad].unitPermissions[i].whichUnit;
+			for (var ii = 0; ii < unitPermissions[i].allowed.Length; ii++){
+				unitPermissions[i].allowed[ii] = DB.maps[DB.levelToLoad].unitPermissions[i].allowed[ii];
+			}
+		}
+		// An x of -1 in the first cinematic pair means no opening pan. Otherwise the camera snaps
+		// to that tile at once.
+		if (cinematicTiles[0].x != -1){
+			cameraCenter(grid.row[(int)cinematicTiles[0].x].column[(int)cinematicTiles[0].y].myTransform.position);
+			cameraTransform.position = cameraTargetPosition;
+		}
+		UpdateMasterUnitArray();
+		// Loaded units get their day or night movement and werewolf rules without the transform
+		// effect playing.
+		evaluateDayNightEffects(false);
+	}
+	
+	public virtual void toggleWaterAnimation(bool dayOrNight, bool enabledOrNot){
+		for (var x = 0; x < grid.row.Length; x++){
+			for (var y = 0; y < grid.row[x].column.Length; y++){
+				if (grid.row[x].column[y]){
+					// true selects the day animators and false the night ones.
+					if (dayOrNight){
+						if (grid.row[x].column[y].myAnimator){
+							grid.row[x].column[y].myAnimator.toggleAnimation(enabledOrNot);
+						}
+					} else {	if (grid.row[x].column[y].myAnimatorNight){
+							grid.row[x].column[y].myAnimatorNight.toggleAnimation(enabledOrNot);
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Sections are joined with "*" and fields end with "|". The trailing "|" leaves one empty
+	/// entry after a split.
+	/// </summary>
+	public virtual IEnumerator saveMap(){
+		string saveFile = String.Empty;
+		for (var x = 0; x < grid.row.Length; x++){
+			for (var y = 0; y < grid.row[x].column.Length; y++){
+				saveFile += grid.row[x].column[y].terrain + "|" + grid.row[x].column[y].variant +"|";
+			}
+			saveFile += "+";//append a return here
+		}
+		
+		saveFile += "*" + grid.rows;//1
+		saveFile += "|" + worldBorderSW.position.x;//1
+		saveFile += "|" + worldBorderSW.position.z;//1
+		saveFile += "|" + worldBorderNE.position.x;//1
+		saveFile += "|" + worldBorderNE.position.z;//1
+		
+		saveFile += "*";
+		for (var i = 0; i < doodadPrefabs.Length; i ++){
+			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Doodad").Length; ii++){
+				if (doodadPrefabs[i].transform.name == GameObject.FindGameObjectsWithTag("Doodad")[ii].name){
+					saveFile += i + "|" + GameObject.FindGameObjectsWithTag("Doodad")[ii].transform.position.x + 
+					"|" + GameObject.FindGameObjectsWithTag("Doodad")[ii].transform.position.z + "|";
+				}
+			}
+		}//2
+		
+		saveFile += "*";
+		Building thisPrefab;
+		for (var i = 0; i < buildingPrefabs.Length; i ++){
+			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Building").Length; ii++){
+				thisPrefab = GameObject.FindGameObjectsWithTag("Building")[ii].GetComponent<Building>();
+				if (buildingPrefabs[i].transform.name == thisPrefab.transform.name){
+					saveFile += thisPrefab.myTile.y + "|" + thisPrefab.myTile.x + "|" + i + "|" + thisPrefab.faction + "|" + thisPrefab.health + "|";
+				}
+			}
+		}//3
+		
+		saveFile += "*";
+		for (var i = 0; i < unitPrefabs.Length; i ++){
+			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Unit").Length; ii++){
+				var thatUnit = GameObject.FindGameObjectsWithTag("Unit")[ii].GetComponent<Unit>();
+				if (unitPrefabs[i].transform.name == thatUnit.transform.name){
+					saveFile += thatUnit.myTile.y + "|" + thatUnit.myTile.x + "|" + i + "|" + thatUnit.faction + "|" + thatUnit.health +  "|" + thatUnit.body.material.mainTextureOffset.x + "|";
+				}
+			}
+		}//4
+		
+		saveFile += "*" + (day ? 1 : 0) + "*";//5
+		
+		for (var i = 0; i < cinematicTiles.Length; i ++){
+			saveFile += i + "|" + cinematicTiles[i].x + "|" + cinematicTiles[i].y + "|";
+		}//6
+		saveFile += "*";
+		
+		//group reinforcement
+		for (var x = 0; x < grid.row.Length; x++){
+			for (var y = 0; y < grid.row[x].column.Length; y++){
+				if (grid.row[x].column[y].unit && grid.row[x].column[y].unit.defending){
+					saveFile += grid.row[x].column[y].x + "|" + grid.row[x].column[y].y + "|";
+				}
+			}
+		}//7
+		saveFile += "*";
+		
+		//snake oil
+		for (var x = 0; x < grid.row.Length; x++){
+			for (var y = 0; y < grid.row[x].column.Length; y++){
+				if (grid.row[x].column[y].unit && grid.row[x].column[y].unit.snakeOilTurns > 0){
+					saveFile += grid.row[x].column[y].x + "|" + grid.row[x].column[y].y + "|" + grid.row[x].column[y].unit.snakeOilTurns + "|" + grid.row[x].column[y].unit.snakeOilPower + "|";
+				}
+			}
+		}//8
+		saveFile += "*";
+//player data
+		for (var i = 0; i < 4; i ++){
+			saveFile += legends[i] + "|" + money[i] + "|" + teams[i] + "|" + (players[i]) + "|" + handicap[i] + "|";
+		}//9
+		
+		// Section 10 has no trailing separator, so its split gives exactly seven fields.
+		saveFile += "*" + DB.levelToLoad + "|" + currentRound + "|" + activeFaction + "|" + killsByPlayer + "|" + deathsByPlayer + "|" + DB.activeStoryChapter + "|" + DB.activeChallengeChapter;//10
+		
+		PlayerPrefs.SetString("mapEditorSave", saveFile);
+		
+		yield return null;
+	}
+}

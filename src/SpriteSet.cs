@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// One faction's colour variant.
+/// </summary>
+[System.Serializable]
+public class SpriteSet
+{
+	public Sprite[] sprites;
+}
