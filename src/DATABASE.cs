@@ -63,6 +63,7 @@ public class Database : MonoBehaviour
 	{
 // Must run before any scene change, or the loaded progress would be lost with the scene.
 UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
+this.load(string.Empty);
 this.unlockPerks();
 	}
 	

@@ -391,7 +391,7 @@ public partial class MenuBrain : MonoBehaviour {
                                                         }
                                                         else {
                                                             if (hitTransform.name == "StartBattle") {
-                                                                StartCoroutine(startCustomGame());
+                                                                StartCoroutine(beginCustomGame());
                                                             }
                                                             else {
                                                                 if (hitTransform.name == "BackToMap") {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[System.Serializable]
 public partial class MenuBrain : MonoBehaviour {
 	
 	/// <summary>

@@ -220,33 +220,14 @@ public virtual  IEnumerator hitChallengeMain(){
 		lockInput = false;
 	}
 }
-public virtual  IEnumerator hitLegends(){
-	legendMode = true;
-	storyMode = false;
-	challengeMode = false;
-	lockInput = true;
-	soundPool.Play (0);
-	mainMenuButtons[3].press ();
-	yield return new WaitForSeconds (.15f);
-	partialDim=true;
-	showMainMenu=false;
-	yield return new WaitForSeconds (.15f);
-	generateValidLegendList ();
-	// Legends mode begins from the last challenge legend choice.
-	selectedLegendSlot = DB.lastChallengeLegendSelected;
-	updateLegendSelect ();
-	showLegendSelect = true;
-	lockInput = false;
-}
 public virtual  IEnumerator swipeRight(){
 	lockInput = true;
 	swipingRight = true;
 	yield return new WaitForSeconds (.35f);
-	// Moving past slot 0 wraps to the highest non-empty slot. The search stops at index 1, so if
-	// slots 1 and up are all empty the index stays at -1.
+	// Moving past slot 0 wraps to the highest non-empty slot.
 	selectedLegendSlot--;
 	if (selectedLegendSlot < 0) {
-		for (int i = validLegendList.Length - 1; i > 0; i--) {
+		for (int i = validLegendList.Length - 1; i >= 0; i--) {
 			if (validLegendList [i] != LegendEnum.empty) {
 				selectedLegendSlot = i;
 				break;
@@ -255,20 +236,6 @@ public virtual  IEnumerator swipeRight(){
 	}
 	updateLegendSelect ();
 	swipingRight = false;
-	lockInput = false;
-}
-public virtual  IEnumerator swipeLeft(){
-	lockInput = true;
-	swipingLeft = true;
-	yield return new WaitForSeconds (.35f);
-	// Moving forward wraps to 0 on the first empty slot. The list must hold an empty entry after
-	// the last legend, or the index runs past its end.
-	selectedLegendSlot++;
-	if (validLegendList [selectedLegendSlot] == LegendEnum.empty) {
-		selectedLegendSlot = 0;
-	}
-	updateLegendSelect ();
-	swipingLeft = false;
 	lockInput = false;
 }
 public virtual  IEnumerator hitLegend(){
@@ -328,5 +295,138 @@ public virtual  IEnumerator hitLegend(){
 	lockInput = false;
 }
 public virtual  void Main () {
+}
+}
+
+public partial class MenuBrain : MonoBehaviour{
+/// <summary>
+/// Builds the custom game preview once: one tile per grid cell at local (column, 0, row) under
+/// customMapParent. Neighbours are linked in a second pass, once every tile exists.
+/// </summary>
+public virtual  void generateGrid(){
+	for (int q = 0; q < grid.row.Length; q++) {
+		for (int i = 0; i < grid.row[q].column.Length; i++) {
+			tempGO = (GameObject)Instantiate (tilePrefab);
+			tempGO.transform.parent = customMapParent;
+			tempGO.transform.localPosition = new Vector3 (i, 0, q);
+			tempTile = (Tile)tempGO.GetComponent (typeof(Tile));
+			tempTile.menuBrain = this;
+			tempTile.r = q;
+			tempTile.c = i;
+			grid.row[q].column[i] = tempTile;
+		}
+	}
+	for (int q = 0; q < grid.row.Length; q++) {
+		for (int i = 0; i < grid.row[q].column.Length; i++) {
+			grid.row[q].column[i].findNeighbors_menu ();
+		}
+	}
+}
+
+/// <summary>
+/// Shows the selected custom map in the preview: its borders, terrain and buildings, read from the
+/// map string as loadMap reads it, scaled and centred between the two mapDisplayBounds markers.
+/// </summary>
+public virtual  void displayMap(){
+	int whichMap = twoPlayerMaps [selectedMap];
+	if (customPlayerCount == 3) {
+		whichMap = threePlayerMaps [selectedMap];
+	} else if (customPlayerCount == 4) {
+		whichMap = fourPlayerMaps [selectedMap];
+	}
+	string[] terrainParser1 = DB.maps [whichMap].terrain.Split ("*"[0]);
+	string[] terrainParser2 = terrainParser1 [1].Split ("|"[0]);
+	worldBorderSW.localPosition = new Vector3 (float.Parse (terrainParser2 [0]), 0, float.Parse (terrainParser2 [1]));
+	worldBorderNE.localPosition = new Vector3 (float.Parse (terrainParser2 [2]), 0, float.Parse (terrainParser2 [3]));
+	int thisTile = 0;
+	for (int row = 0; row < grid.row.Length; row++) {
+		for (int column = 0; column < grid.row[row].column.Length; column++) {
+			tempTile = grid.row [row].column [column];
+			tempTile.terrain = (TerrainType)int.Parse (terrainParser1 [0] [thisTile].ToString ());
+			tempTile.variant = int.Parse (terrainParser1 [0] [thisTile + 1].ToString ());
+			thisTile += 2;
+			if (tempTile.building) {
+				Destroy (tempTile.building.gameObject);
+				tempTile.building = null;
+			}
+		}
+	}
+	drawTerrain ();
+	if (terrainParser1 [3] != string.Empty) {
+		terrainParser2 = terrainParser1 [3].Split ("|"[0]);
+		for (int i = 0; i < terrainParser2.Length; i += 5) {
+			tempTile = grid.row [int.Parse (terrainParser2 [i])].column [int.Parse (terrainParser2 [i + 1])];
+			tempGO = (GameObject)Instantiate (buildingPrefabs [int.Parse (terrainParser2 [i + 2])]);
+			tempTile.building = (Building)tempGO.GetComponent (typeof(Building));
+			tempTile.building.faction = int.Parse (terrainParser2 [i + 3]);
+			tempGO.transform.parent = tempTile.myTransform;
+			tempGO.transform.localPosition = Vector3.zero;
+		}
+	}
+	float mapWidth = worldBorderNE.localPosition.x - worldBorderSW.localPosition.x;
+	float mapDepth = worldBorderNE.localPosition.z - worldBorderSW.localPosition.z;
+	float scale = Mathf.Min ((mapDisplayBounds [1].position.x - mapDisplayBounds [0].position.x) / mapWidth, (mapDisplayBounds [1].position.z - mapDisplayBounds [0].position.z) / mapDepth);
+	customMapParent.localScale = new Vector3 (scale, scale, scale);
+	customMapParent.position = (mapDisplayBounds [0].position + mapDisplayBounds [1].position) * 0.5f - (worldBorderSW.localPosition + worldBorderNE.localPosition) * 0.5f * scale;
+}
+
+/// <summary>
+/// Music and sound volumes as percentages; each value is written to a pair of text fields.
+/// </summary>
+public virtual  void updateOptionsMenu(){
+	volumeText [0].text = Mathf.Round (DB.musicVolume * 100) + "%"; volumeText [1].text = volumeText [0].text;
+	volumeText [2].text = Mathf.Round (DB.SFXVolume * 100) + "%"; volumeText [3].text = volumeText [2].text;
+}
+
+/// <summary>
+/// Saves progress locally and, when the cloud database is ready, also as the cloud string, which
+/// the cloud plug-in on DATABASE_CLOUD uploads.
+/// </summary>
+public virtual  void saveAndUpdateCloud(){
+	DB.save (false);
+	if (DB_Cloud && DB_Cloud.cloudReady) {
+		DB.save (true);
+		DB_Cloud.cloudData = DB.cloudData;
+		DB_Cloud.gameObject.SendMessage ("uploadCloudData", DB.cloudData);
+	}
+}
+
+/// <summary>
+/// Asks the cloud plug-in for the saved string; it answers through the CloudDataTransfer_Load
+/// mailbox, which Update loads.
+/// </summary>
+public virtual  void grabCloudData(){
+	if (DB_Cloud && DB_Cloud.cloudReady) {
+		DB_Cloud.gameObject.SendMessage ("grabCloudData");
+	}
+}
+
+/// <summary>
+/// Fades each dialog portrait in or out at 3 alpha per second, greys the ones not speaking down to
+/// half and eases every portrait back to its rest position.
+/// </summary>
+public virtual  void animatePortraits(){
+	Color tempColor;
+	Vector3 tempV3;
+	for (int i = 0; i < portraitSlots.Length; i++) {
+		tempColor = portraitSlots [i].rend.material.color;
+		if (portraitSlots [i].activePortrait == CharacterPortraitEnum.empty) {
+			tempColor.a = Mathf.Max (tempColor.a - Time.deltaTime * 3, 0);
+			portraitSlots [i].rend.enabled = tempColor.a > 0;
+		} else {
+			tempColor.a = Mathf.Min (tempColor.a + Time.deltaTime * 3, 1);
+			portraitSlots [i].rend.enabled = true;
+		}
+		if (portraitSlots [i].active) {
+			tempColor.r = Mathf.Min (tempColor.r + Time.deltaTime * 3, 1);
+		} else {
+			tempColor.r = Mathf.Max (tempColor.r - Time.deltaTime * 3, 0.5f);
+		}
+		tempColor.g = tempColor.r; tempColor.b = tempColor.r;
+		portraitSlots [i].rend.material.color = tempColor;
+		tempV3 = portraitSlots [i].tran.localPosition;
+		tempV3.x = Mathf.Lerp (tempV3.x, portraitSlots [i].defaultPosition, Time.deltaTime * 12);
+		portraitSlots [i].tran.localPosition = tempV3;
+	}
 }
 }

@@ -9,10 +9,81 @@ using UnityEngine.SceneManagement;
 
 public partial class MenuBrain : MonoBehaviour
 {
+	public virtual IEnumerator cancelToMain()
+	{
+		return new cc(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator cancelToLegendSelect()
+	{
+		return new ce(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator centerIAPButton()
+	{
+		return new cg(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator executeIAP()
+	{
+		return new ci(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator hitOptions()
+	{
+		return new ck(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator hitCustom()
+	{
+		return new cm(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator hitCloud()
+	{
+		return new co(this).GetEnumerator();
+	}
+
+	public virtual IEnumerator levelUpToast(float initialDelay)
+	{
+		return new cq(initialDelay, this).GetEnumerator();
+	}
+
 	internal sealed partial class cc : GenericGenerator<WaitForSeconds>
 	{
+		internal MenuBrain menu;
+
+		public cc(MenuBrain self_)
+		{
+			menu = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new cd(menu);
+		}
+
 		internal sealed partial class cd : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
+			internal int nl;
+
+			internal Vector3 nm;
+
+			internal int nn;
+
+			internal Vector3 no;
+
+			internal int np;
+
+			internal Vector3 nq;
+
+			internal MenuBrain nr;
+
+			public cd(MenuBrain self_)
+			{
+				nr = self_;
+			}
+
 			public override bool MoveNext()
 			{
 				switch (_state)
@@ -896,39 +967,6 @@ public partial class MenuBrain : MonoBehaviour
 					break;
 				}
 				return false;
-			}
-		}
-	}
-
-	[Serializable]
-	internal sealed partial class cu : GenericGenerator<WaitForSeconds>
-	{
-		internal MenuBrain menu;
-
-		public cu(MenuBrain self_)
-		{
-			menu = self_;
-		}
-
-		public override IEnumerator<WaitForSeconds> GetEnumerator()
-		{
-			return new cv(menu);
-		}
-
-		[Serializable]
-		internal sealed partial class cv : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
-		{
-			internal bool qx;
-
-			internal int qy;
-
-			internal int qz;
-
-			internal MenuBrain ra;
-
-			public cv(MenuBrain self_)
-			{
-				ra = self_;
 			}
 		}
 	}

@@ -269,7 +269,7 @@ public partial class MenuBrain
             // below 5, and the intro flags there only turn on below 10.
             warmupTimer = 10;
             cameraLens.orthographicSize = defaultOrthoSize;
-            StartCoroutine(forceStoryMap());
+            StartCoroutine(startCustomGame());
             StartCoroutine(levelUpToast(1));
         } else {
             if (DB.returningFromChallengeMode) {
@@ -278,49 +278,12 @@ public partial class MenuBrain
                 saveAndUpdateCloud();
                 warmupTimer = 10;
                 cameraLens.orthographicSize = defaultOrthoSize;
-                StartCoroutine(forceChallengeMap());
+                StartCoroutine(hitChallenge());
                 StartCoroutine(levelUpToast(1));
             }
         }
         DB.unlockStoryMode();
     }
-    public virtual IEnumerator  forceStoryMap (){
-        showOptionsMenu = false;
-        partialDim = true;
-        // This waits before opening mission select so the dim set above can take effect first.
-        yield return new WaitForSeconds(0.7f);
-        startMissionSelect();
-        chapterTextRoot.position = missionMapRoot.position;
-        mapStartPosition = missionMapRoot.localPosition;
-        // The target is offset 100 units per map along X.
-        mapTargetPosition = (mapStartPosition + new Vector3((DB.numberOfMaps * 100), 0, 0));
-        // This converts the furthest map reached into the selected map index, one lower.
-        DB.selectedMap = (DB.furthestMap - 1);
-        updateStoryMap();
-        DB.playCinematic("OPENING ZOOM WARMUP");
-    }
-
-    public virtual IEnumerator  forceChallengeMap (){
-        DB.challengeMode = true;
-        DB.refreshChallengeMode();
-        // Each return to the challenge map uses up one iteration. When the count reaches 0 or
-        // below, it resets to 17 and challenge mode is turned off.
-        DB.challengeIteration--;
-        if (DB.challengeIteration <= 0) {
-            DB.challengeIteration = 17;
-            DB.challengeMode = false;
-        }
-        showOptionsMenu = false;
-        partialDim = true;
-        yield return new WaitForSeconds(0.7f);
-        startMissionSelect();
-        chapterTextRoot.position = missionMapRoot.position;
-        mapStartPosition = missionMapRoot.localPosition;
-        mapTargetPosition = (mapStartPosition + new Vector3((DB.numberOfMaps * 100), 0, 0));
-        DB.selectedMap = (DB.furthestMap - 1);
-        updateStoryMap();
-    }
-
     public virtual void  Update (){
         StartCoroutine(executeIAP());
         // The timer counts up only while below 5 and is capped at 5. So after a normal start, the

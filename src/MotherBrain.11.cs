@@ -389,7 +389,7 @@ public partial class MotherBrain : MonoBehaviour
 		//if we can't find a unit to purchase it's time to end the AI turn
 		else if(!turnEnding)
 		{
-			StartCoroutine(endTurn(true));
+			StartCoroutine(changeControl(true));
 		}	
 	}
 	

@@ -328,7 +328,7 @@ public partial class MotherBrain : MonoBehaviour
         // the turn ends.
         yield return new WaitForSeconds(0.3f);
         lockInput = false;
-        StartCoroutine(endTurn(false));
+        StartCoroutine(changeControl(false));
         cornerMenuOpen = false;
         showObjectives = false;
     }

@@ -9,7 +9,7 @@ public partial class MotherBrain : MonoBehaviour {
         // after every unit has been visited.
         resupplyActive = true;
 
-        // The display starts from the current money so that gainMoney can count up from this
+        // The display starts from the current money so that showCashGained can count up from this
         // value.
         cashDisplayCurrent = money[activeFaction-1];
         cashText[0].text = "$"+cashDisplayCurrent;
@@ -26,13 +26,13 @@ public partial class MotherBrain : MonoBehaviour {
         // The handicap counts as extra owned buildings. For example, 3 buildings plus a handicap
         // of 1 with a dayIncome of 1.5 gives 4 * 100 * 1.5 = 600.
         buildingCount += handicap[activeFaction-1];
-        // With no buildings and no positive handicap, gainMoney is never started and no income is
+        // With no buildings and no positive handicap, showCashGained is never started and no income is
         // paid.
         if(buildingCount > 0) {
             int income = 0;
             if(day) income = (int)((buildingCount * 100) * dayIncome[activeFaction-1]);
             else income = (int)((buildingCount * 100) * nightIncome[activeFaction-1]);
-            StartCoroutine(gainMoney(income, activeFaction));
+            StartCoroutine(showCashGained(income, activeFaction));
         }
 
         GameObject[] units = new GameObject[0];

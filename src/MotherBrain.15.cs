@@ -68,7 +68,7 @@ public partial class MotherBrain : MonoBehaviour
         if (players[activeFaction - 1] == PlayerStatus.player && !(Time.timeScale <= 1 || Time.timeScale >= 2.6f))
             Time.timeScale = 1;
 
-        StartCoroutine(oilDecay(initialDelay));
+        StartCoroutine(findNewActiveFaction(initialDelay));
 
         if (legends[activeFaction - 1] != LegendEnum.empty)
             if (DB.legends[(int)legends[activeFaction - 1]].music != lastLoadedMusic)
@@ -445,7 +445,7 @@ public partial class MotherBrain : MonoBehaviour
                     }
 
                     if (defender.bountyValue > 0)
-                        StartCoroutine(gainMoney(defender.bountyValue, defender.faction));
+                        StartCoroutine(showCashGained(defender.bountyValue, defender.faction));
 
                     // Ghasts and warlocks always convert what they kill. Other units convert only
                     // on a 1 to 100 roll at or under their conversion value. Passing the killer to
@@ -497,13 +497,13 @@ public partial class MotherBrain : MonoBehaviour
                     }
 
                     if (attacker.bountyValue > 0)
-                        StartCoroutine(gainMoney(attacker.bountyValue, attacker.faction));
+                        StartCoroutine(showCashGained(attacker.bountyValue, attacker.faction));
 
                     // The air bounty is paid on top of the normal bounty, and only for kills of
                     // the listed flying unit types.
                     if (attacker.airBountyValue > 0)
                         if (defender.unitType == UnitType.biplane || defender.unitType == UnitType.zeppelin || defender.unitType == UnitType.gyrocopter || defender.unitType == UnitType.dutch)
-                            StartCoroutine(gainMoney(attacker.airBountyValue, attacker.faction));
+                            StartCoroutine(showCashGained(attacker.airBountyValue, attacker.faction));
 
                     if (attacker.unitType == UnitType.ghast || attacker.unitType == UnitType.warlock ||
                         (attacker.conversion > 0 && UnityEngine.Random.Range(1, 101) <= attacker.conversion))
@@ -640,135 +640,5 @@ public partial class MotherBrain : MonoBehaviour
         }
 
         updateAvailableUnitCount();
-    }
-
-    public IEnumerator attackCity(Unit attacker, Unit defender, bool AItriggered)
-    {
-        hitEffectPosition = defender.myTransform.position + new Vector3(0,3.2f,0);
-
-        int animationNumber = 0;
-        // Distance decides the presentation. Adjacent attacks play a facing melee animation, and
-        // anything farther launches a ranged attack animation instead, with no facing change.
-        int distance = (int)Tile.distanceBetween(attacker.row, attacker.column, defender.row, defender.column);
-        
-        combatInProgress = true;
-        undoAvailable = false;
-
-        clearSteps();
-        attackTextEffect.Stop();
-        damagePreviewWindow.position = new Vector3(-10, 0, -10);
-
-        if (distance == 1)
-        {
-            attacker.hideFacingArt();
-
-            if (Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0, 0, 1)) <= 45)
-            {
-                attacker.facingDirection = FacingDirection.north;
-                animationNumber = attacker.facings[1].attackAnimation;
-                attackAnimationList[animationNumber].Play(attacker.myTransform.position, attacker.faction, false);
-            }
-
-            else if (Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0, 0, 1)) <= 135 && defender.myTransform.position.x > attacker.myTransform.position.x)
-            {
-                attacker.facingDirection = FacingDirection.east;
-                animationNumber = attacker.facings[2].attackAnimation;
-                attackAnimationList[animationNumber].Play(attacker.myTransform.position, attacker.faction, true);
-            }
-
-            else if (Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0, 0, 1)) <= 135 && defender.myTransform.position.x < attacker.myTransform.position.x)
-            {
-                attacker.facingDirection = FacingDirection.west;
-                animationNumber = attacker.facings[2].attackAnimation;
-                attackAnimationList[animationNumber].Play(attacker.myTransform.position, attacker.faction, false);
-            }
-
-            else
-            {
-                attacker.facingDirection = FacingDirection.south;
-                animationNumber = attacker.facings[0].attackAnimation;
-                attackAnimationList[animationNumber].Play(attacker.myTransform.position, attacker.faction, false);
-            }
-
-            yield return new WaitForSeconds(attackAnimationList[animationNumber].damageDelay);
-        }
-
-        else
-        {
-            attacker.launchAttackAnimation(distance, defender.row, defender.column, false, -1);
-        }
-
-        defender.jiggle("pulse");
-        soundPool.Play(7);
-        // City damage is a flat 4 minus the defender's minPotential, with no random range. For
-        // example, a minPotential of 1 gives 3 damage.
-        int finalDamage = 4 - defender.minPotential;
-        // An ace attacker has a 10 in 100 chance of 4 extra damage, except against zeppelins.
-        if (attacker.aceStatus && defender.unitType != UnitType.zeppelin && UnityEngine.Random.Range(1, 101) <= 10)
-            finalDamage += 4;
-        defender.health -= finalDamage;
-        defender.updateHealthBar();
-
-        damageNumbersText[0].text = "-" + finalDamage;
-        damageNumbersText[1].text = "-" + finalDamage;
-        damageNumbers.Play(defender.myTransform.position);
-
-        yield return new WaitForSeconds(0.5f);
-
-        // Only the melee branch started an attack animation from the list, so only it stops one
-        // and restores facing.
-        if (distance == 1)
-        {
-            attackAnimationList[animationNumber].Stop();
-            if (attacker.restPoseAfterAttack)
-                attacker.facingDirection = attacker.restingFacing;
-            attacker.updateFacingArt();
-        }
-
-
-        if (defender.health <= 0)
-        {
-            yield return new WaitForSeconds(0.35f);
-
-            if (attacker.faction == 1)
-                deathsByPlayer += 1;
-
-            else if (defender.faction == 1)
-                killsByPlayer += 1;
-
-            if (defender.unitType == UnitType.ghast || defender.unitType == UnitType.warlock ||
-                (defender.conversion > 0 && UnityEngine.Random.Range(1, 101) <= defender.conversion))
-                StartCoroutine(defender.die(attacker));
-            else StartCoroutine(defender.die(null));
-        }
-
-        combatInProgress = false;
-
-
-        if (distance == 1)
-        {
-            attacker.facingDirection = attacker.restingFacing;
-            attacker.updateFacingArt();
-        }
-
-        attacker.turnDone = true;
-        StartCoroutine(attacker.freeze(0));
-        
-        if (AItriggered)
-        {
-            selectedUnit = null;
-            if (nextUnitDelay < 0.35f)
-                nextUnitDelay = 0.35f;
-
-            // Unlike the unit-versus-unit attack, the turn-end prompt here is shown only for
-            // AI-triggered city attacks.
-            showTurnEnd();
-        }
-
-        else
-        {
-            updateAvailableUnitCount();
-        }
-
     }
 }

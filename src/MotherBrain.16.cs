@@ -12,8 +12,51 @@ public partial class MotherBrain : MonoBehaviour
 {
 	internal sealed partial class ac : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
+		internal Unit attacker;
+
+		internal Unit defender;
+
+		internal bool aiTriggered;
+
+		internal MotherBrain brain;
+
+		public ac(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+		{
+			this.attacker = attacker;
+			this.defender = defender;
+			aiTriggered = AItriggered;
+			brain = self_;
+		}
+
+		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new ad(attacker, defender, aiTriggered, brain);
+		}
+
 		internal sealed partial class ad : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
+			internal int go;
+
+			internal int gp;
+
+			internal int gq;
+
+			internal Unit gr;
+
+			internal Unit gs;
+
+			internal bool gt;
+
+			internal MotherBrain gu;
+
+			public ad(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+			{
+				gr = attacker;
+				gs = defender;
+				gt = AItriggered;
+				gu = self_;
+			}
+
 			/// <summary>
 			/// Coroutine state machine: the first step falls into default, each Yield(n, ...)
 			/// resumes at case n, and state 1 is the finished state reached through
@@ -688,7 +731,7 @@ public partial class MotherBrain : MonoBehaviour
 					return false;
 				case 2:
 					brain.lockInput = false;
-					brain.StartCoroutine_Auto(brain.endTurn(false));
+					brain.StartCoroutine_Auto(brain.changeControl(false));
 					brain.cornerMenuOpen = false;
 					brain.showObjectives = false;
 					YieldDefault(1);

@@ -4,40 +4,6 @@ using System.Collections;
 
 public partial class MotherBrain : MonoBehaviour {
 
-	/// <summary>
-	/// whichFaction is 1-based. During hotseat play the local turn moves to that faction so its
-	/// player sees the message. The money is added only after the message finishes.
-	/// </summary>
-	public virtual IEnumerator gainMoney(int howMuch, int whichFaction){	if (DB.playerHostingHotseat){
-			DB.localTurn = whichFaction;
-		}
-		StartCoroutine(DB.displayMessage(whichFaction, "Faction " + players[whichFaction-1].ToString() + " gained " + howMuch.ToString() + " money!"));
-		yield return StartCoroutine(DB.waitForMessage());
-		money[whichFaction-1] += howMuch;
-	}
-	
-	public virtual IEnumerator resupply(){
-		Vector3 smokePoint;
-		for (int i = 0; i < grid.row.Length; i++){
-			// A building takes precedence, so a tile with both a building and a unit gets a single
-			// cloud.
-			for (int ii = 0; ii < grid.row[i].column.Length; ii++){	if (grid.row[i].column[ii].building && grid.row[i].column[ii].building.faction == activeFaction){
-					smokePoint = grid.row[i].column[ii].building.myTransform.position;
-					// Moving the cloud 0.08 along z places it in front of the sprite.
-					smokePoint.z -= 0.08f;
-					Instantiate(DB.smokeCloud, smokePoint, Quaternion.Euler(new Vector3(299, 0, 0)));
-				} else if (grid.row[i].column[ii].unit && grid.row[i].column[ii].unit.faction == activeFaction){
-					smokePoint = grid.row[i].column[ii].unit.myTransform.position;
-					smokePoint.z -= 0.08f;
-					Instantiate(DB.smokeCloud, smokePoint, Quaternion.Euler(new Vector3(299, 0, 0)));
-				}
-			}
-		}
-		DB.sfx.refresh();
-		// The coroutine waits for the smoke effect before the caller moves on.
-		yield return new WaitForSeconds(0.92f);
-	}
-	
 	public virtual void misc(){
 		if (fade){
 			if (!fader.enabled){
@@ -207,29 +173,6 @@ public partial class MotherBrain : MonoBehaviour {
 							thisUnit.canAttack = true;
 							thisUnit.canCounter = true;
 							thisUnit.canCapture = true;
-						}
-					}
-				}
-			}
-		}
-	}
-	
-	public virtual IEnumerator oilDecay(float timeDelay){
-		if (timeDelay > 0){
-			yield return new WaitForSeconds(timeDelay);
-		}
-		for (var row = 0; row < grid.row.Length; row ++){
-			for (var col = 0; col < grid.row[row].column.Length; col ++){	if (grid.row[row].column[col] && grid.row[row].column[col].unit && grid.row[row].column[col].unit.snakeOilTurns > 0){
-					Unit thisUnit = grid.row[row].column[col].unit;
-					thisUnit.handleSnakeOil();
-					// In network mode, a unit with unitMode 0 reports to the server, and the local
-					// reset below is skipped.
-					if (DB.networkMode && (int)grid.row[row].column[col].unit.unitMode == 0){//network mode requires the server
-						GetComponent<NetworkView>().RPC("reportSnakeOil", RPCMode.Server, row, col);
-					} else {	if (thisUnit.snakeOilTurns <= 0){
-							thisUnit.snakeOilTurns = 0;
-							thisUnit.snakeOilPower = 0;
-							grid.row[row].column[col].unit.smog.Stop();
 						}
 					}
 				}
@@ -464,92 +407,4 @@ public partial class MotherBrain : MonoBehaviour {
 		}
 	}
 	
-	/// <summary>
-	/// Sections are joined with "*" and fields end with "|". The trailing "|" leaves one empty
-	/// entry after a split.
-	/// </summary>
-	public virtual IEnumerator saveMap(){
-		string saveFile = String.Empty;
-		for (var x = 0; x < grid.row.Length; x++){
-			for (var y = 0; y < grid.row[x].column.Length; y++){
-				saveFile += grid.row[x].column[y].terrain + "|" + grid.row[x].column[y].variant +"|";
-			}
-			saveFile += "+";//append a return here
-		}
-		
-		saveFile += "*" + grid.rows;//1
-		saveFile += "|" + worldBorderSW.position.x;//1
-		saveFile += "|" + worldBorderSW.position.z;//1
-		saveFile += "|" + worldBorderNE.position.x;//1
-		saveFile += "|" + worldBorderNE.position.z;//1
-		
-		saveFile += "*";
-		for (var i = 0; i < doodadPrefabs.Length; i ++){
-			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Doodad").Length; ii++){
-				if (doodadPrefabs[i].transform.name == GameObject.FindGameObjectsWithTag("Doodad")[ii].name){
-					saveFile += i + "|" + GameObject.FindGameObjectsWithTag("Doodad")[ii].transform.position.x + 
-					"|" + GameObject.FindGameObjectsWithTag("Doodad")[ii].transform.position.z + "|";
-				}
-			}
-		}//2
-		
-		saveFile += "*";
-		Building thisPrefab;
-		for (var i = 0; i < buildingPrefabs.Length; i ++){
-			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Building").Length; ii++){
-				thisPrefab = GameObject.FindGameObjectsWithTag("Building")[ii].GetComponent<Building>();
-				if (buildingPrefabs[i].transform.name == thisPrefab.transform.name){
-					saveFile += thisPrefab.myTile.y + "|" + thisPrefab.myTile.x + "|" + i + "|" + thisPrefab.faction + "|" + thisPrefab.health + "|";
-				}
-			}
-		}//3
-		
-		saveFile += "*";
-		for (var i = 0; i < unitPrefabs.Length; i ++){
-			for (var ii = 0; ii < GameObject.FindGameObjectsWithTag("Unit").Length; ii++){
-				var thatUnit = GameObject.FindGameObjectsWithTag("Unit")[ii].GetComponent<Unit>();
-				if (unitPrefabs[i].transform.name == thatUnit.transform.name){
-					saveFile += thatUnit.myTile.y + "|" + thatUnit.myTile.x + "|" + i + "|" + thatUnit.faction + "|" + thatUnit.health +  "|" + thatUnit.body.material.mainTextureOffset.x + "|";
-				}
-			}
-		}//4
-		
-		saveFile += "*" + (day ? 1 : 0) + "*";//5
-		
-		for (var i = 0; i < cinematicTiles.Length; i ++){
-			saveFile += i + "|" + cinematicTiles[i].x + "|" + cinematicTiles[i].y + "|";
-		}//6
-		saveFile += "*";
-		
-		//group reinforcement
-		for (var x = 0; x < grid.row.Length; x++){
-			for (var y = 0; y < grid.row[x].column.Length; y++){
-				if (grid.row[x].column[y].unit && grid.row[x].column[y].unit.defending){
-					saveFile += grid.row[x].column[y].x + "|" + grid.row[x].column[y].y + "|";
-				}
-			}
-		}//7
-		saveFile += "*";
-		
-		//snake oil
-		for (var x = 0; x < grid.row.Length; x++){
-			for (var y = 0; y < grid.row[x].column.Length; y++){
-				if (grid.row[x].column[y].unit && grid.row[x].column[y].unit.snakeOilTurns > 0){
-					saveFile += grid.row[x].column[y].x + "|" + grid.row[x].column[y].y + "|" + grid.row[x].column[y].unit.snakeOilTurns + "|" + grid.row[x].column[y].unit.snakeOilPower + "|";
-				}
-			}
-		}//8
-		saveFile += "*";
-//player data
-		for (var i = 0; i < 4; i ++){
-			saveFile += legends[i] + "|" + money[i] + "|" + teams[i] + "|" + (players[i]) + "|" + handicap[i] + "|";
-		}//9
-		
-		// Section 10 has no trailing separator, so its split gives exactly seven fields.
-		saveFile += "*" + DB.levelToLoad + "|" + currentRound + "|" + activeFaction + "|" + killsByPlayer + "|" + deathsByPlayer + "|" + DB.activeStoryChapter + "|" + DB.activeChallengeChapter;//10
-		
-		PlayerPrefs.SetString("mapEditorSave", saveFile);
-		
-		yield return null;
-	}
 }

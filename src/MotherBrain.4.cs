@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[System.Serializable]
 public partial class MotherBrain : MonoBehaviour {
 	
 	/// <summary>

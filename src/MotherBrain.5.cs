@@ -1,12 +1,12 @@
 using UnityEngine;
 
-public partial class MotherBrain : Director{
+public partial class MotherBrain : MonoBehaviour{
 
 	/// <summary>
 	/// Runs once per frame while editing. Each branch reads the mouse position afresh, so keys act
 	/// on the tile under the cursor at the moment they are pressed.
 	/// </summary>
-	public override void editorControls(){
+	public virtual void editorControls(){
 		// Holding Left Shift adds 10 to the cinematic slot index, so keys 0-9 reach slots 0-9 and
 		// Shift+0-9 reach slots 10-19. The cinematicTiles array must hold at least 20 entries or
 		// Shift plus a digit throws.
@@ -575,7 +575,7 @@ public partial class MotherBrain : Director{
 	/// <summary>
 	/// A tile counts for road joining if it is a road, or water with variant 2.
 	/// </summary>
-	public override bool validRoadConnection(Tile whichTile){
+	public virtual bool validRoadConnection(Tile whichTile){
 		if(whichTile.terrain == TerrainType.road || (whichTile.terrain == TerrainType.water && whichTile.variant==2)){
 			return true;
 		} else {

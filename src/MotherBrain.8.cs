@@ -580,7 +580,7 @@ public partial class MotherBrain : MonoBehaviour
 						defender.updateHealthBar ();
 					}
 					if (defender.bountyValue > 0) {
-						StartCoroutine_Auto (gainMoney (defender.bountyValue, defender.faction));
+						StartCoroutine_Auto (showCashGained (defender.bountyValue, defender.faction));
 					}
 					// A ghast or warlock killer always converts the victim by passing itself to
 					// die. Otherwise conversion is a roll out of 100. Passing null means a plain
@@ -626,12 +626,12 @@ public partial class MotherBrain : MonoBehaviour
 							attacker.updateHealthBar ();
 						}
 						if (attacker.bountyValue > 0) {
-							StartCoroutine_Auto (gainMoney (attacker.bountyValue, attacker.faction));
+							StartCoroutine_Auto (showCashGained (attacker.bountyValue, attacker.faction));
 						}
 						// The air bounty is paid on top of the normal bounty, and only for the
 						// four air unit types listed.
 						if ((attacker.airBountyValue > 0) && ((defender.unitType == UnitType.biplane) || ((defender.unitType == UnitType.zeppelin) || ((defender.unitType == UnitType.gyrocopter) || ((defender.unitType == UnitType.dutch)))))) {
-							StartCoroutine_Auto (gainMoney (attacker.airBountyValue, attacker.faction));
+							StartCoroutine_Auto (showCashGained (attacker.airBountyValue, attacker.faction));
 						}
 						if ((attacker.unitType == UnitType.ghast) || ((attacker.unitType == UnitType.warlock) || ((attacker.conversion > 0) && ((UnityEngine.Random.Range(1, 101) <= attacker.conversion))))) {
 							StartCoroutine_Auto (defender.die (attacker));
@@ -776,6 +776,11 @@ public partial class MotherBrain : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator heal ( Unit attacker ,  Unit defender ,  bool AItriggered )
 	{
+		return new ac(attacker, defender, AItriggered, this).GetEnumerator();
+	}
+
+	public virtual IEnumerator healAtOwnCost ( Unit attacker ,  Unit defender ,  bool AItriggered )
+	{
 		showBottomRight = false;
 		hitEffectPosition = defender.myTransform.position  + new Vector3 ( 0,  3.2f,  0);
 		combatInProgress = true;
@@ -893,114 +898,8 @@ public partial class MotherBrain : MonoBehaviour
 		showTurnEnd ();
 	}
 	
-	/// <summary>
-	/// Buff costs the caster a fixed costToUse in health, and the turns stack additively on the
-	/// target. For example, 2 existing turns plus a base of 3 gives 5.
-	/// </summary>
 	public virtual IEnumerator buff ( Unit attacker ,  Unit defender ,  bool AItriggered )
 	{
-		showBottomRight = false;
-		hitEffectPosition = defender.myTransform.position  + new Vector3 ( 0,  3.2f,  0);
-		combatInProgress = true;
-		undoAvailable = false;
-		clearSteps ();
-		assistTextEffect.Stop ();
-		damagePreviewWindow.position = new Vector3 ( - 10,  0,  - 10);
-		attacker.hideFacingArt ();
-		int factionArtSet;
-		if ((attacker.attackFactionArt == - 1)) {
-			factionArtSet = attacker.faction;
-		} else {
-			factionArtSet = attacker.attackFactionArt;
-		}
-		int whichAttackAnimation;
-		if ((Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, 
-		new Vector3 ( 0,  0,  1)) > 45)) {
-			if ((Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, 
-			new Vector3 ( 0,  0,  1)) <= 135) && ((defender.myTransform.position.x > attacker.myTransform.position.x))) {
-				attacker.facingDirection = FacingDirection.east;
-				whichAttackAnimation = attacker.facings[ 2] .attackAnimation;
-				attackAnimationList[ whichAttackAnimation] .Play (attacker.myTransform.position, 
-				factionArtSet,  true);
-			} else {
-				if ((Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, 
-				new Vector3 ( 0,  0,  1)) <= 135) && ((defender.myTransform.position.x < attacker.myTransform.position.x))) {
-					attacker.facingDirection = FacingDirection.west;
-					whichAttackAnimation = attacker.facings[ 2] .attackAnimation;
-					attackAnimationList[ whichAttackAnimation] .Play (attacker.myTransform.position, 
-					factionArtSet,  false);
-				} else {
-					attacker.facingDirection = FacingDirection.south;
-					whichAttackAnimation = attacker.facings[ 0] .attackAnimation;
-					attackAnimationList[ whichAttackAnimation] .Play (attacker.myTransform.position, 
-					factionArtSet,  false);
-				}
-			}
-		} else {
-			attacker.facingDirection = FacingDirection.north;
-			whichAttackAnimation = attacker.facings[ 1] .attackAnimation;
-			attackAnimationList[ whichAttackAnimation] .Play (attacker.myTransform.position, 
-			factionArtSet,  false);
-		}
-		yield return new WaitForSeconds ( attackAnimationList[ whichAttackAnimation] .damageDelay);
-		defender.jiggle ( "pulse");
-		attacker.health = attacker.health - attacker.costToUse;
-		defender.snakeOilTurns = defender.snakeOilTurns + attacker.snakeOilBaseTurns;
-		attacker.updateHealthBar ();
-		damageNumbersText[ 0] .text = ( attacker.snakeOilBaseTurns)  + " Turns";
-		damageNumbersText[ 1] .text = damageNumbersText[ 0] .text;
-		damageNumberRenderers[ 0] .material = damageNumberMaterials[ 1];
-		damageNumberRenderers[ 1] .material = damageNumberMaterials[ 3];
-		damageNumberRenderers[ 2] .material = damageNumberMaterials[ 5];
-		damageNumbers.Play (defender.myTransform.position);
-		yield return new WaitForSeconds ( attackAnimationList[ whichAttackAnimation] .finishDelay);
-		attackAnimationList[ whichAttackAnimation] .Stop ();
-		if (attacker.restPoseAfterAttack) {
-			attacker.facingDirection = attacker.restingFacing;
-		}
-		attacker.updateFacingArt ();
-		// As with heal, the caster can die from the cost, and the buffed target is credited with
-		// the kill.
-		if ((attacker.health <= 0)) {
-			yield return new WaitForSeconds ( 0.35f);
-			if (attacker.faction == 1) {
-				deathsByPlayer++;
-			} else {
-				if (defender.faction == 1) {
-					killsByPlayer++;
-				}
-			}
-			if (defender.gatheringPower) {
-				defender.gatheringPowerStacks = defender.gatheringPowerStacks + 1;
-			}
-			if (defender.healOnKill > 0) {
-				defender.health = defender.health + defender.healOnKill;
-				defender.updateHealthBar ();
-			}
-			if ((defender.unitType == UnitType.ghast) || ((defender.unitType == UnitType.warlock) || ((defender.conversion > 0) && ((UnityEngine.Random.Range(1, 101) <= defender.conversion))))) {
-				StartCoroutine_Auto (attacker.die (defender));
-			} else {
-				StartCoroutine_Auto (attacker.die (null));
-			}
-			if (AItriggered) {
-				nextUnitDelay = 1.3f;
-			}
-		}
-		combatInProgress = false;
-		if ((attacker)) {
-			attacker.facingDirection = attacker.restingFacing;
-			attacker.updateFacingArt ();
-			attacker.turnDone = true;
-			StartCoroutine_Auto (attacker.freeze ( 0.0f));
-		}
-		if (AItriggered) {
-			selectedUnit = null;
-			if (nextUnitDelay < 0.35f) {
-				nextUnitDelay = 0.35f;
-			}
-		} else {
-			updateAvailableUnitCount ();
-		}
-		showTurnEnd ();
+		return new ae(attacker, defender, AItriggered, this).GetEnumerator();
 	}
 }

@@ -315,8 +315,8 @@ public partial class MotherBrain : MonoBehaviour
                 else if (this.players[this.activeFaction - 1] == PlayerStatus.defeated)
                 {
                     // A defeated faction's turn is ended at once. It is started on every frame
-                    // this state holds, so endTurn itself has to guard against repeats.
-                    StartCoroutine(this.endTurn(false));
+                    // this state holds, so changeControl itself has to guard against repeats.
+                    StartCoroutine(this.changeControl(false));
                 }
                 else if (!this.lockInput)
                 {
@@ -389,13 +389,13 @@ public partial class MotherBrain : MonoBehaviour
                             this.menuIcon.enabled = false;
                             this.ffIcon.enabled = true;
                         }
-                        // A fresh turn runs resupply, which ends the warm-up. A resumed turn skips
-                        // resupply and ends the warm-up right away, so no units are resupplied
+                        // A fresh turn runs doUpkeep, which ends the warm-up. A resumed turn skips
+                        // doUpkeep and ends the warm-up right away, so no units are resupplied
                         // twice.
                         if (!this.resuming)
                         {
                             this.updateAvailableUnitCount();
-                            StartCoroutine(this.resupply());
+                            StartCoroutine(this.doUpkeep());
                         }
                         else
                         {

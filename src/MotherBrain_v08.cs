@@ -121,10 +121,9 @@ public partial class MotherBrain : MonoBehaviour {
 						levelUpGlow.enabled = true;
 						xpScale0.x = 0;
 						xpBars[0].localScale = xpScale0;
-						// Each level-up adds 5 levels to the legend and to the session total, not
-						// 1.
-						DB.legends[(int)legends[0]].level += 5;
-						DB.levelsGained += 5;
+						// Each level-up adds one level to the legend and to the session total.
+						DB.legends[(int)legends[0]].level += 1;
+						DB.levelsGained += 1;
 						// Below the cap, the spent XP is carried over and the next cost is looked
 						// up by the new level. The table is indexed by level-1, so the table must
 						// have an entry for every level below maxLevel.

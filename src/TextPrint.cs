@@ -58,4 +58,60 @@ public class TextPrint : MonoBehaviour
 		}
 		rows[0].textRenderer[0].enabled = true;
 	}
+
+	/// <summary>
+	/// Types textSpeed characters a second. "@b" and "@n" go on in the row's next mesh, placed
+	/// after the last one, in colour 1 or 0 of textColors; past rightEdge a space or a wide
+	/// character starts the next row at leftEdge. Stops at the end of the string.
+	/// </summary>
+	public virtual void Update ()
+	{
+		internalTimer += Time.deltaTime * textSpeed;
+		while(internalTimer >= 1 && enabled)
+		{
+			internalTimer -= 1;
+			if(nextChar >= targetString.Length)
+			{
+				enabled = false;
+			}
+			else if(targetString[nextChar] == '@' && nextChar + 1 < targetString.Length)
+			{
+				startMesh(currentRow, currentMesh + 1, targetString[nextChar + 1] == 'b' ? 1 : 0);
+				nextChar += 2;
+			}
+			else
+			{
+				var c = targetString[nextChar];
+				nextChar++;
+				if((c == ' ' || c > 127) && currentRow + 1 < rows.Length && rows[currentRow].textRenderer[currentMesh].bounds.max.x > rightEdge.position.x)
+				{
+					startMesh(currentRow + 1, 0, rows[currentRow].textRenderer[currentMesh].sharedMaterial == textColors[1] ? 1 : 0);
+					if(c == ' ')
+					{
+						continue;
+					}
+				}
+				rows[currentRow].textMesh[currentMesh].text += c;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows mesh `mesh` of row `row` in the given colour, at leftEdge or after the mesh before it;
+	/// a row with no mesh left goes on in the current one.
+	/// </summary>
+	public virtual void startMesh (int row, int mesh, int colour)
+	{
+		if(mesh >= rows[row].textMesh.Length)
+		{
+			return;
+		}
+		var position = rows[row].textTransform[mesh].position;
+		position.x = mesh == 0 ? leftEdge.position.x : rows[row].textRenderer[mesh - 1].bounds.max.x;
+		rows[row].textTransform[mesh].position = position;
+		rows[row].textRenderer[mesh].material = textColors[colour];
+		rows[row].textRenderer[mesh].enabled = true;
+		currentRow = row;
+		currentMesh = mesh;
+	}
 }

@@ -1,0 +1,11 @@
+/// <summary>
+/// Building prefab index.
+/// </summary>
+public enum BuildingType
+{
+	saloon,
+	settlement,
+	steamworks,
+	graveyard,
+	total,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Doodad prefab index.
+/// </summary>
+public enum DoodadType
+{
+	dust_large,
+	total,
+}
