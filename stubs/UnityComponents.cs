@@ -166,6 +166,7 @@ namespace UnityEngine
             distance = 0;
             for (int i = 0; i < 3; i++)
             {
+                if (half[i] == 0) return false;
                 float lo = c[i] - Math.Abs(half[i]), hi = c[i] + Math.Abs(half[i]);
                 if (Math.Abs(ray.direction[i]) < 1e-8f)
                 {

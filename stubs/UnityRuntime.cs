@@ -100,7 +100,12 @@ namespace UnityEngine
         public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
         public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void LogException(Exception e) { Engine.errors.Add(e); output("Exception: " + e); }
+        public static void LogException(Exception e)
+        {
+            Engine.errors.Add(e);
+            string[] trace = (e.StackTrace ?? "").Split('\n');
+            output("Exception: " + e.GetType().Name + ": " + e.Message + " " + string.Join(" ", trace.Take(2).Select(l => l.Trim())));
+        }
     }
 
     public static class PlayerPrefs
