@@ -145,7 +145,12 @@ public static class Host
 
     static object Make(Type t, object value, Transform home, string name, int depth)
     {
-        if (value is UnityEngine.Object && (UnityEngine.Object)value) return value;
+        if (value is UnityEngine.Object && (UnityEngine.Object)value)
+        {
+            if (Made.Contains(value.GetType()) && value.GetType().Assembly == typeof(MotherBrain).Assembly && depth < 4)
+                Wire(value, ((Component)value).transform, depth + 1);
+            return value;
+        }
         if (Made.Contains(t))
         {
             GameObject go = new GameObject(name);
