@@ -73,7 +73,7 @@ public static class Host
         {"MenuBrain.iosOnlyButtons", 2}, {"MenuBrain.portraitArt", 6}, {"MotherBrain.portraitTextures", 6}, {"MenuBrain.mainMenuTransforms", 5}, {"MenuBrain.mainMenuButtons", 5}, {"MenuBrain.speakers", 4},
         {"MenuBrain.legendSelectPortraits", 5}, {"MenuBrain.legendSelectPortraitRenderers", 5}, {"MenuBrain.countedTeams", 4},
         {"MenuBrain.portraitSlots", 4}, {"MenuBrain.volumeText", 4}, {"MenuBrain.detailsText", 8}, {"MenuBrain.mapDisplayBounds", 2},
-        {"MotherBrain.speakers", 4}, {"MotherBrain.portraitSlots", 4}, {"MotherBrain.menuButtons", 3}, {"MotherBrain.countedTeams", 4},
+        {"MotherBrain.speakers", 4}, {"MotherBrain.tilesToTest", 100}, {"MotherBrain.tilesToTestNext", 100}, {"MotherBrain.tempPath", 100}, {"Unit.animationPath", 100}, {"MotherBrain.portraitSlots", 4}, {"MotherBrain.menuButtons", 3}, {"MotherBrain.countedTeams", 4},
         {"MotherBrain.globalEffects", 16}, {"MotherBrain.attackAnimationList", 2}, {"MotherBrain.movementSound", 2},
         {"MotherBrain.flagColors", 5}, {"MotherBrain.unitPurchaseSlots", 12}, {"MotherBrain.damageNumberMaterials", 6},
         {"MotherBrain.objectiveText", 6}, {"MotherBrain.cinematicTileLabels", 20}, {"MotherBrain.blueGlowSprites", 4},
@@ -158,6 +158,7 @@ public static class Host
             if (t == typeof(Transform)) return go.transform;
             Type concrete = t == typeof(Renderer) ? typeof(MeshRenderer) : t == typeof(Collider) ? typeof(BoxCollider) : t;
             Component c = go.AddComponent(concrete);
+            if (c is AudioSource) ((AudioSource)c).clip = new AudioClip { name = name };
             if (depth < 4 && c.GetType().Assembly == typeof(MotherBrain).Assembly) Wire(c, go.transform, depth + 1);
             return c;
         }
@@ -370,15 +371,7 @@ public static class Host
         menu.cancelButtonRoot = Child(mapPanel, "cancelButtonRoot", new Vector3(0, 2.99f, 0)).transform;
         menu.IAPCollisionC = Button(menu.boostButton, "IAPCollision", Vector3.zero, 0, hit).GetComponent<BoxCollider>();
         menu.miniHeroes = new Unit[4];
-        for (int i = 0; i < 4; i++)
-        {
-            GameObject h = UnityEngine.Object.Instantiate(unitPrefabs[0]);
-            h.tag = "Untagged";
-            h.name = "miniHero" + i;
-            Unit u = h.GetComponent<Unit>();
-            u.UIelement = true;
-            menu.miniHeroes[i] = u;
-        }
+        for (int i = 0; i < 4; i++) menu.miniHeroes[i] = Preview(unitPrefabs[0]);
 
         // Custom game: map picker and the four player slots.
         menu.customMapRoot = Child(null, "customMap", new Vector3(0, 0, -50)).transform;
@@ -471,6 +464,16 @@ public static class Host
         Store.productIds = JsonIds();
         Store.purchasing = () => menu.purchaseProcessing;
         Store.restoring = () => menu.spinny2Renderer.enabled;
+    }
+
+    /// <summary>A copy of a unit prefab shown in the UI, not on the board.</summary>
+    static Unit Preview(GameObject prefab)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
+        go.tag = "Untagged";
+        Unit u = go.GetComponent<Unit>();
+        u.UIelement = true;
+        return u;
     }
 
     static string[] JsonIds()
@@ -569,6 +572,7 @@ public static class Host
         brain.grid = new Grid { row = new Row[10] };
         for (int r = 0; r < 10; r++) brain.grid.row[r] = new Row { column = new Tile[10] };
         brain.dialogText = MakeTextPrint(brain.UIBottomMid, "dialogText");
+        brain.unitPreviews = unitPrefabs.Select(p => Preview(p)).ToArray();
         brain.soundPool = Child(brainObject.transform, "soundPool", Vector3.zero).AddComponent<SoundMachine>();
         Sounds(brain.soundPool);
         Wire(brain, brainObject.transform);
@@ -662,7 +666,7 @@ public static class Host
                     Tile t = Brain.grid.row[r].column[c];
                     if (!t) { cells.Add("  .  "); continue; }
                     string cell = "drcwxu".Substring((int)t.terrain, 1);
-                    if (t.unit) cell += " " + t.unit.unitType + "/" + t.unit.faction + "/" + t.unit.health;
+                    if (t.unit) cell += " " + t.unit.displayName + "/" + t.unit.faction + "/" + t.unit.health;
                     else if (t.building) cell += " [" + t.building.buildingType + "/" + t.building.faction + "]";
                     cells.Add(cell);
                 }

@@ -44,6 +44,18 @@ public static class Program
             case "drag": Host.Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4]))); break;
             case "key": Host.Key(w[1]); break;
             case "wait": Host.Frames(F(w[1])); break;
+            case "ray":
+                { var sp = Host.ScreenPointOfTile(int.Parse(w[1]), int.Parse(w[2])); RaycastHit h; var ok = Physics.Raycast(Host.ActiveCamera.ScreenPointToRay(sp), out h, 10, ~0);
+                  Console.WriteLine("sp " + sp + " cam " + Host.ActiveCamera.transform.position + " hit " + ok + " " + (ok ? h.transform.name + " layer " + h.transform.gameObject.layer + " d " + h.distance : "")); 
+                  ok = Physics.Raycast(Host.ActiveCamera.ScreenPointToRay(sp), out h, 10, Host.Brain.tileMask); Console.WriteLine("tile hit " + ok + " " + (ok ? h.transform.name : "")); }
+                break;
+            case "tile":
+                { var tt = Host.Brain.grid.row[int.Parse(w[1])].column[int.Parse(w[2])]; Console.WriteLine("moveCost " + tt.moveCost + " valid " + tt.validMoveTarget + " reach " + tt.reachable + " pure " + tt.pureDistance + " n " + (tt.north?"y":"n") + (tt.south?"y":"n") + (tt.east?"y":"n") + (tt.west?"y":"n")); }
+                break;
+            case "dbg":
+                var b = Host.Brain; var t = typeof(MotherBrain);
+                foreach (var n in w[1..]) { var f = t.GetField(n, System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public|System.Reflection.BindingFlags.NonPublic); Console.WriteLine(n + " = " + f?.GetValue(b)); }
+                break;
             case "screen": Console.WriteLine(Host.ScreenText()); break;
             default: Console.WriteLine("unknown command " + w[0]); break;
         }
