@@ -481,8 +481,10 @@ public static class Host
         return Newtonsoft.Json.Linq.JObject.Parse(Read("database.json"))["legends"].Select(l => (string)l["productID"]).ToArray();
     }
 
+    /// <summary>A text printer whose rows go down the screen (along -z on the menu's flat layout, -y on the camera's).</summary>
     static TextPrint MakeTextPrint(Transform parent, string name)
     {
+        Vector3 rowStep = parent.root.GetComponent<Camera>() ? new Vector3(0, -0.3f, 0) : new Vector3(0, 0, -0.3f);
         GameObject go = Child(parent, name, Vector3.zero);
         TextPrint print = go.AddComponent<TextPrint>();
         print.leftEdge = Child(go.transform, "leftEdge", new Vector3(-3, 0, 0)).transform;
@@ -493,7 +495,7 @@ public static class Host
             print.rows[r] = new TextRow { textMesh = new TextMesh[4], textTransform = new Transform[4], textRenderer = new Renderer[4] };
             for (int m = 0; m < 4; m++)
             {
-                GameObject t = Child(go.transform, name + " row" + r + " mesh" + m, new Vector3(-3, 0, -0.3f * r));
+                GameObject t = Child(go.transform, name + " row" + r + " mesh" + m, new Vector3(-3, 0, 0) + rowStep * r);
                 print.rows[r].textMesh[m] = t.AddComponent<TextMesh>();
             }
         }
@@ -553,7 +555,11 @@ public static class Host
         Button(brain.nextButtonRoot, "next", new Vector3(0.8f, 0.5f, 0), UILayer, hit);
         brain.shopCancelAnchor = Child(brain.UITopRight, "shopCancel", new Vector3(0, 1, 0)).transform;
         Button(brain.shopCancelAnchor, "Cancel", new Vector3(-0.8f, -0.4f, 0), CancelLayer, hit);
-        brain.unitPurchaseAnchor = Child(camT, "unitPurchase", new Vector3(0, 0, 3.5f)).transform;
+        brain.unitPurchaseAnchor = Child(brain.UIBottomMid, "unitPurchase", new Vector3(0, 2.6f, 5.2f)).transform;
+        brain.unitPurchaseAnchor.localScale = Vector3.zero;
+        brain.descriptionWindowAnchor = Child(brain.UIBottomMid, "descriptionWindow", new Vector3(0, -2.2f, 0)).transform;
+        brain.bottomRightUIAnimator = Child(brain.UIBottomRight, "bottomRightUI", new Vector3(0, -1.7f, 0)).transform;
+        brain.topLeftUIAnimator = Child(brain.UITopLeft, "topLeftUI", new Vector3(0, 2.25f, 0)).transform;
         brain.unitPurchaseSlots = new UnitPurchaseSlot[12];
         for (int i = 0; i < 12; i++)
         {
@@ -571,7 +577,8 @@ public static class Host
         brain.cameraBorderHelper = Child(null, "cameraBorderHelper", Vector3.zero).transform;
         brain.grid = new Grid { row = new Row[10] };
         for (int r = 0; r < 10; r++) brain.grid.row[r] = new Row { column = new Tile[10] };
-        brain.dialogText = MakeTextPrint(brain.UIBottomMid, "dialogText");
+        brain.dialogText = MakeTextPrint(brain.descriptionWindowAnchor, "dialogText");
+        brain.dialogText.transform.localPosition = new Vector3(0, 0.9f, 0);
         brain.unitPreviews = unitPrefabs.Select(p => Preview(p)).ToArray();
         brain.soundPool = Child(brainObject.transform, "soundPool", Vector3.zero).AddComponent<SoundMachine>();
         Sounds(brain.soundPool);
@@ -647,13 +654,15 @@ public static class Host
             .Where(t => { Renderer r = t.GetComponent<Renderer>(); return r == null || r.enabled; })
             .Select(t => new { t, p = cam.WorldToScreenPoint(t.transform.position) })
             .Where(x => x.p.x >= 0 && x.p.y >= 0 && x.p.x <= Screen.width && x.p.y <= Screen.height && x.p.z >= 0)
-            .OrderByDescending(x => Math.Round(x.p.y / 8)).ThenBy(x => x.p.x);
+            .GroupBy(x => Math.Round(x.p.y / 8)).OrderByDescending(g => g.Key);
         string last = null;
-        foreach (var x in texts)
+        foreach (var row in texts)
         {
-            if (x.t.text == last) continue;   // a text and its shadow copy
-            last = x.t.text;
-            lines.Add("text: " + x.t.text);
+            // Pieces on one screen row read as one line; a text and its shadow copy once.
+            string line = string.Join("  ", row.OrderBy(x => x.p.x).Select(x => x.t.text.Trim()).Distinct());
+            if (line == last) continue;
+            last = line;
+            lines.Add("text: " + line);
         }
         if (Brain != null && Brain.grid != null && Brain.grid.row != null)
         {
