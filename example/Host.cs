@@ -450,6 +450,11 @@ public static class Host
         menu.lostFrontierTextRenderer = Child(null, "title", new Vector3(-1, 0, 2.5f)).AddComponent<MeshRenderer>();
         menu.lostFrontierText = menu.lostFrontierTextRenderer.transform;
         menu.lostFrontierText.gameObject.AddComponent<TextMesh>().text = "Title";
+        menu.purchaseSuccess = Child(mapPanel, "purchaseResult", new Vector3(0, 0, -1)).AddComponent<MeshRenderer>();
+        menu.purchaseSuccess.enabled = false;
+        menu.purchaseText = menu.purchaseSuccess.gameObject.AddComponent<TextMesh>();
+        menu.spinny2Renderer = Child(options, "restoreSpinner", Vector3.zero).AddComponent<MeshRenderer>();
+        menu.spinny2Renderer.enabled = false;
         Wire(menu, root);
 
         // The cloud plug-in's database and the store plug-in.
@@ -650,7 +655,7 @@ public static class Host
         lines.Add("scene: " + SceneManager.GetActiveScene().name);
         Camera cam = ActiveCamera;
         var texts = Engine.SceneObjects().Select(go => go.GetComponent<TextMesh>())
-            .Where(t => t != null && t.text != "" && t.text != "_" && t.gameObject.activeInHierarchy)
+            .Where(t => t != null && !string.IsNullOrEmpty(t.text) && t.text != "_" && t.gameObject.activeInHierarchy)
             .Where(t => { Renderer r = t.GetComponent<Renderer>(); return r == null || r.enabled; })
             .Select(t => new { t, p = cam.WorldToScreenPoint(t.transform.position) })
             .Where(x => x.p.x >= 0 && x.p.y >= 0 && x.p.x <= Screen.width && x.p.y <= Screen.height && x.p.z >= 0)

@@ -2,6 +2,7 @@
 // for the touchscreen and keyboard (see README).
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -23,7 +24,7 @@ public static class Program
                 if (w[0] == "quit") break;
                 Run(w);
             }
-            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+            catch (Exception e) { Console.WriteLine("error: " + e); }
         }
         return 0;
     }
@@ -52,8 +53,14 @@ public static class Program
             case "tile":
                 { var tt = Host.Brain.grid.row[int.Parse(w[1])].column[int.Parse(w[2])]; Console.WriteLine("moveCost " + tt.moveCost + " valid " + tt.validMoveTarget + " reach " + tt.reachable + " pure " + tt.pureDistance + " n " + (tt.north?"y":"n") + (tt.south?"y":"n") + (tt.east?"y":"n") + (tt.west?"y":"n")); }
                 break;
+            case "who":
+                foreach (var go in Engine.SceneObjects()) if (go.name.StartsWith(w[1]) && go.GetComponent<Collider>()) { var sp = Host.ActiveCamera.WorldToScreenPoint(go.transform.position); RaycastHit h; var ok = Physics.Raycast(Host.ActiveCamera.ScreenPointToRay(sp), out h, 10, ~0); Console.WriteLine(go.name + " world " + go.transform.position + " screen " + sp + " active " + go.activeInHierarchy + " hit " + (ok ? h.transform.name + " " + h.transform.position : "none")); }
+                break;
+            case "store":
+                Console.WriteLine("restoring " + Host.Store.restoring() + " boosters " + string.Join(",", Host.Store.boosters.Select(x => x.position.x)) + " enabled " + Host.Store.enabled + " started? ");
+                break;
             case "dbg":
-                var b = Host.Brain; var t = typeof(MotherBrain);
+                object b = Host.Brain ? (object)Host.Brain : Host.Menu; var t = b.GetType();
                 foreach (var n in w[1..]) { var f = t.GetField(n, System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.Public|System.Reflection.BindingFlags.NonPublic); Console.WriteLine(n + " = " + f?.GetValue(b)); }
                 break;
             case "screen": Console.WriteLine(Host.ScreenText()); break;
