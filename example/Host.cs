@@ -582,6 +582,8 @@ public static class Host
         brain.cameraBorderHelper = Child(null, "cameraBorderHelper", Vector3.zero).transform;
         brain.grid = new Grid { row = new Row[10] };
         for (int r = 0; r < 10; r++) brain.grid.row[r] = new Row { column = new Tile[10] };
+        brain.editorText = Child(brain.UITopLeft, "editorText", new Vector3(0.5f, -0.3f, 0)).AddComponent<TextMesh>();
+        brain.editorText.gameObject.AddComponent<MeshRenderer>().enabled = false;
         brain.dialogText = MakeTextPrint(brain.descriptionWindowAnchor, "dialogText");
         brain.dialogText.transform.localPosition = new Vector3(0, 0.9f, 0);
         brain.unitPreviews = unitPrefabs.Select(p => Preview(p)).ToArray();

@@ -59,9 +59,13 @@ namespace UnityEngine
             if (!pressed && mouseHeld[button]) mouseUp[button] = true;
             mouseHeld[button] = pressed;
         }
-        /// <summary>One finger on the screen at this point, or none (null).</summary>
+        /// <summary>
+        /// One finger on the screen at this point, or none (null). Like Unity's mouse simulation,
+        /// the finger also moves the mouse and holds its left button.
+        /// </summary>
         public static void SetTouch(Vector2? position)
         {
+            SetMouse(0, position != null);
             if (position == null) { touches.Clear(); return; }
             Touch t = new Touch { position = position.Value, phase = touches.Count == 0 ? TouchPhase.Began : TouchPhase.Moved };
             if (touches.Count > 0) t.deltaPosition = position.Value - touches[0].position;
