@@ -426,7 +426,7 @@ public partial class MotherBrain : MonoBehaviour
 
         }
         else {
-            // A step with dialog plays its sound twice, once here and once after printing.
+            // A step's sound plays once, as the step starts.
             if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].soundTrigger != -1))
             {
                 soundPool.Play(DB.cinematics[activeCinematic].steps[currentCinematicStep].soundTrigger);
@@ -437,10 +437,6 @@ public partial class MotherBrain : MonoBehaviour
             {
                 showDescriptionWindow = true;
                 dialogText.printText(DB.cinematics[activeCinematic].steps[currentCinematicStep].dialogString);
-                if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].soundTrigger != -1))
-                {
-                    soundPool.Play(DB.cinematics[activeCinematic].steps[currentCinematicStep].soundTrigger);
-                }
             }
             else {
                 if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.closeDialog)) {

@@ -68,7 +68,7 @@ public partial class MotherBrain : MonoBehaviour {
 							// could otherwise claim a lone cliff.
 							setTileArt("Cliff_Solo");
 						}
-						else if (tempTile.south && tempTile.south.terrain == TerrainType.cliffs && tempTile.north && tempTile.north.terrain != TerrainType.cliffs && tempTile.west && tempTile.west.terrain == TerrainType.cliffs && tempTile.east && tempTile.east.terrain == TerrainType.cliffs && tempTile.east.south && tempTile.east.south.terrain != TerrainType.cliffs) {
+						else if (tempTile.south && tempTile.south.terrain == TerrainType.cliffs && tempTile.north && tempTile.north.terrain != TerrainType.cliffs && tempTile.west && tempTile.west.terrain != TerrainType.cliffs && tempTile.east && tempTile.east.terrain == TerrainType.cliffs && tempTile.east.south && tempTile.east.south.terrain != TerrainType.cliffs) {
 							setTileArt("Cliff_Corner2_NW");
 						}
 						else if (tempTile.south && tempTile.south.terrain == TerrainType.cliffs && tempTile.north && tempTile.north.terrain != TerrainType.cliffs && tempTile.west && tempTile.west.terrain == TerrainType.cliffs && tempTile.east && tempTile.east.terrain != TerrainType.cliffs && tempTile.west.south && tempTile.west.south.terrain != TerrainType.cliffs) {

@@ -1256,30 +1256,30 @@ public class Unit : MonoBehaviour{
 	public float checkShielding(Unit whichUnit){
 		float tempBonus=1;
 		
-		if(whichUnit.myTile.north && whichUnit.myTile.north.unit && whichUnit.myTile.north.unit.neighborShielding<tempBonus && whichUnit.myTile.north.unit.faction==faction){
+		if(whichUnit.myTile.north && whichUnit.myTile.north.unit && whichUnit.myTile.north.unit.neighborShielding<tempBonus && whichUnit.myTile.north.unit.faction==whichUnit.faction){
 			tempBonus=whichUnit.myTile.north.unit.neighborShielding;
 		}
-		if(whichUnit.myTile.east && whichUnit.myTile.east.unit && whichUnit.myTile.east.unit.neighborShielding<tempBonus && whichUnit.myTile.east.unit.faction==faction){
+		if(whichUnit.myTile.east && whichUnit.myTile.east.unit && whichUnit.myTile.east.unit.neighborShielding<tempBonus && whichUnit.myTile.east.unit.faction==whichUnit.faction){
 			tempBonus=whichUnit.myTile.east.unit.neighborShielding;
 		}
-		if(whichUnit.myTile.west && whichUnit.myTile.west.unit && whichUnit.myTile.west.unit.neighborShielding<tempBonus && whichUnit.myTile.west.unit.faction==faction){
+		if(whichUnit.myTile.west && whichUnit.myTile.west.unit && whichUnit.myTile.west.unit.neighborShielding<tempBonus && whichUnit.myTile.west.unit.faction==whichUnit.faction){
 			tempBonus=whichUnit.myTile.west.unit.neighborShielding;
 		}
-		if(whichUnit.myTile.south && whichUnit.myTile.south.unit && whichUnit.myTile.south.unit.neighborShielding<tempBonus && whichUnit.myTile.south.unit.faction==faction){
+		if(whichUnit.myTile.south && whichUnit.myTile.south.unit && whichUnit.myTile.south.unit.neighborShielding<tempBonus && whichUnit.myTile.south.unit.faction==whichUnit.faction){
 			tempBonus=whichUnit.myTile.south.unit.neighborShielding;
 		}
-		if(motherBrain.structureShields[faction-1]!=1 && motherBrain.structureShields[faction-1]<tempBonus){
-			if(whichUnit.myTile.north && whichUnit.myTile.north.building && whichUnit.myTile.north.building.faction==faction){
-				tempBonus=motherBrain.structureShields[faction-1];
+		if(motherBrain.structureShields[whichUnit.faction-1]!=1 && motherBrain.structureShields[whichUnit.faction-1]<tempBonus){
+			if(whichUnit.myTile.north && whichUnit.myTile.north.building && whichUnit.myTile.north.building.faction==whichUnit.faction){
+				tempBonus=motherBrain.structureShields[whichUnit.faction-1];
 			}
-			if(whichUnit.myTile.east && whichUnit.myTile.east.building && whichUnit.myTile.east.building.faction==faction){
-				tempBonus=motherBrain.structureShields[faction-1];
+			if(whichUnit.myTile.east && whichUnit.myTile.east.building && whichUnit.myTile.east.building.faction==whichUnit.faction){
+				tempBonus=motherBrain.structureShields[whichUnit.faction-1];
 			}
-			if(whichUnit.myTile.west && whichUnit.myTile.west.building && whichUnit.myTile.west.building.faction==faction){
-				tempBonus=motherBrain.structureShields[faction-1];
+			if(whichUnit.myTile.west && whichUnit.myTile.west.building && whichUnit.myTile.west.building.faction==whichUnit.faction){
+				tempBonus=motherBrain.structureShields[whichUnit.faction-1];
 			}
-			if(whichUnit.myTile.south && whichUnit.myTile.south.building && whichUnit.myTile.south.building.faction==faction){
-				tempBonus=motherBrain.structureShields[faction-1];
+			if(whichUnit.myTile.south && whichUnit.myTile.south.building && whichUnit.myTile.south.building.faction==whichUnit.faction){
+				tempBonus=motherBrain.structureShields[whichUnit.faction-1];
 			}
 		}
 		return tempBonus;
@@ -1450,7 +1450,7 @@ public class Unit : MonoBehaviour{
 									bonusDamageAura+=DB.legends[whichLegend].perkList[i].effects[j].power;
 								}
 								else if(DB.legends[whichLegend].perkList[i].effects[j].buffType==BuffType.monsterArmor){
-									monsterArmor+=DB.legends[whichLegend].perkList[i].effects[j].power;
+									monsterArmor-=DB.legends[whichLegend].perkList[i].effects[j].power;
 								}
 								else if(DB.legends[whichLegend].perkList[i].effects[j].buffType==BuffType.graveyardCaptureBonus){
 									graveyardCaptureBonus+=DB.legends[whichLegend].perkList[i].effects[j].power;
