@@ -1,0 +1,177 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The battle's jobs (B2-B12), played by taps on the story, challenge and custom maps.
+public class BattleJobTests
+{
+    static MotherBrain Brain { get { return Host.Brain; } }
+    static Tile At(int row, int column) { return Brain.grid.row[row].column[column]; }
+    internal static void TapTile(int row, int column, float wait = 1) { Host.Tap(Host.ScreenPointOfTile(row, column)); Host.Frames(wait); }
+
+    /// <summary>The first story mission, at its briefing cinematic.</summary>
+    internal static void StoryBriefing()
+    {
+        MenuJobTests.PickHero("StoryMode");
+        MenuJobTests.Tap("mapNode");
+        for (int i = 0; i < 3; i++) { MenuJobTests.Middle(); Host.Frames(1); }
+        Host.Frames(3);
+    }
+
+    /// <summary>The first story mission, briefing done, faction 1 to move.</summary>
+    internal static void StoryBattle()
+    {
+        StoryBriefing();
+        for (int i = 0; i < 5; i++) { MenuJobTests.Middle(); Host.Frames(1); }
+        Host.Frames(2);
+    }
+
+    static void CustomBattle()
+    {
+        MenuJobTests.MainMenu();
+        MenuJobTests.Tap("Custom");
+        MenuJobTests.Tap("ContinueButton");
+        MenuJobTests.Tap("StartBattle", 6);
+    }
+
+    // B9: the briefing runs its dialog and tile actions and is advanced by taps.
+    [Fact]
+    public void BriefingCinematicAdvancesByTap()
+    {
+        StoryBriefing();
+        Assert.True(Brain.cinematicMode);
+        Assert.Contains("settlement", Host.ScreenText());
+        for (int i = 0; i < 5; i++) { MenuJobTests.Middle(); Host.Frames(1); }
+        Assert.False(Brain.cinematicMode);
+        Assert.Equal(new Vector2(6, 6), Brain.cinematicTiles[1]);
+    }
+
+    // B2 and B8: ending the turn runs the AI's turn (it buys and moves) and a new round starts
+    // with income paid.
+    [Fact]
+    public void EndTurnRunsTheAITurnAndANewRound()
+    {
+        CustomBattle();
+        int unitsBefore = GameObject.FindGameObjectsWithTag("Unit").Length;
+        MenuJobTests.Tap("Menu");
+        MenuJobTests.Tap("EndTurn", 20);
+        Assert.Equal(1, Brain.activeFaction);
+        Assert.Equal(2, Brain.currentRound);
+        Assert.Equal(500, Brain.money[0]);
+        Assert.True(GameObject.FindGameObjectsWithTag("Unit").Length > unitsBefore);
+        Assert.True(Brain.money[1] < 400);
+        Assert.Empty(Engine.errors);
+    }
+
+    // B3: a unit moves by path cost within its range; a tap elsewhere undoes the move; a tap
+    // beyond its reach does nothing.
+    [Fact]
+    public void MoveUndoAndOutOfReach()
+    {
+        StoryBattle();
+        TapTile(2, 2, 0.5f);
+        TapTile(9, 9, 0.5f);
+        Assert.Equal(UnitType.gunslinger, At(2, 2).unit.unitType);
+        TapTile(2, 2, 0.5f);
+        TapTile(2, 4, 2);
+        Assert.Equal(UnitType.gunslinger, At(2, 4).unit.unitType);
+        TapTile(0, 0, 1);
+        Assert.Equal(UnitType.gunslinger, At(2, 2).unit.unitType);
+        Assert.Null(At(2, 4).unit);
+    }
+
+    // B4: the attack preview shows a damage range, then combat takes the defender's health.
+    [Fact]
+    public void AttackPreviewThenCombat()
+    {
+        MenuJobTests.PickHero("Challenge");
+        MenuJobTests.Tap("mapNode", 4);
+        TapTile(1, 2);
+        TapTile(1, 3, 2);
+        TapTile(1, 4);
+        Assert.Matches("[0-9]+-[0-9]+", Host.ScreenText());
+        TapTile(1, 4, 5);
+        Assert.Null(At(1, 4).unit);
+        Assert.True(At(1, 3).unit.turnDone);
+    }
+
+    // B5: the doctor heals a wounded ally; the snake oil man oils an ally.
+    [Fact]
+    public void HealAndBuff()
+    {
+        StoryBattle();
+        TapTile(3, 2, 0.5f);
+        TapTile(2, 2);
+        TapTile(2, 2, 3);
+        Assert.InRange(At(2, 2).unit.health, 90, 102);
+        TapTile(3, 3, 0.5f);
+        TapTile(3, 2);
+        TapTile(3, 2, 3);
+        Assert.Equal(2, At(3, 2).unit.snakeOilTurns);
+        Assert.Equal(0.1f, At(3, 2).unit.snakeOilPower, 3);
+    }
+
+    // B6: a capture wears the building down; the engineer blasts a cliff into rubble.
+    [Fact]
+    public void CaptureAndDestroyCliff()
+    {
+        StoryBattle();
+        TapTile(2, 2, 0.5f);
+        TapTile(2, 4, 2);
+        TapTile(2, 5);
+        TapTile(2, 5, 4);
+        Assert.True(At(2, 5).building.health < 100);
+        TapTile(4, 2, 0.5f);
+        TapTile(4, 4, 2);
+        TapTile(4, 5);
+        TapTile(4, 5, 4);
+        Assert.Equal(TerrainType.rubble, At(4, 5).terrain);
+    }
+
+    // B7: recruiting previews on the first tap, buys on the second, and places the unit.
+    [Fact]
+    public void RecruitAndPlace()
+    {
+        StoryBattle();
+        TapTile(1, 1);
+        MenuJobTests.Tap("slot0", 0.5f);
+        Assert.Contains("Gunslinger", Host.ScreenText());
+        MenuJobTests.Tap("slot0");
+        TapTile(0, 1, 2);
+        Assert.Equal(300, Brain.money[0]);
+        Assert.Equal(UnitType.gunslinger, At(0, 1).unit.unitType);
+        Assert.Equal(1, At(0, 1).unit.faction);
+    }
+
+    // B10: surrendering twice is a defeat and the game goes back to the menu.
+    [Fact]
+    public void SurrenderIsADefeat()
+    {
+        StoryBattle();
+        MenuJobTests.Tap("Menu");
+        MenuJobTests.Tap("Surrender", 0.3f);
+        Assert.Equal("main", SceneManager.GetActiveScene().name);
+        MenuJobTests.Tap("Surrender", 6);
+        Assert.Equal("mainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, MenuJobTests.DB.legends[0].storyMissions[0].score);
+    }
+
+    // B12: the editor paints terrain and places units, and saves the map in loadMap's format.
+    [Fact]
+    public void EditorPaintsAndSavesTheMap()
+    {
+        SceneTests.Start(true);
+        Host.Frames(1);
+        Host.Key("e");
+        Host.Key("e");
+        TapTile(0, 0, 0.2f);
+        for (int i = 0; i < 3; i++) Host.Key("tab");
+        TapTile(0, 1, 0.5f);
+        Assert.Equal(TerrainType.cover, At(0, 0).terrain);
+        Assert.Equal(UnitType.gunslinger, At(0, 1).unit.unitType);
+        string[] sections = MenuJobTests.DB.editorMap.Split('*');
+        Assert.Equal('2', sections[0][0]);
+        Assert.Contains("0|1|0|1|100", sections[4]);
+    }
+}
