@@ -157,8 +157,21 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>A blank placeholder of the kind the path names: music is a clip, portraits a texture.</summary>
+        static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        /// <summary>
+        /// A blank placeholder of the kind the path names (music is a clip, portraits a texture,
+        /// anything else a prefab); like Unity, the same path gives the same object.
+        /// </summary>
         public static Object Load(string path)
+        {
+            Object o;
+            if (loaded.TryGetValue(path, out o) && o) return o;
+            loaded[path] = o = Make(path);
+            return o;
+        }
+
+        static Object Make(string path)
         {
             Object o;
             if (path.StartsWith("Music")) o = new AudioClip();
