@@ -61,6 +61,7 @@ public class BattleJobTests
         Assert.Equal(500, Brain.money[0]);
         Assert.True(GameObject.FindGameObjectsWithTag("Unit").Length > unitsBefore);
         Assert.True(Brain.money[1] < 400);
+        Assert.False(Brain.day);
         Assert.Empty(Engine.errors);
     }
 
