@@ -430,6 +430,8 @@ public static class Host
         Button(options, "RestoreIAP", new Vector3(-1.5f, 0, -1.2f), UILayer, hit);
         Button(options, "iCloud", new Vector3(1.5f, 0, -1.2f), UILayer, hit);
         Button(options, "Cancel", new Vector3(-3.6f, 0, -2.8f), UILayer, hit);
+        GameObject printout = Child(options, "cloudPrintout", new Vector3(0, 0, -2.2f));
+        printout.AddComponent<AndroidCloudPrintout>().myTextMesh = printout.AddComponent<TextMesh>();
         menu.volumeText = new TextMesh[4];
         for (int i = 0; i < 4; i++) menu.volumeText[i] = Child(options, i < 2 ? "musicVolume" : "soundVolume", new Vector3(0, -0.1f * (i % 2), i < 2 ? 1 : 0)).AddComponent<TextMesh>();
 
