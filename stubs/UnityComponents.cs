@@ -24,7 +24,6 @@ namespace UnityEngine
     }
     public class Sprite : Object { }
     public class AudioClip : Object { public float length = 1f; }
-    public class Font : Object { }
 
     [Serializable]
     public class Material : Object
@@ -39,7 +38,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
         [SerializeField] Material sharedMat;
         [NonSerialized] Material ownMat;
         // Like Unity, reading .material gives this renderer its own copy of the shared one.
@@ -53,7 +51,6 @@ namespace UnityEngine
             set { ownMat = value; sharedMat = value; }
         }
         public Material sharedMaterial { get { return ownMat ?? sharedMat; } set { sharedMat = value; ownMat = null; } }
-        public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
         // A unit quad scaled by the transform; a text is 0.1 wide per character.
         public Bounds bounds
         {
@@ -62,7 +59,7 @@ namespace UnityEngine
                 Vector3 s = transform.lossyScale;
                 TextMesh text = GetComponent<TextMesh>();
                 Vector3 centre = transform.position;
-                if (text != null) { s.x *= text.text.Length * text.characterSize * 0.1f; centre.x += s.x * 0.5f; }
+                if (text != null) { s.x *= text.text.Length * 0.1f; centre.x += s.x * 0.5f; }
                 return new Bounds(centre, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
             }
         }
@@ -78,7 +75,6 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public float characterSize = 1f;
     }
 
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
@@ -88,10 +84,8 @@ namespace UnityEngine
         public AnimatorCullingMode cullingMode;
         /// <summary>What it was last told to play (state only).</summary>
         public string playing;
-        public Dictionary<string, float> floats = new Dictionary<string, float>();
         public void Play(string state) { playing = state; }
         public void Play(string state, int layer, float normalizedTime) { playing = state; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
     }
 
     public class AudioSource : Behaviour
@@ -105,7 +99,6 @@ namespace UnityEngine
         [NonSerialized] public AudioClip lastOneShot;
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { lastOneShot = c; }
         public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
     }
     public class AudioListener : Behaviour { public static float volume = 1f; }
@@ -186,7 +179,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
@@ -207,26 +199,13 @@ namespace UnityEngine
             }
             return hit.collider != null;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
     }
 
     // Orthographic projection from the transform: the view is 2 * orthographicSize high.
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Engine.Live())
-                    if (go.tag == "MainCamera" && go.activeInHierarchy) { Camera c = go.GetComponent<Camera>(); if (c != null) return c; }
-                return null;
-            }
-        }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {

@@ -43,16 +43,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
         public static void Destroy(Object obj) { if (!Dead(obj)) Engine.toDestroy.Add(obj); }
-        public static void DestroyImmediate(Object obj) { if (!Dead(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             Transform t = Cloner.TransformOf(obj);
             if (t != null) t.root.gameObject.keptAcrossScenes = true;
-        }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.Live()) foreach (Component c in go.components) if (c is T) return (T)(Object)c;
-            return null;
         }
     }
 
@@ -109,13 +103,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public T[] GetComponentsInChildren<T>() where T : class
-        {
-            List<T> found = new List<T>();
-            Engine.Walk(myTransform, t => { foreach (Component c in t.gameObject.components) if (c is T && !c.destroyed) found.Add(c as T); });
-            return found.ToArray();
-        }
-        public T GetComponentInChildren<T>() where T : class { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : null; }
 
         public static GameObject Find(string name)
         {
@@ -126,7 +113,6 @@ namespace UnityEngine
         {
             return Engine.Live().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         /// <summary>Calls the named method on every MonoBehaviour of this object that has it.</summary>
         public void SendMessage(string methodName, object value = null)
@@ -155,15 +141,12 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() where T : class { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponentsInChildren<T>() where T : class { return owner.GetComponentsInChildren<T>(); }
-        public T GetComponentInChildren<T>() where T : class { return owner.GetComponentInChildren<T>(); }
     }
 
     public class Behaviour : Component
     {
         [NonSerialized] bool isEnabled = true;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-        public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -248,8 +231,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Transform Find(string path)
         {
@@ -276,11 +257,8 @@ namespace UnityEngine
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
             set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -289,16 +267,8 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-        public void Translate(Vector3 v) { localPosition += v; }
         public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void LookAt(Vector3 target)
-        {
-            Vector3 d = (target - position).normalized;
-            float yaw = (float)(Math.Atan2(d.x, d.z) * 180 / Math.PI);
-            float pitch = (float)(-Math.Asin(Mathf.Clamp(d.y, -1, 1)) * 180 / Math.PI);
-            rotation = Quaternion.Euler(pitch, yaw, 0);
-        }
     }
 
     // Copies an object with its children and components for Instantiate: serialized fields are
@@ -529,10 +499,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of the given real length in seconds.</summary>
         public static void Frame(float seconds)
         {
-            Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             foreach (MonoBehaviour m in Running()) if (!m.started && !m.destroyed) { m.started = true; Call(m, "Start"); }
             foreach (MonoBehaviour m in Running()) if (m.started && !m.destroyed) Call(m, "Update");
             foreach (GameObject go in Live())

@@ -11,26 +11,20 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float unscaledDeltaTime;
         public static float timeScale = 1f;
         public static float time;
-        public static int frameCount;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int fingerId;
     }
 
     public enum KeyCode { None, Escape, Tab, LeftShift, Space, Return }
 
     public static class Input
     {
-        static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+        static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>();
         static bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         static List<Touch> touches = new List<Touch>();
         public static Vector3 mousePosition;
@@ -43,7 +37,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) { return held.Contains(Name(k)); }
         public static bool GetKeyDown(string k) { return down.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(Name(k)); }
-        public static bool GetKeyUp(string k) { return up.Contains(k); }
         public static bool GetMouseButton(int b) { return mouseHeld[b]; }
         public static bool GetMouseButtonDown(int b) { return mouseDown[b]; }
         public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
@@ -52,7 +45,7 @@ namespace UnityEngine
 
         // The host's side.
         public static void PressKey(string k) { held.Add(k); down.Add(k); }
-        public static void ReleaseKey(string k) { if (held.Remove(k)) up.Add(k); }
+        public static void ReleaseKey(string k) { held.Remove(k); }
         public static void SetMouse(int button, bool pressed)
         {
             if (pressed && !mouseHeld[button]) mouseDown[button] = true;
@@ -67,17 +60,14 @@ namespace UnityEngine
         {
             SetMouse(0, position != null);
             if (position == null) { touches.Clear(); return; }
-            Touch t = new Touch { position = position.Value, phase = touches.Count == 0 ? TouchPhase.Began : TouchPhase.Moved };
-            if (touches.Count > 0) t.deltaPosition = position.Value - touches[0].position;
             touches.Clear();
-            touches.Add(t);
+            touches.Add(new Touch { position = position.Value });
             mousePosition = position.Value;
         }
         internal static void EndFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
-            for (int i = 0; i < touches.Count; i++) { Touch t = touches[i]; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touches[i] = t; }
         }
         internal static void Clear() { held.Clear(); EndFrame(); touches.Clear(); mouseHeld = new bool[3]; }
     }
@@ -102,7 +92,6 @@ namespace UnityEngine
     {
         public static Action<string> output = s => Console.WriteLine(s);
         public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         public static void LogException(Exception e)
         {
@@ -135,7 +124,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static void DeleteKey(string key) { Values().Remove(key); }
-        public static void DeleteAll() { Values().Clear(); }
         public static void SetString(string key, string value) { Values()[key] = value; }
         public static void SetInt(string key, int value) { Values()[key] = value.ToString(); }
         public static void SetFloat(string key, float value) { Values()[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
@@ -223,15 +211,13 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok }
     // Records the event; nothing is sent.
     public static class Analytics
     {
         public static List<KeyValuePair<string, IDictionary<string, object>>> events = new List<KeyValuePair<string, IDictionary<string, object>>>();
-        public static AnalyticsResult CustomEvent(string name, IDictionary<string, object> data)
+        public static void CustomEvent(string name, IDictionary<string, object> data)
         {
             events.Add(new KeyValuePair<string, IDictionary<string, object>>(name, data));
-            return AnalyticsResult.Ok;
         }
     }
 }
