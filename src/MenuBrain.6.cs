@@ -296,9 +296,6 @@ public virtual  IEnumerator hitLegend(){
 }
 public virtual  void Main () {
 }
-}
-
-public partial class MenuBrain : MonoBehaviour{
 /// <summary>
 /// Builds the custom game preview once: one tile per grid cell at local (column, 0, row) under
 /// customMapParent. Neighbours are linked in a second pass, once every tile exists.
