@@ -66,7 +66,7 @@ public static class Host
 
     static readonly HashSet<Type> Made = new HashSet<Type> { typeof(Transform), typeof(Renderer), typeof(MeshRenderer), typeof(SpriteRenderer),
         typeof(TextMesh), typeof(Animator), typeof(AudioSource), typeof(ParticleSystem), typeof(Collider), typeof(BoxCollider),
-        typeof(Effect), typeof(TextPrint), typeof(MyButton), typeof(AttackAnimation), typeof(DialogWindow), typeof(TileAnimationInfo) };
+        typeof(Effect), typeof(TextPrint), typeof(MyButton), typeof(AttackAnimation), typeof(TileAnimationInfo) };
     static readonly HashSet<string> Unset = new HashSet<string> { "Unit.targetMapNode", "MotherBrain.endTurnHelper", "Effect.backupEffect" };
     static readonly Dictionary<string, int> Sizes = new Dictionary<string, int>
     {
@@ -87,8 +87,7 @@ public static class Host
         {"TextPrint.textColors", 2}, {"TextRow.textMesh", 4}, {"TextRow.textTransform", 4}, {"TextRow.textRenderer", 4},
         {"CustomGameLegendSlot.iconRenderers", 3}, {"CustomGameLegendSlot.playerSprites", 2}, {"CustomGameLegendSlot.teamSprites", 4},
         {"CustomGameLegendSlot.powerSprites", 2}, {"AttackAnimation.myAnimator", 1}, {"AttackAnimation.renderers", 1}, {"AttackAnimation.flippers", 1},
-        {"AttackAnimation.colorSets", 5}, {"SpriteSet.sprites", 1}, {"DialogWindow.parchmentTransform", 9}, {"DialogWindow.parchmentRenderer", 9},
-        {"DialogWindow.poleTransform", 2}, {"DialogWindow.poleRenderer", 1}, {"DialogWindow.longWoodTransform", 6}, {"DialogWindow.longWoodRenderer", 6},
+        {"AttackAnimation.colorSets", 5}, {"SpriteSet.sprites", 1},
         {"TileAnimationInfo.waterAnimations", 1}, {"MotherBrain.objectiveStars", 3}, {"MotherBrain.bonusStars", 3}, {"MotherBrain.cashRenderers", 4},
         {"MotherBrain.cashText", 4}, {"MotherBrain.damageNumberRenderers", 3}, {"MotherBrain.damageNumbersText", 2}, {"MotherBrain.damagePreviewBackdrops", 2},
         {"MotherBrain.damagePreviewText", 3}, {"MotherBrain.healingNumbersText", 2}, {"MotherBrain.infoPanelSnakeOilArrow", 2}, {"MotherBrain.priceMaterials", 2},
@@ -519,6 +518,9 @@ public static class Host
         MotherBrain brain = brainObject.AddComponent<MotherBrain>();
         Brain = brain;
         Overwrite(brain, "MotherBrain");
+        // The scene's victory rules, each one for its map.
+        foreach (var rule in scenes["ChangeVictoryCondition"])
+            JsonUtility.FromJsonOverwrite(rule.ToString(), new GameObject("ChangeVictoryCondition").AddComponent<ChangeVictoryCondition>());
         brain.editorMode = EditorMode;
         brain.cameraLens = cam;
         brain.cameraTransform = cam.transform;
@@ -588,10 +590,27 @@ public static class Host
         brain.editorText.gameObject.AddComponent<MeshRenderer>().enabled = false;
         brain.dialogText = MakeTextPrint(brain.descriptionWindowAnchor, "dialogText");
         brain.dialogText.transform.localPosition = new Vector3(0, 0.9f, 0);
+        // The parchment frame around the dialog text: blank pieces, corners 0 and 8 around its rows.
+        GameObject frame = Child(brain.descriptionWindowAnchor, "dialogWindow", Vector3.zero);
+        DialogWindow window = frame.AddComponent<DialogWindow>();
+        window.groupParent = frame.transform;
+        window.parchmentRenderer = Pieces(frame.transform, "parchment", 9);
+        window.parchmentTransform = window.parchmentRenderer.Select(r => r.transform).ToArray();
+        window.parchmentTransform[0].localPosition = new Vector3(-4, 1.5f, 0.1f);
+        window.parchmentTransform[8].localPosition = new Vector3(3, 0, 0.1f);
+        window.poleRenderer = Pieces(frame.transform, "pole", 2);
+        window.poleTransform = window.poleRenderer.Select(r => r.transform).ToArray();
+        window.longWoodRenderer = Pieces(frame.transform, "longWood", 6);
+        window.longWoodTransform = window.longWoodRenderer.Select(r => r.transform).ToArray();
         brain.unitPreviews = unitPrefabs.Select(p => Preview(p)).ToArray();
         brain.soundPool = Child(brainObject.transform, "soundPool", Vector3.zero).AddComponent<SoundMachine>();
         Sounds(brain.soundPool);
         Wire(brain, brainObject.transform);
+    }
+
+    static SpriteRenderer[] Pieces(Transform parent, string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Child(parent, name + i, Vector3.zero).AddComponent<SpriteRenderer>()).ToArray();
     }
 
     // ---------------------------------------------------------------- frames and input

@@ -145,6 +145,42 @@ public class BattleJobTests
         Assert.Equal(1, At(0, 1).unit.faction);
     }
 
+    /// <summary>The first challenge mission of the hero a swipe brings up.</summary>
+    static void ChallengeOf(string swipe)
+    {
+        MenuJobTests.MainMenu();
+        MenuJobTests.Tap("Challenge");
+        MenuJobTests.Tap(swipe);
+        MenuJobTests.Tap("Select", 2);
+        MenuJobTests.Tap("mapNode", 4);
+    }
+
+    static void Beat(int faction)
+    {
+        foreach (Unit u in Brain.masterUnitArray.Where(u => u && u.faction == faction).ToArray()) Brain.StartCoroutine(u.die(null));
+        Host.Frames(1);
+    }
+
+    // B10: the scene's ChangeVictoryCondition sets its map's rule: McGraw's mission needs every
+    // other faction beaten, Romanov's only factions 2 and 4 while the allied 3 stands.
+    [Fact]
+    public void MapVictoryRulesNameTheFactionsToBeat()
+    {
+        ChallengeOf("SwipeLeft");
+        Assert.Equal(VictoryCondition.defeatAll, MenuJobTests.DB.victoryCondition);
+        Beat(2);
+        Beat(3);
+        Assert.False(Brain.victory);
+        Beat(4);
+        Assert.True(Brain.victory);
+        ChallengeOf("SwipeRight");
+        Beat(2);
+        Assert.False(Brain.victory);
+        Beat(4);
+        Assert.True(Brain.victory);
+        Assert.Equal(PlayerStatus.AI, Brain.players[2]);
+    }
+
     // B10: surrendering twice is a defeat and the game goes back to the menu.
     [Fact]
     public void SurrenderIsADefeat()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared parts: sound and music (S2), the typing text printer (S3).
+// Shared parts: sound and music (S2), the typing text printer (S3), the dialog frame (S4).
 public class SharedTests
 {
     // S2: the sound pool plays through the brain's speakers; the faction's hero brings its music.
@@ -34,5 +34,22 @@ public class SharedTests
         Assert.Same(print.textColors[1], print.rows[0].textRenderer[1].sharedMaterial);
         Assert.Same(print.textColors[0], print.rows[0].textRenderer[2].sharedMaterial);
         Assert.False(print.enabled);
+    }
+
+    // S4: the dialog's frame is laid out between its corners every frame; the top middle piece
+    // (unit wide) stretches over the gap and follows a moved corner.
+    [Fact]
+    public void DialogWindowStretchesTheFrameBetweenItsCorners()
+    {
+        SceneTests.Start(true);
+        Host.Frames(0.2f);
+        Transform[] piece = GameObject.Find("dialogWindow").GetComponent<DialogWindow>().parchmentTransform;
+        Assert.Equal(piece[0].position.x + 1, piece[1].position.x, 3);
+        Assert.Equal(piece[0].position.z - 1, piece[3].position.z, 3);
+        Assert.Equal(6, piece[1].localScale.x, 3);
+        piece[8].position += new Vector3(1, 0, 0);
+        Host.Frames(0.1f);
+        Assert.Equal(7, piece[1].localScale.x, 3);
+        Assert.Equal(piece[8].position.x, piece[2].position.x, 3);
     }
 }
