@@ -252,6 +252,7 @@ public static class Host
             buildingPrefabs[i] = Prefab(go);
         }
         GameObject doodad = new GameObject("doodad dust_large");
+        doodad.tag = "Doodad";
         doodad.layer = DoodadLayer;
         doodad.AddComponent<SpriteRenderer>();
         doodad.AddComponent<BoxCollider>().size = new Vector3(1, 0.001f, 1);
@@ -514,7 +515,8 @@ public static class Host
     static void BuildBattle()
     {
         Camera cam = MakeCamera("cameraLens", new Vector3(5, 10, 5));
-        GameObject brainObject = new GameObject("MOTHERBRAIN");
+        // The brain rides on the camera, so the placeholder texts wired under it stay in view.
+        GameObject brainObject = Child(cam.transform, "MOTHERBRAIN", new Vector3(0, 0, 3));
         MotherBrain brain = brainObject.AddComponent<MotherBrain>();
         Brain = brain;
         Overwrite(brain, "MotherBrain");
@@ -581,8 +583,9 @@ public static class Host
         Button(brain.unitPurchaseAnchor, "absorb", new Vector3(0, 0, 0.2f), AbsorbLayer, new Vector3(6.5f, 0.1f, 2.4f));
         brain.worldBorderSW = Child(null, "worldBorderSW", Vector3.zero).transform;
         brain.worldBorderNE = Child(null, "worldBorderNE", new Vector3(9.5f, 0, 9.5f)).transform;
-        brain.viewBorderSW = Child(null, "viewBorderSW", Vector3.zero).transform;
-        brain.viewBorderNE = Child(null, "viewBorderNE", Vector3.zero).transform;
+        // The view's corner markers move with the camera, as the clamp in cameraAnimation expects.
+        brain.viewBorderSW = Child(cam.transform, "viewBorderSW", Vector3.zero).transform;
+        brain.viewBorderNE = Child(cam.transform, "viewBorderNE", Vector3.zero).transform;
         brain.cameraBorderHelper = Child(null, "cameraBorderHelper", Vector3.zero).transform;
         brain.grid = new Grid { row = new Row[10] };
         for (int r = 0; r < 10; r++) brain.grid.row[r] = new Row { column = new Tile[10] };

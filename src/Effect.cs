@@ -36,13 +36,14 @@ public class Effect : UnityEngine.MonoBehaviour
     }
     
     /// <summary>
-    /// Animators run for 0.2 s before being disabled, letting them apply their first pose.
+    /// Animators run for 0.2 s before being disabled, letting them apply their first pose; an
+    /// effect played by then keeps them running.
     /// </summary>
     public virtual System.Collections.IEnumerator disableAnimators()
     {
         yield return new UnityEngine.WaitForSeconds(0.2f);
         int i=0;
-        while(i<animators.Length)
+        while(i<animators.Length&&!this.enabled)
         {
             animators[i].enabled=false;
             i++;

@@ -35,10 +35,10 @@ public partial class MotherBrain : MonoBehaviour
 					//is there a sum bonus active
 					if(unit.priorityInfo.adjustments[j].totalUnitCountLessThan > 0 && unitCount < unit.priorityInfo.adjustments[j].totalUnitCountLessThan )
 					{
-						// The adjustment is added inside the scan of masterUnitArray, so it is
-						// applied once for each occupied slot that passes the test, not once per
-						// rule.
+						// The test does not depend on the scanned unit, so the adjustment is
+						// added once per rule and the scan stops.
 						priceLists[activeFaction-1].priority[i] = priceLists[activeFaction-1].priority[i] + unit.priorityInfo.adjustments[j].adjustment;
+						break;
 					}
 					//we know we don't have a sum bonus so lets dial into the interesting cases
 					else{

@@ -42,8 +42,8 @@ public partial class MotherBrain : MonoBehaviour {
         // Heal Units from Graveyard
         for(int b = 0; b < units.Length; b++) {
             myUnit = units[b].GetComponent<Unit>();
-			// This checks the faction of the adjacent graveyard, not the unit's own faction.
-			if(myUnit && myUnit.health < 100 && graveyardHeals[activeFaction-1] > 0) {
+			// Only units of the active faction are healed, by an adjacent graveyard it owns.
+			if(myUnit && myUnit.health < 100 && myUnit.faction == activeFaction && graveyardHeals[activeFaction-1] > 0) {
 				
                 bool onGraveyard = false;
 				tempTile = null;

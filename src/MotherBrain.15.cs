@@ -232,10 +232,10 @@ public partial class MotherBrain : MonoBehaviour
             
             bool defenseSwap = false;
             // Ambush check. When the defender passes its chance roll and could legally hit back,
-            // the two units trade roles so the defender strikes first. Range(0, 101) draws 0 to
+            // the two units trade roles so the defender strikes first. Range(1, 101) draws 1 to
             // 100 inclusive, so a hamedoChance of 100 always fires. Everything below until the
             // swap back uses the swapped roles.
-            if (defender.hamedoChance > 0 && UnityEngine.Random.Range(0, 101) <= defender.hamedoChance && defender.canCounter && attacker.isCounterable && validTarget(defender, attacker))
+            if (defender.hamedoChance > 0 && UnityEngine.Random.Range(1, 101) <= defender.hamedoChance && defender.canCounter && attacker.isCounterable && validTarget(defender, attacker))
             {
                 defender.calculateDamage(attacker, false);
                 Unit swap = attacker;

@@ -262,6 +262,7 @@ public partial class MotherBrain : MonoBehaviour{
 					updateCinematicTileLabels(true);
 				}
 			}
+			StartCoroutine(saveMap());
 		} else if(Input.GetKeyDown("7")){
 			if (paintMode == PaintMode.cinematicTiles){
 				ray = cameraLens.ScreenPointToRay (Input.mousePosition);
@@ -275,6 +276,7 @@ public partial class MotherBrain : MonoBehaviour{
 					updateCinematicTileLabels(true);
 				}
 			}
+			StartCoroutine(saveMap());
 		} else if(Input.GetKeyDown("8")){
 			if (paintMode == PaintMode.cinematicTiles){
 				ray = cameraLens.ScreenPointToRay (Input.mousePosition);
@@ -288,6 +290,7 @@ public partial class MotherBrain : MonoBehaviour{
 					updateCinematicTileLabels(true);
 				}
 			}
+			StartCoroutine(saveMap());
 		} else if(Input.GetKeyDown("9")){
 			if (paintMode == PaintMode.cinematicTiles){
 				ray = cameraLens.ScreenPointToRay (Input.mousePosition);
@@ -301,6 +304,7 @@ public partial class MotherBrain : MonoBehaviour{
 					updateCinematicTileLabels(true);
 				}
 			}
+			StartCoroutine(saveMap());
 		} else if(Input.GetKeyDown("0")){
 			if (paintMode == PaintMode.cinematicTiles){
 				ray = cameraLens.ScreenPointToRay (Input.mousePosition);
@@ -314,6 +318,7 @@ public partial class MotherBrain : MonoBehaviour{
 					updateCinematicTileLabels(true);
 				}
 			}
+			StartCoroutine(saveMap());
 		} else if(Input.GetKeyDown("[") && !Input.GetKey(KeyCode.LeftShift)){
 			ray = cameraLens.ScreenPointToRay (Input.mousePosition);
 			if(Physics.Raycast(ray, out hit, 10, tileMask)){

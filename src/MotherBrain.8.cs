@@ -384,11 +384,11 @@ public partial class MotherBrain : MonoBehaviour
 			}
 			combatTutorial = true;
 			showBottomRight = false;
-			// Random.Range(0, 101) with ints returns 0..100, so a chance of 100 always fires. The
-			// guard on hamedoChance being above 0 keeps a chance of 0 from firing on a roll of 0.
+			// Random.Range(1, 101) with ints returns 1..100, so a chance of 100 always fires and a
+			// chance of 25 fires on 25 of the 100 rolls.
 			// When it fires, the defender strikes first by swapping the two roles for the rest of
 			// the exchange.
-			if ((defender.hamedoChance > 0) && ((UnityEngine.Random.Range(0, 101) <= defender.hamedoChance) && (defender.canCounter && (attacker.isCounterable && (validTarget(defender, attacker)))))) {
+			if ((defender.hamedoChance > 0) && ((UnityEngine.Random.Range(1, 101) <= defender.hamedoChance) && (defender.canCounter && (attacker.isCounterable && (validTarget(defender, attacker)))))) {
 				// The swapped attacker's damage must be computed before the swap, so that
 				// minPotential and maxPotential belong to the unit that will strike.
 				defender.calculateDamage (attacker, false);

@@ -668,9 +668,9 @@ public partial class MotherBrain : MonoBehaviour
     /// <summary>
     /// Floods outward from bestTarget's tile to find a walkable tile within attackRange x..y of it.
     /// A farther tile wins if its moveCost is within moveThreshold of the current best. So does a
-    /// tile with a better defence bonus under the same slack. Otherwise a strictly cheaper tile
-    /// wins when the defence bonus is no worse. bestTile stays null if no tile fits within the
-    /// given passes. bestTarget must be set.
+    /// tile with a better defence bonus (a lower share of the damage, as calculateDamage applies
+    /// it) under the same slack. Otherwise a strictly cheaper tile wins. bestTile stays null if no
+    /// tile fits within the given passes. bestTarget must be set.
     /// </summary>
     public virtual void AIFindBestAttackPosition(int iterations, int moveThreshold) {
         bestTile = null;
@@ -772,8 +772,8 @@ public partial class MotherBrain : MonoBehaviour
 
     /// <summary>
     /// Same flood from bestCapture, but only tiles adjacent to it (pureDistance 1) qualify. A
-    /// better defence bonus at no greater moveCost wins, and so does a strictly cheaper tile with
-    /// no worse defence. bestCapture must be set.
+    /// better (lower) defence bonus at no greater moveCost wins, and so does any strictly cheaper
+    /// tile. bestCapture must be set.
     /// </summary>
     public virtual void AIFindBestCapturePosition(int iterations) {
         bestTile = null;

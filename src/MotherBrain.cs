@@ -254,7 +254,7 @@ public partial class MotherBrain : MonoBehaviour
         }
         else
         {
-            if (Input.GetKeyDown("v"))
+            if (Input.GetKeyDown("v") && !this.victoryScreenEnabled)
             {
                 this.victory = true;
                 this.victoryScreenEnabled = true;

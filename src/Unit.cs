@@ -489,23 +489,24 @@ public class Unit : MonoBehaviour{
 	/// </summary>
 	public Tile truncatePath(){
 		Tile myTempTile=null;
-		int deathIndex=-1;
+		int deathIndex=-2;
 		int lastPathStep=0;
 		// Every step whose moveCost exceeds movementRange is cleared. The stop point starts as the
-		// step before the first such step, or as the last non-null step if none exceed the range.
+		// step before the first such step (-1, no stop point, when the first step is beyond the
+		// range), or as the last non-null step if none exceed the range (-2 until then).
 		for(int i=0; i<animationPath.Length; i++){
 			if(animationPath[i]){
 				lastPathStep=i;
 			}
 			if(animationPath[i] && animationPath[i].moveCost>movementRange){
-				if(deathIndex==-1){
+				if(deathIndex==-2){
 					deathIndex=i-1;
 				}
 				animationPath[i]=null;
 			}
 		}
 
-		if(deathIndex==-1){
+		if(deathIndex==-2){
 			deathIndex=lastPathStep;
 		}
 
@@ -882,7 +883,7 @@ public class Unit : MonoBehaviour{
 				motherBrain.soundPool.Play(6);
 			}
 			// The tile is released only if it still points at this unit. tempTile stays null
-			// otherwise, and the parachute and raise steps below read it.
+			// otherwise, and the parachute and raise steps below are then skipped.
 			if(myTile && myTile.unit==this){
 				tempTile= myTile;
 				myTile.unit=null; 
@@ -894,7 +895,7 @@ public class Unit : MonoBehaviour{
 			yield return new WaitForSeconds(.08f);
 			// Parachutes spawn unitPrefabs[0] for the same faction on the freed tile, unless that
 			// tile is cliffs or water.
-			if(parachutes && tempTile.terrain!=TerrainType.cliffs && tempTile.terrain!=TerrainType.water){
+			if(parachutes && tempTile && tempTile.terrain!=TerrainType.cliffs && tempTile.terrain!=TerrainType.water){
 				
 				GameObject go;
 					
@@ -941,6 +942,7 @@ public class Unit : MonoBehaviour{
 			// shows both.
 			Destroy(gameObject);
 			yield return new WaitForSeconds(.2f);
+			if(tempTile){
 			GameObject go;
 			
 			go =( GameObject )Instantiate(motherBrain.unitPrefabs[(int)whichUnitTypeToRaise]);
@@ -954,6 +956,7 @@ public class Unit : MonoBehaviour{
 			tempUnit.updateFactionArt();
 			
 			go.transform.position=tempTile.myTransform.position;
+			}
 		}
 		yield return new WaitForSeconds(.1f);
 		motherBrain.UpdateMasterUnitArray();

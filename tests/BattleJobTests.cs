@@ -72,7 +72,7 @@ public class BattleJobTests
     {
         StoryBattle();
         TapTile(2, 2, 0.5f);
-        TapTile(9, 9, 0.5f);
+        TapTile(5, 9, 0.5f);
         Assert.Equal(UnitType.gunslinger, At(2, 2).unit.unitType);
         TapTile(2, 2, 0.5f);
         TapTile(2, 4, 2);
@@ -82,19 +82,92 @@ public class BattleJobTests
         Assert.Null(At(2, 4).unit);
     }
 
-    // B4: the attack preview shows a damage range, then combat takes the defender's health.
-    [Fact]
-    public void AttackPreviewThenCombat()
+    /// <summary>The first challenge mission, Johnny moved beside the wounded ghoul on cover.</summary>
+    static void JohnnyBesideTheGhoul()
     {
         MenuJobTests.PickHero("Challenge");
         MenuJobTests.Tap("mapNode", 4);
         TapTile(1, 2);
         TapTile(1, 3, 2);
+    }
+
+    // B4: the attack preview shows a damage range, then combat takes the defender's health.
+    [Fact]
+    public void AttackPreviewThenCombat()
+    {
+        JohnnyBesideTheGhoul();
         TapTile(1, 4);
         Assert.Matches("[0-9]+-[0-9]+", Host.ScreenText());
         TapTile(1, 4, 5);
         Assert.Null(At(1, 4).unit);
         Assert.True(At(1, 3).unit.turnDone);
+    }
+
+    // B4: damage falls with the victim's cover and a monster armour perk against a monster; a unit
+    // of the attacker's side beside the victim does not shield it.
+    [Fact]
+    public void DamageFallsWithCoverAndArmourNotWithTheAttackersShield()
+    {
+        JohnnyBesideTheGhoul();
+        Unit johnny = At(1, 3).unit, ghoul = At(1, 4).unit;
+        johnny.calculateDamage(ghoul, false);
+        int onCover = johnny.maxPotential;
+        At(1, 4).terrain = TerrainType.desert;
+        johnny.calculateDamage(ghoul, false);
+        Assert.True(onCover < johnny.maxPotential);
+        int inTheOpen = johnny.maxPotential;
+        johnny.neighborShielding = 0.5f;
+        johnny.calculateDamage(ghoul, false);
+        Assert.Equal(inTheOpen, johnny.maxPotential);
+        ghoul.health = 100;
+        ghoul.calculateDamage(johnny, false);
+        int unarmoured = ghoul.maxPotential;
+        MenuJobTests.DB.legends[0].perkList = new[] { new Perk { unlocked = true, effects = new[] { new PerkEffect { effectAllUnits = true, buffType = BuffType.monsterArmor, power = 0.5f } } } };
+        johnny.applyPerks(0, false);
+        ghoul.calculateDamage(johnny, false);
+        Assert.True(ghoul.maxPotential < unarmoured);
+    }
+
+    static void Place(Unit unit, int row, int column)
+    {
+        unit.myTile.unit = null;
+        unit.myTile = At(row, column);
+        At(row, column).unit = unit;
+    }
+
+    // B2: at upkeep a graveyard heals the wounded units of its owner beside it, not its enemies.
+    [Fact]
+    public void GraveyardHealsOnlyItsOwnersUnits()
+    {
+        MenuJobTests.PickHero("Challenge");
+        MenuJobTests.Tap("mapNode", 4);
+        Unit ghoul = At(1, 4).unit, rifleman = At(2, 1).unit;
+        Place(ghoul, 8, 7);
+        Place(rifleman, 8, 9);
+        rifleman.health = 50;
+        Brain.graveyardHeals[1] = 20;
+        Brain.activeFaction = 2;
+        Brain.StartCoroutine(Brain.doUpkeep());
+        Host.Frames(1);
+        Assert.Equal(30, ghoul.health);
+        Assert.Equal(50, rifleman.health);
+    }
+
+    // B8: an AI buy rule for a small army adds its bonus once, however many units stand on the board.
+    [Fact]
+    public void AIBuyBonusCountsOncePerRule()
+    {
+        CustomBattle();
+        Unit gunslinger = Brain.unitPrefabs[0].GetComponent<Unit>();
+        PriorityAdjustment[] shipped = gunslinger.priorityInfo.adjustments;
+        gunslinger.priorityInfo.adjustments = new[] { new PriorityAdjustment { totalUnitCountLessThan = 20, adjustment = 7 } };
+        try
+        {
+            Brain.activeFaction = 2;
+            Brain.AIPurchaseUnits();
+            Assert.Equal(gunslinger.priorityInfo.basePriority + 7, Brain.priceLists[1].priority[0]);
+        }
+        finally { gunslinger.priorityInfo.adjustments = shipped; }
     }
 
     // B5: the doctor heals a wounded ally; the snake oil man oils an ally.
@@ -181,7 +254,8 @@ public class BattleJobTests
         Assert.Equal(PlayerStatus.AI, Brain.players[2]);
     }
 
-    // B10: surrendering twice is a defeat and the game goes back to the menu.
+    // B10: surrendering twice is a defeat, which the victory key does not turn into a win, and
+    // the game goes back to the menu.
     [Fact]
     public void SurrenderIsADefeat()
     {
@@ -189,12 +263,15 @@ public class BattleJobTests
         MenuJobTests.Tap("Menu");
         MenuJobTests.Tap("Surrender", 0.3f);
         Assert.Equal("main", SceneManager.GetActiveScene().name);
-        MenuJobTests.Tap("Surrender", 6);
+        MenuJobTests.Tap("Surrender", 0.5f);
+        Host.Key("v");
+        Host.Frames(6);
         Assert.Equal("mainMenu", SceneManager.GetActiveScene().name);
         Assert.Equal(0, MenuJobTests.DB.legends[0].storyMissions[0].score);
     }
 
-    // B12: the editor paints terrain and places units, and saves the map in loadMap's format.
+    // B12: the editor paints terrain, draws cliff art by the neighbours, places a doodad and
+    // units, marks a cinematic tile, and saves the map in loadMap's format.
     [Fact]
     public void EditorPaintsAndSavesTheMap()
     {
@@ -203,12 +280,24 @@ public class BattleJobTests
         Host.Key("e");
         Host.Key("e");
         TapTile(0, 0, 0.2f);
-        for (int i = 0; i < 3; i++) Host.Key("tab");
+        Host.Key("e");
+        Host.Key("e");
+        foreach (int[] t in new[] { new[] { 3, 3 }, new[] { 2, 3 }, new[] { 3, 2 }, new[] { 3, 4 }, new[] { 2, 2 } }) TapTile(t[0], t[1], 0.2f);
+        Host.Key("tab");
+        TapTile(5, 5, 0.5f);
+        for (int i = 0; i < 2; i++) Host.Key("tab");
         TapTile(0, 1, 0.5f);
+        Host.Key("tab");
+        Host.Key("6");
+        Host.Frames(0.2f);
         Assert.Equal(TerrainType.cover, At(0, 0).terrain);
         Assert.Equal(UnitType.gunslinger, At(0, 1).unit.unitType);
+        // Cliffs west, east and south-west with open ground north and south-east: no north-west corner.
+        Assert.DoesNotContain("Corner2_NW", At(3, 3).myArt.name);
         string[] sections = MenuJobTests.DB.editorMap.Split('*');
         Assert.Equal('2', sections[0][0]);
+        Assert.StartsWith("0|", sections[2]);
         Assert.Contains("0|1|0|1|100", sections[4]);
+        Assert.Contains("6|0|1", sections[6]);
     }
 }

@@ -2,7 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared parts: sound and music (S2), the typing text printer (S3), the dialog frame (S4).
+// Shared parts: sound and music (S2), the typing text printer (S3), the dialog frame and
+// effects (S4).
 public class SharedTests
 {
     // S2: the sound pool plays through the brain's speakers; the faction's hero brings its music.
@@ -51,5 +52,17 @@ public class SharedTests
         Host.Frames(0.1f);
         Assert.Equal(7, piece[1].localScale.x, 3);
         Assert.Equal(piece[8].position.x, piece[2].position.x, 3);
+    }
+
+    // S4: an effect played as soon as it is made keeps its animators running past the first pose.
+    [Fact]
+    public void EffectPlayedAtOnceKeepsItsAnimatorsRunning()
+    {
+        SceneTests.Start(true);
+        Host.Frames(0.2f);
+        Effect effect = Object.Instantiate(Host.Brain.globalEffects[12]);
+        effect.Play(Vector3.zero);
+        Host.Frames(0.3f);
+        Assert.True(effect.animators[0].enabled);
     }
 }
