@@ -776,7 +776,7 @@ public partial class MotherBrain : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator heal ( Unit attacker ,  Unit defender ,  bool AItriggered )
 	{
-		return new ac(attacker, defender, AItriggered, this).GetEnumerator();
+		return new HealCoroutine(attacker, defender, AItriggered, this).GetEnumerator();
 	}
 
 	public virtual IEnumerator healAtOwnCost ( Unit attacker ,  Unit defender ,  bool AItriggered )
@@ -900,6 +900,6 @@ public partial class MotherBrain : MonoBehaviour
 	
 	public virtual IEnumerator buff ( Unit attacker ,  Unit defender ,  bool AItriggered )
 	{
-		return new ae(attacker, defender, AItriggered, this).GetEnumerator();
+		return new BuffCoroutine(attacker, defender, AItriggered, this).GetEnumerator();
 	}
 }

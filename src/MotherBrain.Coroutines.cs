@@ -10,7 +10,7 @@ using UnityScript.Lang;
 
 public partial class MotherBrain : MonoBehaviour
 {
-	internal sealed partial class ac : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed partial class HealCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Unit attacker;
 
@@ -20,7 +20,7 @@ public partial class MotherBrain : MonoBehaviour
 
 		internal MotherBrain brain;
 
-		public ac(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+		public HealCoroutine(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
 		{
 			this.attacker = attacker;
 			this.defender = defender;
@@ -30,31 +30,31 @@ public partial class MotherBrain : MonoBehaviour
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ad(attacker, defender, aiTriggered, brain);
+			return new Enumerator(attacker, defender, aiTriggered, brain);
 		}
 
-		internal sealed partial class ad : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed partial class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
-			internal int go;
+			internal int facingIndex;
 
-			internal int gp;
+			internal int animatorIndex;
 
-			internal int gq;
+			internal int healAmount;
 
-			internal Unit gr;
+			internal Unit attacker;
 
-			internal Unit gs;
+			internal Unit defender;
 
-			internal bool gt;
+			internal bool aiTriggered;
 
-			internal MotherBrain gu;
+			internal MotherBrain brain;
 
-			public ad(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+			public Enumerator(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
 			{
-				gr = attacker;
-				gs = defender;
-				gt = AItriggered;
-				gu = self_;
+				this.attacker = attacker;
+				this.defender = defender;
+				aiTriggered = AItriggered;
+				brain = self_;
 			}
 
 			/// <summary>
@@ -67,155 +67,155 @@ public partial class MotherBrain : MonoBehaviour
 				switch (_state)
 				{
 				default:
-					gu.showBottomRight = false;
-					gu.hitEffectPosition = gs.myTransform.position + new Vector3(0f, 3.2f, 0f);
-					if (gt)
+					brain.showBottomRight = false;
+					brain.hitEffectPosition = defender.myTransform.position + new Vector3(0f, 3.2f, 0f);
+					if (aiTriggered)
 					{
-						gu.cameraCenter(gr.myTransform.position);
-						gr.calculateHealing(gs);
+						brain.cameraCenter(attacker.myTransform.position);
+						attacker.calculateHealing(defender);
 					}
-					gu.combatInProgress = true;
-					gu.undoAvailable = false;
-					gu.clearSteps();
-					gu.assistTextEffect.Stop();
-					gu.damagePreviewWindow.position = new Vector3(-10f, 0f, -10f);
-					gr.popUp();
-					for (go = 0; go < gr.facings.Length; go++)
+					brain.combatInProgress = true;
+					brain.undoAvailable = false;
+					brain.clearSteps();
+					brain.assistTextEffect.Stop();
+					brain.damagePreviewWindow.position = new Vector3(-10f, 0f, -10f);
+					attacker.popUp();
+					for (facingIndex = 0; facingIndex < attacker.facings.Length; facingIndex++)
 					{
-						for (gp = 0; gp < gr.facings[go].animator.Length; gp++)
+						for (animatorIndex = 0; animatorIndex < attacker.facings[facingIndex].animator.Length; animatorIndex++)
 						{
-							gr.facings[go].animator[gp].speed = 2f;
+							attacker.facings[facingIndex].animator[animatorIndex].speed = 2f;
 						}
 					}
 					// Facing picks the quadrant of the target relative to the healer: within 45
 					// degrees of +Z faces north, within 135 degrees splits east or west by x,
 					// anything beyond 135 faces south.
-					if (!(Vector3.Angle(gs.myTransform.position - gr.myTransform.position, new Vector3(0f, 0f, 1f)) > 45f))
+					if (!(Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0f, 0f, 1f)) > 45f))
 					{
-						gr.jiggle("assistN");
-						gr.facingDirection = FacingDirection.north;
+						attacker.jiggle("assistN");
+						attacker.facingDirection = FacingDirection.north;
 					}
-					else if (!(Vector3.Angle(gs.myTransform.position - gr.myTransform.position, new Vector3(0f, 0f, 1f)) > 135f) && !(gs.myTransform.position.x <= gr.myTransform.position.x))
+					else if (!(Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0f, 0f, 1f)) > 135f) && !(defender.myTransform.position.x <= attacker.myTransform.position.x))
 					{
-						gr.jiggle("assistE");
-						gr.facingDirection = FacingDirection.east;
+						attacker.jiggle("assistE");
+						attacker.facingDirection = FacingDirection.east;
 					}
-					else if (!(Vector3.Angle(gs.myTransform.position - gr.myTransform.position, new Vector3(0f, 0f, 1f)) > 135f) && !(gs.myTransform.position.x >= gr.myTransform.position.x))
+					else if (!(Vector3.Angle(defender.myTransform.position - attacker.myTransform.position, new Vector3(0f, 0f, 1f)) > 135f) && !(defender.myTransform.position.x >= attacker.myTransform.position.x))
 					{
-						gr.jiggle("assistW");
-						gr.facingDirection = FacingDirection.west;
+						attacker.jiggle("assistW");
+						attacker.facingDirection = FacingDirection.west;
 					}
 					else
 					{
-						gr.jiggle("assistS");
-						gr.facingDirection = FacingDirection.south;
+						attacker.jiggle("assistS");
+						attacker.facingDirection = FacingDirection.south;
 					}
-					gr.updateFacingArt();
+					attacker.updateFacingArt();
 					return Yield(2, new WaitForSeconds(0.2f));
 				case 1:
 					return false;
 				case 2:
-					if (gs.isMechanical)
+					if (defender.isMechanical)
 					{
-						gu.soundPool.Play(37);
+						brain.soundPool.Play(37);
 					}
 					else
 					{
-						gu.soundPool.Play(9);
+						brain.soundPool.Play(9);
 					}
-					gu.globalEffects[12].Play(gs.myTransform.position);
+					brain.globalEffects[12].Play(defender.myTransform.position);
 					return Yield(3, new WaitForSeconds(0.1f));
 				case 3:
-					gs.jiggle("pulse");
+					defender.jiggle("pulse");
 					// The max bound is made inclusive with +1 because the int Range excludes its
 					// upper limit; for example, minPotential 20 and maxPotential 30 gives a heal
 					// of 20 to 30.
-					gq = UnityEngine.Random.Range(gr.minPotential, gr.maxPotential + 1);
+					healAmount = UnityEngine.Random.Range(attacker.minPotential, attacker.maxPotential + 1);
 					// Range(1, 101) gives 1..100, so instantHealChance reads as a percent; on
 					// success the heal is whatever brings health to exactly 100, so it is zero or
 					// negative when health is already 100 or more.
-					if (gr.instantHealChance > 0 && UnityEngine.Random.Range(1, 101) <= gr.instantHealChance)
+					if (attacker.instantHealChance > 0 && UnityEngine.Random.Range(1, 101) <= attacker.instantHealChance)
 					{
-						gq = 100 - gs.health;
+						healAmount = 100 - defender.health;
 					}
 					// Health is not clamped here; a rolled heal can push it above 100.
-					gs.health += gq;
-					gs.updateHealthBar();
-					if (gr.snakeOilOnHeal)
+					defender.health += healAmount;
+					defender.updateHealthBar();
+					if (attacker.snakeOilOnHeal)
 					{
 						// The movement bonus is added only when oil is newly applied, which is
 						// when snakeOilTurns is 0, so re-oiling an oiled unit does not stack it.
-						if (gs.snakeOilTurns == 0 && gs.bonusMovementWhileOiled > 0)
+						if (defender.snakeOilTurns == 0 && defender.bonusMovementWhileOiled > 0)
 						{
-							gs.movementRange += gs.bonusMovementWhileOiled;
+							defender.movementRange += defender.bonusMovementWhileOiled;
 						}
-						gs.snakeOilTurns = gr.snakeOilBaseTurns;
-						gs.snakeOilPower = gr.snakeOilBasePower;
+						defender.snakeOilTurns = attacker.snakeOilBaseTurns;
+						defender.snakeOilPower = attacker.snakeOilBasePower;
 					}
-					if (!(gr.bonusSelfHeal <= 0))
+					if (!(attacker.bonusSelfHeal <= 0))
 					{
 						// The self heal is a fraction of the heal given, truncated toward zero;
 						// for example, a heal of 15 with bonusSelfHeal 0.5 adds 7.
-						gr.health = (int)(gr.health + (float)gq * gr.bonusSelfHeal);
-						gr.updateHealthBar();
+						attacker.health = (int)(attacker.health + (float)healAmount * attacker.bonusSelfHeal);
+						attacker.updateHealthBar();
 					}
 					// Both text entries get the same number.
-					gu.healingNumbersText[0].text = gq.ToString();
-					gu.healingNumbersText[1].text = gq.ToString();
-					gu.healingNumbers.Play(gs.myTransform.position);
+					brain.healingNumbersText[0].text = healAmount.ToString();
+					brain.healingNumbersText[1].text = healAmount.ToString();
+					brain.healingNumbers.Play(defender.myTransform.position);
 					return Yield(4, new WaitForSeconds(0.5f));
 				case 4:
-					gr.popDown();
+					attacker.popDown();
 					// Animator speed goes back to 1 to undo the doubled speed set before the
 					// assist.
-					for (go = 0; go < gr.facings.Length; go++)
+					for (facingIndex = 0; facingIndex < attacker.facings.Length; facingIndex++)
 					{
-						for (gp = 0; gp < gr.facings[go].animator.Length; gp++)
+						for (animatorIndex = 0; animatorIndex < attacker.facings[facingIndex].animator.Length; animatorIndex++)
 						{
-							gr.facings[go].animator[gp].speed = 1f;
+							attacker.facings[facingIndex].animator[animatorIndex].speed = 1f;
 						}
 					}
-					gu.combatInProgress = false;
+					brain.combatInProgress = false;
 					// Units are checked with Unity's bool conversion because one may have been
 					// destroyed during the yields.
-					if ((bool)gr)
+					if ((bool)attacker)
 					{
-						gr.facingDirection = gr.restingFacing;
-						gr.updateFacingArt();
+						attacker.facingDirection = attacker.restingFacing;
+						attacker.updateFacingArt();
 						// A valentine unit with bonus turns spends them here: it loses its assist
 						// and healer abilities and keeps its turn, rather than being marked done
 						// and frozen.
-						if (gr.valentine && gr.bonusTurns > 0)
+						if (attacker.valentine && attacker.bonusTurns > 0)
 						{
-							gr.canAssistHumans = false;
-							gr.healer = false;
-							gr.bonusTurns = 0;
+							attacker.canAssistHumans = false;
+							attacker.healer = false;
+							attacker.bonusTurns = 0;
 						}
 						else
 						{
-							gr.turnDone = true;
-							gu.StartCoroutine_Auto(gr.freeze(0f));
+							attacker.turnDone = true;
+							brain.StartCoroutine_Auto(attacker.freeze(0f));
 						}
 					}
-					if ((bool)gs)
+					if ((bool)defender)
 					{
-						gs.facingDirection = gs.restingFacing;
-						gs.updateFacingArt();
+						defender.facingDirection = defender.restingFacing;
+						defender.updateFacingArt();
 					}
-					if (gt)
+					if (aiTriggered)
 					{
-						gu.selectedUnit = null;
+						brain.selectedUnit = null;
 						// nextUnitDelay is raised to at least 0.35 seconds and is never lowered.
-						if (!(gu.nextUnitDelay >= 0.35f))
+						if (!(brain.nextUnitDelay >= 0.35f))
 						{
-							gu.nextUnitDelay = 0.35f;
+							brain.nextUnitDelay = 0.35f;
 						}
 					}
 					else
 					{
 						// When the player triggers the action, the count of units still able to
 						// act is refreshed instead of clearing the selection.
-						gu.updateAvailableUnitCount();
+						brain.updateAvailableUnitCount();
 					}
 					YieldDefault(1);
 					return false;
@@ -225,7 +225,7 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ae : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class BuffCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Unit attacker;
 
@@ -235,7 +235,7 @@ public partial class MotherBrain : MonoBehaviour
 
 		internal MotherBrain brain;
 
-		public ae(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+		public BuffCoroutine(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
 		{
 			this.attacker = attacker;
 			this.defender = defender;
@@ -245,11 +245,11 @@ public partial class MotherBrain : MonoBehaviour
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new af(attacker, defender, aiTriggered, brain);
+			return new Enumerator(attacker, defender, aiTriggered, brain);
 		}
 
 		[System.Serializable]
-		internal sealed class af : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal int facingIndex;
 
@@ -263,7 +263,7 @@ public partial class MotherBrain : MonoBehaviour
 
 			internal MotherBrain brain;
 
-			public af(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
+			public Enumerator(Unit attacker, Unit defender, bool AItriggered, MotherBrain self_)
 			{
 				this.attacker = attacker;
 				this.defender = defender;
@@ -384,26 +384,26 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ag : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class FinalizePurchaseCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MotherBrain brain;
 
-		public ag(MotherBrain self_)
+		public FinalizePurchaseCoroutine(MotherBrain self_)
 		{
 			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ah(brain);
+			return new Enumerator(brain);
 		}
 
 		[System.Serializable]
-		internal sealed class ah : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MotherBrain brain;
 
-			public ah(MotherBrain self_)
+			public Enumerator(MotherBrain self_)
 			{
 				brain = self_;
 			}
@@ -445,7 +445,7 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ai : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class FinalizeAIPurchaseCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Unit unit;
 
@@ -453,7 +453,7 @@ public partial class MotherBrain : MonoBehaviour
 
 		internal MotherBrain brain;
 
-		public ai(Unit theUnit, Tile tileToWalkTo, MotherBrain self_)
+		public FinalizeAIPurchaseCoroutine(Unit theUnit, Tile tileToWalkTo, MotherBrain self_)
 		{
 			unit = theUnit;
 			this.tileToWalkTo = tileToWalkTo;
@@ -462,11 +462,11 @@ public partial class MotherBrain : MonoBehaviour
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new aj(unit, tileToWalkTo, brain);
+			return new Enumerator(unit, tileToWalkTo, brain);
 		}
 
 		[System.Serializable]
-		internal sealed class aj : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal Unit unit;
 
@@ -474,7 +474,7 @@ public partial class MotherBrain : MonoBehaviour
 
 			internal MotherBrain brain;
 
-			public aj(Unit theUnit, Tile tileToWalkTo, MotherBrain self_)
+			public Enumerator(Unit theUnit, Tile tileToWalkTo, MotherBrain self_)
 			{
 				unit = theUnit;
 				this.tileToWalkTo = tileToWalkTo;
@@ -501,13 +501,13 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ak : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class OpenUnitPurchaseUICoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Building building;
 
 		internal MotherBrain brain;
 
-		public ak(Building whichBuilding, MotherBrain self_)
+		public OpenUnitPurchaseUICoroutine(Building whichBuilding, MotherBrain self_)
 		{
 			building = whichBuilding;
 			brain = self_;
@@ -515,11 +515,11 @@ public partial class MotherBrain : MonoBehaviour
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new al(building, brain);
+			return new Enumerator(building, brain);
 		}
 
 		[System.Serializable]
-		internal sealed class al : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal int slotCount;
 
@@ -537,7 +537,7 @@ public partial class MotherBrain : MonoBehaviour
 
 			internal MotherBrain brain;
 
-			public al(Building whichBuilding, MotherBrain self_)
+			public Enumerator(Building whichBuilding, MotherBrain self_)
 			{
 				building = whichBuilding;
 				brain = self_;
@@ -641,26 +641,26 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class am : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class CloseUnitPurchaseUICoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MotherBrain brain;
 
-		public am(MotherBrain self_)
+		public CloseUnitPurchaseUICoroutine(MotherBrain self_)
 		{
 			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new an(brain);
+			return new Enumerator(brain);
 		}
 
 		[System.Serializable]
-		internal sealed class an : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MotherBrain brain;
 
-			public an(MotherBrain self_)
+			public Enumerator(MotherBrain self_)
 			{
 				brain = self_;
 			}
@@ -694,26 +694,26 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ao : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class HitEndTurnCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MotherBrain brain;
 
-		public ao(MotherBrain self_)
+		public HitEndTurnCoroutine(MotherBrain self_)
 		{
 			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ap(brain);
+			return new Enumerator(brain);
 		}
 
 		[System.Serializable]
-		internal sealed class ap : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MotherBrain brain;
 
-			public ap(MotherBrain self_)
+			public Enumerator(MotherBrain self_)
 			{
 				brain = self_;
 			}
@@ -742,26 +742,26 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class aq : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class HitSaveAndExitCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MotherBrain brain;
 
-		public aq(MotherBrain self_)
+		public HitSaveAndExitCoroutine(MotherBrain self_)
 		{
 			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ar(brain);
+			return new Enumerator(brain);
 		}
 
 		[System.Serializable]
-		internal sealed class ar : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MotherBrain brain;
 
-			public ar(MotherBrain self_)
+			public Enumerator(MotherBrain self_)
 			{
 				brain = self_;
 			}
@@ -807,26 +807,26 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class at : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class HitSurrenderCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal MotherBrain brain;
 
-		public at(MotherBrain self_)
+		public HitSurrenderCoroutine(MotherBrain self_)
 		{
 			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new au(brain);
+			return new Enumerator(brain);
 		}
 
 		[System.Serializable]
-		internal sealed class au : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal MotherBrain brain;
 
-			public au(MotherBrain self_)
+			public Enumerator(MotherBrain self_)
 			{
 				brain = self_;
 			}
@@ -868,106 +868,42 @@ public partial class MotherBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed partial class av : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed partial class VictoryScreenCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
-		internal bool ir;
+		internal bool win;
 
-		internal MotherBrain it;
+		internal MotherBrain brain;
 
-		public av(bool win, MotherBrain self_)
+		public VictoryScreenCoroutine(bool win, MotherBrain self_)
 		{
-			ir = win;
-			it = self_;
+			win = win;
+			brain = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new aw(ir, it);
+			return new Enumerator(win, brain);
 		}
 
 		[System.Serializable]
-		internal sealed partial class aw : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed partial class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
-			internal int iu;
+			internal int starCount;
 
-			internal int iv;
+			internal int xpGain;
 
-			internal Dictionary<string, object> iw;
+			internal Dictionary<string, object> analyticsData;
 
-			internal int ix;
+			internal AudioClip resultMusic;
 
-			internal string iy;
+			internal bool win;
 
-			internal AudioClip iz;
+			internal MotherBrain brain;
 
-			internal int ja;
-
-			internal Vector3 jb;
-
-			internal int jc;
-
-			internal Vector3 jd;
-
-			internal int je;
-
-			internal Vector3 jf;
-
-			internal int jg;
-
-			internal Vector3 jh;
-
-			internal int ji;
-
-			internal Vector3 jj;
-
-			internal int jk;
-
-			internal Vector3 jl;
-
-			internal float jm;
-
-			internal Vector3 jn;
-
-			internal float jo;
-
-			internal Vector3 jp;
-
-			internal float jq;
-
-			internal Vector3 jr;
-
-			internal int js;
-
-			internal Vector3 jt;
-
-			internal float ju;
-
-			internal Vector3 jv;
-
-			internal float jw;
-
-			internal Vector3 jx;
-
-			internal float jy;
-
-			internal Vector3 jz;
-
-			internal float ka;
-
-			internal Vector3 kb;
-
-			internal int kc;
-
-			internal Vector3 kd;
-
-			internal bool ke;
-
-			internal MotherBrain kf;
-
-			public aw(bool win, MotherBrain self_)
+			public Enumerator(bool win, MotherBrain self_)
 			{
-				ke = win;
-				kf = self_;
+				win = win;
+				brain = self_;
 			}
 		}
 	}

@@ -647,7 +647,7 @@ public partial class MotherBrain : MonoBehaviour
 	// set variables that bring up the unit purchase ui and fill in relevant info
 	public virtual IEnumerator openUnitPurchaseUI(Building whichBuilding)
 	{
-		return new ak(whichBuilding, this).GetEnumerator();
+		return new OpenUnitPurchaseUICoroutine(whichBuilding, this).GetEnumerator();
 	}
 	
 	// basically a full-purpose fixup function for this system. Releases unitPreviews and

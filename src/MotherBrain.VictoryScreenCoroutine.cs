@@ -1,8 +1,8 @@
 public partial class MotherBrain : UnityEngine.MonoBehaviour
 {
-    internal sealed partial class av : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+    internal sealed partial class VictoryScreenCoroutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
-        internal sealed partial class aw : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+        internal sealed partial class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
         {
             /// <summary>
             /// Coroutine body for the end-of-match screen, resumed once per yield; each case number
@@ -18,68 +18,68 @@ public partial class MotherBrain : UnityEngine.MonoBehaviour
                     case 0:
                     {
                         int achievementSlot=0;
-                        // ke is true on a win; story chapter and challenge chapter use -1 for "not
-                        // active", and a story chapter takes precedence over a challenge.
-                        if(kf.DB.activeStoryChapter!=-1&&ke)
+                        // Story chapter and challenge chapter use -1 for "not active", and a story
+                        // chapter takes precedence over a challenge.
+                        if(brain.DB.activeStoryChapter!=-1&&win)
                         {
-                            if(kf.DB.activeStoryChapter==3)
+                            if(brain.DB.activeStoryChapter==3)
                             {
-                                kf.DB.unlockLegend=3;
+                                brain.DB.unlockLegend=3;
                             }
-                            else if(kf.DB.activeStoryChapter==5)
+                            else if(brain.DB.activeStoryChapter==5)
                             {
-                                kf.DB.unlockLegend=5;
+                                brain.DB.unlockLegend=5;
                             }
-                            else if(kf.DB.activeStoryChapter==7)
+                            else if(brain.DB.activeStoryChapter==7)
                             {
-                                kf.DB.unlockLegend=4;
+                                brain.DB.unlockLegend=4;
                             }
-                            else if(kf.DB.activeStoryChapter==17)
+                            else if(brain.DB.activeStoryChapter==17)
                             {
-                                kf.DB.unlockLegend=6;
+                                brain.DB.unlockLegend=6;
                             }
-                            else if(kf.DB.activeStoryChapter==18)
+                            else if(brain.DB.activeStoryChapter==18)
                             {
-                                kf.DB.unlockLegend=7;
+                                brain.DB.unlockLegend=7;
                             }
-                            else if(kf.DB.activeStoryChapter==24)
+                            else if(brain.DB.activeStoryChapter==24)
                             {
-                                kf.DB.unlockLegend=8;
+                                brain.DB.unlockLegend=8;
                                 // The PlayerPrefs key makes the thanks-for-playing flag fire only
                                 // on the first ever clear of chapter 24, not on replays.
                                 if(!UnityEngine.PlayerPrefs.HasKey("storyvictory"))
                                 {
                                     UnityEngine.PlayerPrefs.SetInt("storyvictory", 1);
-                                    kf.DB.thanksforplaying=true;
+                                    brain.DB.thanksforplaying=true;
                                 }
                                 
                             }
                             
                             // Chapter 24 sets both a legend unlock above and achievement slot 5
                             // here, so both chains must keep their 24 branch.
-                            if(kf.DB.activeStoryChapter==1)
+                            if(brain.DB.activeStoryChapter==1)
                             {
                                 achievementSlot=1;
                             }
-                            else if(kf.DB.activeStoryChapter==10)
+                            else if(brain.DB.activeStoryChapter==10)
                             {
                                 achievementSlot=2;
                             }
-                            else if(kf.DB.activeStoryChapter==14)
+                            else if(brain.DB.activeStoryChapter==14)
                             {
                                 achievementSlot=3;
                             }
-                            else if(kf.DB.activeStoryChapter==21)
+                            else if(brain.DB.activeStoryChapter==21)
                             {
                                 achievementSlot=4;
                             }
-                            else if(kf.DB.activeStoryChapter==24)
+                            else if(brain.DB.activeStoryChapter==24)
                             {
                                 achievementSlot=5;
                             }
                             
                         }
-                        else if(kf.DB.activeChallengeChapter!=-1&&ke)
+                        else if(brain.DB.activeChallengeChapter!=-1&&win)
                         {
                             achievementSlot=6;
                         }
@@ -88,18 +88,18 @@ public partial class MotherBrain : UnityEngine.MonoBehaviour
                         // achievementCommunication transform; 0 leaves it untouched.
                         if(achievementSlot>0)
                         {
-                            UnityEngine.Vector3 achievementPosition=kf.achievementCommunication.position;
+                            UnityEngine.Vector3 achievementPosition=brain.achievementCommunication.position;
                             achievementPosition.x=achievementSlot;
-                            kf.achievementCommunication.position=achievementPosition;
+                            brain.achievementCommunication.position=achievementPosition;
                         }
                         
                         // Any finished match, won or lost, drops the matching suspended save so it
                         // cannot be resumed afterwards.
-                        if(kf.DB.activeStoryChapter!=-1)
+                        if(brain.DB.activeStoryChapter!=-1)
                         {
                             UnityEngine.PlayerPrefs.DeleteKey("SuspendStory");
                         }
-                        else if(kf.DB.activeChallengeChapter!=-1)
+                        else if(brain.DB.activeChallengeChapter!=-1)
                         {
                             UnityEngine.PlayerPrefs.DeleteKey("SuspendChallenge");
                         }
@@ -108,121 +108,115 @@ public partial class MotherBrain : UnityEngine.MonoBehaviour
                             UnityEngine.PlayerPrefs.DeleteKey("SuspendCustom");
                         }
                         
-                        // iu is the star count (0 to 3) and iv the experience gained; both are
-                        // read by later steps, so they must be set before the first yield.
-                        iu=0;
-                        iv=0;
-                        if(ke)
+                        // The star count (0 to 3) and the experience gained are read by later steps,
+                        // so both must be set before the first yield.
+                        starCount=0;
+                        xpGain=0;
+                        if(win)
                         {
-                            if(kf.DB.activeStoryChapter!=-1||kf.DB.activeChallengeChapter!=-1)
+                            if(brain.DB.activeStoryChapter!=-1||brain.DB.activeChallengeChapter!=-1)
                             {
                                 // A win in story or challenge gives one star, plus one for staying
                                 // within allowed deaths and one for staying within allowed turns,
                                 // e.g. 2 deaths of 3 allowed in 12 of 10 turns gives 2 stars.
-                                iu=1;
-                                if(kf.deathsByPlayer<=kf.DB.maps[kf.DB.levelToLoad].allowedDeaths)
+                                starCount=1;
+                                if(brain.deathsByPlayer<=brain.DB.maps[brain.DB.levelToLoad].allowedDeaths)
                                 {
-                                    iu++;
+                                    starCount++;
                                 }
                                 
-                                if(kf.currentRound<=kf.DB.maps[kf.DB.levelToLoad].allowedTurns)
+                                if(brain.currentRound<=brain.DB.maps[brain.DB.levelToLoad].allowedTurns)
                                 {
-                                    iu++;
+                                    starCount++;
                                 }
                                 
                             }
                             
                         }
                         
-                        if(kf.DB.activeStoryChapter!=-1||kf.DB.activeChallengeChapter!=-1)
+                        if(brain.DB.activeStoryChapter!=-1||brain.DB.activeChallengeChapter!=-1)
                         {
                             // Experience is 5 per kill even on a loss, e.g. 7 kills gives 35; a
                             // first clear adds 100 below.
-                            iv=kf.killsByPlayer*5;
+                            xpGain=brain.killsByPlayer*5;
                         }
                         
                         // No stars (a loss or a custom match) hides all three star outlines.
-                        if(iu==0)
+                        if(starCount==0)
                         {
-                            kf.starHoles[0].enabled=false;
-                            kf.starHoles[1].enabled=false;
-                            kf.starHoles[2].enabled=false;
+                            brain.starHoles[0].enabled=false;
+                            brain.starHoles[1].enabled=false;
+                            brain.starHoles[2].enabled=false;
                         }
-                        else if(kf.DB.activeStoryChapter!=-1)
+                        else if(brain.DB.activeStoryChapter!=-1)
                         {
                             // Mission arrays are indexed by chapter minus one, so chapters start
                             // at 1. The saved score only ever rises.
-                            if(kf.DB.legends[(int)kf.legends[0]].storyMissions[kf.DB.activeStoryChapter-1].score<iu)
+                            if(brain.DB.legends[(int)brain.legends[0]].storyMissions[brain.DB.activeStoryChapter-1].score<starCount)
                             {
                                 // A stored score of 0 means never cleared, so the bonus and
                                 // analytics event fire only on the first clear.
-                                if(kf.DB.legends[(int)kf.legends[0]].storyMissions[kf.DB.activeStoryChapter-1].score==0)
+                                if(brain.DB.legends[(int)brain.legends[0]].storyMissions[brain.DB.activeStoryChapter-1].score==0)
                                 {
-                                    kf.DB.firstClear=true;
-                                    iv+=100;
-                                    iw=new System.Collections.Generic.Dictionary<string,object>();
-                                    iw.Add("Deaths", kf.deathsByPlayer);
-                                    iw.Add("TurnsTaken", kf.currentRound);
-                                    ix=(int)kf.legends[0];
-                                    iw.Add("Legend", ix);
-                                    ix=kf.DB.activeStoryChapter;
-                                    iy="Story_"+kf.DB.activeStoryChapter.ToString();
-                                    UnityEngine.Analytics.Analytics.CustomEvent(iy, iw);
+                                    brain.DB.firstClear=true;
+                                    xpGain+=100;
+                                    analyticsData=new System.Collections.Generic.Dictionary<string,object>();
+                                    analyticsData.Add("Deaths", brain.deathsByPlayer);
+                                    analyticsData.Add("TurnsTaken", brain.currentRound);
+                                    analyticsData.Add("Legend", (int)brain.legends[0]);
+                                    UnityEngine.Analytics.Analytics.CustomEvent("Story_"+brain.DB.activeStoryChapter.ToString(), analyticsData);
                                 }
                                 
-                                kf.DB.legends[(int)kf.legends[0]].storyMissions[kf.DB.activeStoryChapter-1].score=iu;
+                                brain.DB.legends[(int)brain.legends[0]].storyMissions[brain.DB.activeStoryChapter-1].score=starCount;
                             }
                             
                         }
-                        else if(kf.DB.activeChallengeChapter!=-1&&kf.DB.legends[(int)kf.legends[0]].challengeMissions[kf.DB.activeChallengeChapter-1].score<iu)
+                        else if(brain.DB.activeChallengeChapter!=-1&&brain.DB.legends[(int)brain.legends[0]].challengeMissions[brain.DB.activeChallengeChapter-1].score<starCount)
                         {
-                            if(kf.DB.legends[(int)kf.legends[0]].challengeMissions[kf.DB.activeChallengeChapter-1].score==0)
+                            if(brain.DB.legends[(int)brain.legends[0]].challengeMissions[brain.DB.activeChallengeChapter-1].score==0)
                             {
-                                kf.DB.firstClear=true;
-                                iv+=100;
-                                iw=new System.Collections.Generic.Dictionary<string,object>();
-                                iw.Add("Deaths", kf.deathsByPlayer);
-                                iw.Add("TurnsTaken", kf.currentRound);
-                                ix=(int)kf.legends[0];
-                                iw.Add("Legend", ix);
-                                ix=kf.DB.activeChallengeChapter;
-                                iy="Challenge_"+kf.DB.activeChallengeChapter.ToString();
-                                UnityEngine.Analytics.Analytics.CustomEvent(iy, iw);
+                                brain.DB.firstClear=true;
+                                xpGain+=100;
+                                analyticsData=new System.Collections.Generic.Dictionary<string,object>();
+                                analyticsData.Add("Deaths", brain.deathsByPlayer);
+                                analyticsData.Add("TurnsTaken", brain.currentRound);
+                                analyticsData.Add("Legend", (int)brain.legends[0]);
+                                UnityEngine.Analytics.Analytics.CustomEvent("Challenge_"+brain.DB.activeChallengeChapter.ToString(), analyticsData);
                             }
                             
-                            kf.DB.legends[(int)kf.legends[0]].challengeMissions[kf.DB.activeChallengeChapter-1].score=iu;
+                            brain.DB.legends[(int)brain.legends[0]].challengeMissions[brain.DB.activeChallengeChapter-1].score=starCount;
                         }
                         
-                        if(ke)
+                        if(win)
                         {
-                            kf.victoryText[0].text="Victory!";
-                            iz=(UnityEngine.AudioClip)UnityEngine.Resources.Load("Music/win");
+                            brain.victoryText[0].text="Victory!";
+                            resultMusic=(UnityEngine.AudioClip)UnityEngine.Resources.Load("Music/win");
                         }
                         else 
                         {
-                            kf.victoryText[0].text="Defeat";
-                            UnityEngine.Vector3 titlePosition=kf.victoryText[0].transform.localPosition;
+                            brain.victoryText[0].text="Defeat";
+                            UnityEngine.Vector3 titlePosition=brain.victoryText[0].transform.localPosition;
                             titlePosition.y=titlePosition.y-0.4f;
-                            kf.victoryText[0].transform.localPosition=titlePosition;
-                            UnityEngine.Vector3 shadowPosition=kf.victoryText[1].transform.localPosition;
+                            brain.victoryText[0].transform.localPosition=titlePosition;
+                            UnityEngine.Vector3 shadowPosition=brain.victoryText[1].transform.localPosition;
                             shadowPosition.y=shadowPosition.y-0.4f;
-                            kf.victoryText[1].transform.localPosition=shadowPosition;
-                            iz=(UnityEngine.AudioClip)UnityEngine.Resources.Load("Music/lose");
+                            brain.victoryText[1].transform.localPosition=shadowPosition;
+                            resultMusic=(UnityEngine.AudioClip)UnityEngine.Resources.Load("Music/lose");
                         }
                         
-                        kf.victoryText[1].text=kf.victoryText[0].text;
-                        kf.showTopLeft=false;
-                        kf.showBottomRight=false;
-                        kf.musicSpeaker.Stop();
-                        kf.musicSpeaker.loop=false;
-                        kf.musicSpeaker.clip=iz;
+                        brain.victoryText[1].text=brain.victoryText[0].text;
+                        brain.showTopLeft=false;
+                        brain.showBottomRight=false;
+                        brain.musicSpeaker.Stop();
+                        brain.musicSpeaker.loop=false;
+                        brain.musicSpeaker.clip=resultMusic;
                         // Result music plays at 35% of the combined master and music volume.
-                        kf.musicSpeaker.volume=1f*kf.DB.masterVolume*kf.DB.musicVolume*0.35f;
-                        kf.musicSpeaker.Play();
-                        UnityEngine.Vector3 screenPosition=kf.victoryScreenRoot.localPosition;
+                        brain.musicSpeaker.volume=1f*brain.DB.masterVolume*brain.DB.musicVolume*0.35f;
+                        brain.musicSpeaker.Play();
+                        UnityEngine.Vector3 screenPosition=brain.victoryScreenRoot.localPosition;
                         screenPosition.y=0.32f;
-                        kf.victoryScreenRoot.localPosition=screenPosition;
-                        kf.victoryScreenAnimation.Play("start", 0, 0f);
+                        brain.victoryScreenRoot.localPosition=screenPosition;
+                        brain.victoryScreenAnimation.Play("start", 0, 0f);
                         // The sound steps below run in order with fixed waits to match the "start"
                         // animation timing.
                         return Yield(2, new UnityEngine.WaitForSeconds(0.38f));
@@ -230,60 +224,60 @@ public partial class MotherBrain : UnityEngine.MonoBehaviour
                     case 1:
                         return false;
                     case 2:
-                        kf.soundPool.Play(4);
+                        brain.soundPool.Play(4);
                         return Yield(3, new UnityEngine.WaitForSeconds(0.15f));
                     case 3:
-                        kf.soundPool.Play(41);
+                        brain.soundPool.Play(41);
                         return Yield(4, new UnityEngine.WaitForSeconds(0.15f));
                     case 4:
-                        kf.soundPool.Play(13);
+                        brain.soundPool.Play(13);
                         return Yield(5, new UnityEngine.WaitForSeconds(0.15f));
                     case 5:
-                        kf.soundPool.Play(42);
+                        brain.soundPool.Play(42);
                         return Yield(6, new UnityEngine.WaitForSeconds(0.05f));
                     case 6:
-                        kf.soundPool.Play(4);
+                        brain.soundPool.Play(4);
                         return Yield(7, new UnityEngine.WaitForSeconds(0.15f));
                     case 7:
-                        kf.soundPool.Play(43);
+                        brain.soundPool.Play(43);
                         return Yield(8, new UnityEngine.WaitForSeconds(0.8f));
                     case 8:
                         // Each star is revealed in its own step with a 0.2 s gap; skipped stars
                         // jump to the next step without waiting.
-                        if(iu>0)
+                        if(starCount>0)
                         {
-                            kf.soundPool.Play(44);
-                            kf.stars[0].enabled=true;
-                            kf.starGlows[0].enabled=true;
+                            brain.soundPool.Play(44);
+                            brain.stars[0].enabled=true;
+                            brain.starGlows[0].enabled=true;
                             return Yield(9, new UnityEngine.WaitForSeconds(0.2f));
                         }
                         
                         step=9;
                         continue;
                     case 9:
-                        if(iu>1)
+                        if(starCount>1)
                         {
-                            kf.soundPool.Play(44);
-                            kf.stars[1].enabled=true;
-                            kf.starGlows[1].enabled=true;
+                            brain.soundPool.Play(44);
+                            brain.stars[1].enabled=true;
+                            brain.starGlows[1].enabled=true;
                             return Yield(10, new UnityEngine.WaitForSeconds(0.2f));
                         }
                         
                         step=10;
                         continue;
                     case 10:
-                        if(iu>2)
+                        if(starCount>2)
                         {
-                            kf.soundPool.Play(44);
-                            kf.stars[2].enabled=true;
-                            kf.starGlows[2].enabled=true;
+                            brain.soundPool.Play(44);
+                            brain.stars[2].enabled=true;
+                            brain.starGlows[2].enabled=true;
                         }
                         
                         // With no experience to give or the legend at max level, the XP bar is
                         // skipped and the menu returns after 2 s.
-                        if(iv<=0||kf.DB.legends[(int)kf.legends[0]].level>=kf.DB.maxLevel)
+                        if(xpGain<=0||brain.DB.legends[(int)brain.legends[0]].level>=brain.DB.maxLevel)
                         {
-                            kf.StartCoroutine_Auto(kf.releaseToMenu(2f));
+                            brain.StartCoroutine_Auto(brain.releaseToMenu(2f));
                             YieldDefault(1);
                             return false;
                         }
@@ -291,50 +285,50 @@ public partial class MotherBrain : UnityEngine.MonoBehaviour
                         return Yield(11, new UnityEngine.WaitForSeconds(0.5f));
                     case 11:
                     {
-                        kf.showXPBar=true;
-                        kf.currentXP=kf.DB.legends[(int)kf.legends[0]].xp;
+                        brain.showXPBar=true;
+                        brain.currentXP=brain.DB.legends[(int)brain.legends[0]].xp;
                         // The level-up table is indexed by level minus one.
-                        kf.neededXP=kf.DB.levelUpTable[kf.DB.legends[(int)kf.legends[0]].level-1];
-                        UnityEngine.Vector3 gainScale=kf.xpBars[1].localScale;
+                        brain.neededXP=brain.DB.levelUpTable[brain.DB.legends[(int)brain.legends[0]].level-1];
+                        UnityEngine.Vector3 gainScale=brain.xpBars[1].localScale;
                         gainScale.x=0;
-                        kf.xpBars[1].localScale=gainScale;
-                        UnityEngine.Vector3 currentScale=kf.xpBars[0].localScale;
+                        brain.xpBars[1].localScale=gainScale;
+                        UnityEngine.Vector3 currentScale=brain.xpBars[0].localScale;
                         // If currentXP and neededXP are integers this division truncates; the
                         // ratio is the bar's fill as a fraction of one level.
-                        currentScale.x=kf.currentXP/kf.neededXP;
-                        kf.xpBars[0].localScale=currentScale;
+                        currentScale.x=brain.currentXP/brain.neededXP;
+                        brain.xpBars[0].localScale=currentScale;
                         return Yield(12, new UnityEngine.WaitForSeconds(1f));
                     }
                     case 12:
                     {
-                        kf.soundPool.Play(44);
-                        kf.currentXP=kf.currentXP+iv;
-                        UnityEngine.Vector3 gainScale=kf.xpBars[1].localScale;
-                        gainScale.x=kf.currentXP/kf.neededXP;
-                        kf.xpBars[1].localScale=gainScale;
+                        brain.soundPool.Play(44);
+                        brain.currentXP=brain.currentXP+xpGain;
+                        UnityEngine.Vector3 gainScale=brain.xpBars[1].localScale;
+                        gainScale.x=brain.currentXP/brain.neededXP;
+                        brain.xpBars[1].localScale=gainScale;
                         // The gain bar is clamped to full width when the total passes the level-up
                         // threshold.
-                        if(!(kf.xpBars[1].localScale.x<=1))
+                        if(!(brain.xpBars[1].localScale.x<=1))
                         {
-                            UnityEngine.Vector3 cappedScale=kf.xpBars[1].localScale;
+                            UnityEngine.Vector3 cappedScale=brain.xpBars[1].localScale;
                             cappedScale.x=1f;
-                            kf.xpBars[1].localScale=cappedScale;
+                            brain.xpBars[1].localScale=cappedScale;
                         }
                         
-                        kf.animateXPBar=true;
-                        kf.xpGainTextTran.localScale=new UnityEngine.Vector3(.2f, .2f, .2f);
-                        UnityEngine.Vector3 gainTextPosition=kf.xpGainTextTran.localPosition;
+                        brain.animateXPBar=true;
+                        brain.xpGainTextTran.localScale=new UnityEngine.Vector3(.2f, .2f, .2f);
+                        UnityEngine.Vector3 gainTextPosition=brain.xpGainTextTran.localPosition;
                         gainTextPosition.y=.57f;
-                        kf.xpGainTextTran.localPosition=gainTextPosition;
-                        kf.xpGainText[0].text="+"+iv.ToString()+"xp";
-                        kf.xpGainText[1].text=kf.xpGainText[0].text;
+                        brain.xpGainTextTran.localPosition=gainTextPosition;
+                        brain.xpGainText[0].text="+"+xpGain.ToString()+"xp";
+                        brain.xpGainText[1].text=brain.xpGainText[0].text;
                         return Yield(13, new UnityEngine.WaitForSeconds(0.8f));
                     }
                     case 13:
                     {
-                        UnityEngine.Vector3 hiddenPosition=kf.xpGainTextTran.localPosition;
+                        UnityEngine.Vector3 hiddenPosition=brain.xpGainTextTran.localPosition;
                         hiddenPosition.y=-3;
-                        kf.xpGainTextTran.localPosition=hiddenPosition;
+                        brain.xpGainTextTran.localPosition=hiddenPosition;
                         // YieldDefault(1) parks the state machine at step 1 so any later MoveNext
                         // returns false.
                         YieldDefault(1);
