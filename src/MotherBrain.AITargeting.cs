@@ -12,9 +12,9 @@ public partial class MotherBrain : MonoBehaviour
     public virtual void AggroDefenders() {
         if (aggroDefenders) {
             aggroDefenders = false;
-            for (int iStepThing11 = 0; iStepThing11 < masterUnitArray.Length; iStepThing11++) {
-                if (masterUnitArray[iStepThing11] != null && masterUnitArray[iStepThing11].faction == activeFaction && masterUnitArray[iStepThing11].defending) {
-                    selectedUnit = masterUnitArray[iStepThing11];
+            for (int i = 0; i < masterUnitArray.Length; i++) {
+                if (masterUnitArray[i] != null && masterUnitArray[i].faction == activeFaction && masterUnitArray[i].defending) {
+                    selectedUnit = masterUnitArray[i];
                     selectedTile = selectedUnit.myTile;
                     AIDetermineReachableTiles(selectedUnit.movementRange, (int) selectedUnit.attackRange.y, true);
                     // considerRange is false, so only damage and kill value matter here, not
@@ -22,10 +22,10 @@ public partial class MotherBrain : MonoBehaviour
                     AIFindBestTarget(false);
                     if (bestTarget != null) {
                         selectedUnit.defending = false;
-                        for (int iStepThing111 = 0; iStepThing111 < grid.row.Length; iStepThing111++) {
-                            for (int iStepThing112 = 0; iStepThing112 < grid.row[iStepThing111].column.Length; iStepThing112++) {
-                                if (grid.row[iStepThing111].column[iStepThing112] != null && grid.row[iStepThing111].column[iStepThing112].reachable && grid.row[iStepThing111].column[iStepThing112].unit != null && grid.row[iStepThing111].column[iStepThing112].unit.faction == selectedUnit.faction) {
-                                    grid.row[iStepThing111].column[iStepThing112].unit.defending = false;
+                        for (int row = 0; row < grid.row.Length; row++) {
+                            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                                if (grid.row[row].column[column] != null && grid.row[row].column[column].reachable && grid.row[row].column[column].unit != null && grid.row[row].column[column].unit.faction == selectedUnit.faction) {
+                                    grid.row[row].column[column].unit.defending = false;
                                 }
                             }
                         }
@@ -101,14 +101,14 @@ public partial class MotherBrain : MonoBehaviour
         while (whileBreaker) {
 
 
-            for (int iStepThing29 = 0; iStepThing29 < units.Length; iStepThing29++) {
-                Unit unit = (Unit) units[iStepThing29].GetComponent(typeof (Unit));
+            for (int i = 0; i < units.Length; i++) {
+                Unit unit = (Unit) units[i].GetComponent(typeof (Unit));
                 if (unit && unit.faction == activeFaction && unit.turnDone == false && unit.AIPriority == currentAIPass) {
                     selectedUnit = unit;
                     whileBreaker = false;
                     // Setting the index to the array length ends the scan, so the first match in
                     // tag-search order wins.
-                    iStepThing29 = units.Length;
+                    i = units.Length;
                 }
             }
 
@@ -144,13 +144,13 @@ public partial class MotherBrain : MonoBehaviour
             radiateReachability(selectedUnit.myTile, maxDistanceCheck);
 
             //Determines reachable space if you consider that a finishing move may mean a subsequent shot
-            for (int iStepThing30 = 0; iStepThing30 < grid.row.Length; iStepThing30++) {
-                for (int iStepThing31 = 0; iStepThing31 < grid.row[iStepThing30].column.Length; iStepThing31++) {
-                    if (grid.row[iStepThing30].column[iStepThing31] && grid.row[iStepThing30].column[iStepThing31].validMoveTarget) {
+            for (int row = 0; row < grid.row.Length; row++) {
+                for (int column = 0; column < grid.row[row].column.Length; column++) {
+                    if (grid.row[row].column[column] && grid.row[row].column[column].validMoveTarget) {
                         // A second spread from every tile the unit can walk to. Enemies become
                         // reachable if they can be hit after moving, and longDistanceRange takes
                         // the cheapest such origin.
-                        radiateReachability(grid.row[iStepThing30].column[iStepThing31], (int) selectedUnit.attackRange.y);
+                        radiateReachability(grid.row[row].column[column], (int) selectedUnit.attackRange.y);
                     }
                 }
             }
@@ -180,10 +180,10 @@ public partial class MotherBrain : MonoBehaviour
             //this is the FIRST movement. reachables from this are different only through the lens of how many steps in
             radiateReachability(selectedUnit.myTile, selectedUnit.movementRange);
 
-            for (int iStepThing32 = 0; iStepThing32 < grid.row.Length; iStepThing32++) {
-                for (int iStepThing33 = 0; iStepThing33 < grid.row[iStepThing32].column.Length; iStepThing33++) {
-                    if (grid.row[iStepThing32].column[iStepThing33] && grid.row[iStepThing32].column[iStepThing33].validMoveTarget) {
-                        radiateReachability(grid.row[iStepThing32].column[iStepThing33], (int) selectedUnit.attackRange.y);
+            for (int row = 0; row < grid.row.Length; row++) {
+                for (int column = 0; column < grid.row[row].column.Length; column++) {
+                    if (grid.row[row].column[column] && grid.row[row].column[column].validMoveTarget) {
+                        radiateReachability(grid.row[row].column[column], (int) selectedUnit.attackRange.y);
                     }
                 }
             }
@@ -201,11 +201,11 @@ public partial class MotherBrain : MonoBehaviour
 
 
 
-        for (int iStepThing00 = 0; iStepThing00 < grid.row.Length; iStepThing00++) {
-            for (int iStepThing01 = 0; iStepThing01 < grid.row[iStepThing00].column.Length; iStepThing01++) {
-                if (grid.row[iStepThing00].column[iStepThing01]) {
-                    grid.row[iStepThing00].column[iStepThing01].reachable = false;
-                    grid.row[iStepThing00].column[iStepThing01].longDistanceRange = -1;
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                if (grid.row[row].column[column]) {
+                    grid.row[row].column[column].reachable = false;
+                    grid.row[row].column[column].longDistanceRange = -1;
 
                 }
             }
@@ -369,20 +369,20 @@ public partial class MotherBrain : MonoBehaviour
 
         int storedScore = 0;
 
-        for (int iStepThing02 = 0; iStepThing02 < grid.row.Length; iStepThing02++) {
-            for (int iStepThing03 = 0; iStepThing03 < grid.row[iStepThing02].column.Length; iStepThing03++) {
-                if (grid.row[iStepThing02].column[iStepThing03] && grid.row[iStepThing02].column[iStepThing03].reachable && grid.row[iStepThing02].column[iStepThing03].unit && !isAlly(grid.row[iStepThing02].column[iStepThing03].unit.faction, activeFaction) && validTarget(selectedUnit, grid.row[iStepThing02].column[iStepThing03].unit) && grid.row[iStepThing02].column[iStepThing03].unit.defending == false) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                if (grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && !isAlly(grid.row[row].column[column].unit.faction, activeFaction) && validTarget(selectedUnit, grid.row[row].column[column].unit) && grid.row[row].column[column].unit.defending == false) {
                     if (bestTarget == null) {
-                        bestTarget = grid.row[iStepThing02].column[iStepThing03].unit;
-                        storedScore = (int) comparisonMachine(grid.row[iStepThing02].column[iStepThing03].unit, considerRange);
+                        bestTarget = grid.row[row].column[column].unit;
+                        storedScore = (int) comparisonMachine(grid.row[row].column[column].unit, considerRange);
 
                     } else {
-                        float localEnemyScore = comparisonMachine(grid.row[iStepThing02].column[iStepThing03].unit, considerRange);
+                        float localEnemyScore = comparisonMachine(grid.row[row].column[column].unit, considerRange);
 
 
                         if (!(localEnemyScore <= storedScore)) {
                             storedScore = (int) localEnemyScore;
-                            bestTarget = grid.row[iStepThing02].column[iStepThing03].unit;
+                            bestTarget = grid.row[row].column[column].unit;
                         }
                     }
                 }
@@ -406,23 +406,23 @@ public partial class MotherBrain : MonoBehaviour
 
         int storedScore = 0;
 
-        for (int iStepThing34 = 0; iStepThing34 < grid.row.Length; iStepThing34++) {
-            for (int iStepThing35 = 0; iStepThing35 < grid.row[iStepThing34].column.Length; iStepThing35++) {
-                if (grid.row[iStepThing34].column[iStepThing35] && grid.row[iStepThing34].column[iStepThing35].reachable && grid.row[iStepThing34].column[iStepThing35].unit && isAlly(grid.row[iStepThing34].column[iStepThing35].unit.faction, activeFaction) == leftPartyIsTarget && validAssistTarget(selectedUnit, grid.row[iStepThing34].column[iStepThing35].unit) && !grid.row[iStepThing34].column[iStepThing35].unit.Equals(selectedUnit)) {
-                    if (ignoreFullHealth && grid.row[iStepThing34].column[iStepThing35].unit.health == 100) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                if (grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && isAlly(grid.row[row].column[column].unit.faction, activeFaction) == leftPartyIsTarget && validAssistTarget(selectedUnit, grid.row[row].column[column].unit) && !grid.row[row].column[column].unit.Equals(selectedUnit)) {
+                    if (ignoreFullHealth && grid.row[row].column[column].unit.health == 100) {
                         continue;
                     }
                     if (bestTarget == null) {
-                        bestTarget = grid.row[iStepThing34].column[iStepThing35].unit;
-                        storedScore = (int) healingComparisonMachine(grid.row[iStepThing34].column[iStepThing35].unit, false);
+                        bestTarget = grid.row[row].column[column].unit;
+                        storedScore = (int) healingComparisonMachine(grid.row[row].column[column].unit, false);
 
                     } else {
-                        float localAllyScore = healingComparisonMachine(grid.row[iStepThing34].column[iStepThing35].unit, false);
+                        float localAllyScore = healingComparisonMachine(grid.row[row].column[column].unit, false);
 
 
                         if (!(localAllyScore <= storedScore)) {
                             storedScore = (int) localAllyScore;
-                            bestTarget = grid.row[iStepThing34].column[iStepThing35].unit;
+                            bestTarget = grid.row[row].column[column].unit;
                         }
                     }
                 }
@@ -442,16 +442,16 @@ public partial class MotherBrain : MonoBehaviour
     public virtual void AIFindMedic() {
         bestTarget = null;
 
-        for (int iStepThing36 = 0; iStepThing36 < grid.row.Length; iStepThing36++) {
-            for (int iStepThing37 = 0; iStepThing37 < grid.row[iStepThing36].column.Length; iStepThing37++) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
                 // validAssistTarget is called with the arguments reversed, asking whether that
                 // ally can assist selectedUnit.
-                if (grid.row[iStepThing36].column[iStepThing37] && grid.row[iStepThing36].column[iStepThing37].reachable && grid.row[iStepThing36].column[iStepThing37].unit && isAlly(grid.row[iStepThing36].column[iStepThing37].unit.faction, activeFaction) && validAssistTarget(grid.row[iStepThing36].column[iStepThing37].unit, selectedUnit) && !grid.row[iStepThing36].column[iStepThing37].unit.Equals(selectedUnit) && grid.row[iStepThing36].column[iStepThing37].unit.unitType != UnitType.snakeoil && !grid.row[iStepThing36].column[iStepThing37].unit.defending || grid.row[iStepThing36].column[iStepThing37] && grid.row[iStepThing36].column[iStepThing37].reachable && grid.row[iStepThing36].column[iStepThing37].unit && isAlly(grid.row[iStepThing36].column[iStepThing37].unit.faction, activeFaction) && selectedUnit.isHuman && grid.row[iStepThing36].column[iStepThing37].unit.unitType == UnitType.wagon && !grid.row[iStepThing36].column[iStepThing37].unit.defending) {
+                if (grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && isAlly(grid.row[row].column[column].unit.faction, activeFaction) && validAssistTarget(grid.row[row].column[column].unit, selectedUnit) && !grid.row[row].column[column].unit.Equals(selectedUnit) && grid.row[row].column[column].unit.unitType != UnitType.snakeoil && !grid.row[row].column[column].unit.defending || grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && isAlly(grid.row[row].column[column].unit.faction, activeFaction) && selectedUnit.isHuman && grid.row[row].column[column].unit.unitType == UnitType.wagon && !grid.row[row].column[column].unit.defending) {
 
                     if (bestTarget == null) {
-                        bestTarget = grid.row[iStepThing36].column[iStepThing37].unit;
-                    } else if ((grid.row[iStepThing36].column[iStepThing37].unit.unitType == UnitType.wagon && bestTarget.unitType != UnitType.wagon) || (grid.row[iStepThing36].column[iStepThing37].unit.unitType != UnitType.wagon && bestTarget.unitType != UnitType.wagon && grid.row[iStepThing36].column[iStepThing37].unit.health > bestTarget.health)) {
-                        bestTarget = grid.row[iStepThing36].column[iStepThing37].unit;
+                        bestTarget = grid.row[row].column[column].unit;
+                    } else if ((grid.row[row].column[column].unit.unitType == UnitType.wagon && bestTarget.unitType != UnitType.wagon) || (grid.row[row].column[column].unit.unitType != UnitType.wagon && bestTarget.unitType != UnitType.wagon && grid.row[row].column[column].unit.health > bestTarget.health)) {
+                        bestTarget = grid.row[row].column[column].unit;
                     }
                 }
             }
@@ -470,16 +470,16 @@ public partial class MotherBrain : MonoBehaviour
 
         bestTarget = null;
 
-        for (int iStepThing38 = 0; iStepThing38 < grid.row.Length; iStepThing38++) {
-            for (int iStepThing39 = 0; iStepThing39 < grid.row[iStepThing38].column.Length; iStepThing39++) {
-                if (grid.row[iStepThing38].column[iStepThing39] && grid.row[iStepThing38].column[iStepThing39].reachable && grid.row[iStepThing38].column[iStepThing39].unit && isAlly(grid.row[iStepThing38].column[iStepThing39].unit.faction, activeFaction) == leftPartyIsTarget && validAssistTarget(selectedUnit, grid.row[iStepThing38].column[iStepThing39].unit) && !grid.row[iStepThing38].column[iStepThing39].unit.Equals(selectedUnit)) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                if (grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && isAlly(grid.row[row].column[column].unit.faction, activeFaction) == leftPartyIsTarget && validAssistTarget(selectedUnit, grid.row[row].column[column].unit) && !grid.row[row].column[column].unit.Equals(selectedUnit)) {
                     if (bestTarget == null) {
 
-                        bestTarget = grid.row[iStepThing38].column[iStepThing39].unit;
-                    } else if (bestTarget.snakeOilTurns > grid.row[iStepThing38].column[iStepThing39].unit.snakeOilTurns) {
-                        bestTarget = grid.row[iStepThing38].column[iStepThing39].unit;
-                    } else if (bestTarget.snakeOilPriority < grid.row[iStepThing38].column[iStepThing39].unit.snakeOilPriority && grid.row[iStepThing38].column[iStepThing39].unit.snakeOilTurns <= bestTarget.snakeOilTurns) {
-                        bestTarget = grid.row[iStepThing38].column[iStepThing39].unit;
+                        bestTarget = grid.row[row].column[column].unit;
+                    } else if (bestTarget.snakeOilTurns > grid.row[row].column[column].unit.snakeOilTurns) {
+                        bestTarget = grid.row[row].column[column].unit;
+                    } else if (bestTarget.snakeOilPriority < grid.row[row].column[column].unit.snakeOilPriority && grid.row[row].column[column].unit.snakeOilTurns <= bestTarget.snakeOilTurns) {
+                        bestTarget = grid.row[row].column[column].unit;
                     }
                 }
 
@@ -500,20 +500,20 @@ public partial class MotherBrain : MonoBehaviour
 
         int storedScore = 0;
 
-        for (int iStepThing40 = 0; iStepThing40 < grid.row.Length; iStepThing40++) {
-            for (int iStepThing41 = 0; iStepThing41 < grid.row[iStepThing40].column.Length; iStepThing41++) {
-                if (grid.row[iStepThing40].column[iStepThing41] && grid.row[iStepThing40].column[iStepThing41].reachable && grid.row[iStepThing40].column[iStepThing41].building && !isAlly(grid.row[iStepThing40].column[iStepThing41].building.faction, activeFaction)) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
+                if (grid.row[row].column[column] && grid.row[row].column[column].reachable && grid.row[row].column[column].building && !isAlly(grid.row[row].column[column].building.faction, activeFaction)) {
                     if (bestCapture == null) {
-                        bestCapture = grid.row[iStepThing40].column[iStepThing41];
-                        storedScore = (int) comparisonMachineCapture(grid.row[iStepThing40].column[iStepThing41], false);
+                        bestCapture = grid.row[row].column[column];
+                        storedScore = (int) comparisonMachineCapture(grid.row[row].column[column], false);
 
                     } else {
-                        float localCaptureScore = comparisonMachineCapture(grid.row[iStepThing40].column[iStepThing41], false);
+                        float localCaptureScore = comparisonMachineCapture(grid.row[row].column[column], false);
 
 
                         if (!(localCaptureScore <= storedScore)) {
                             storedScore = (int) localCaptureScore;
-                            bestCapture = grid.row[iStepThing40].column[iStepThing41];
+                            bestCapture = grid.row[row].column[column];
                         }
                     }
                 }
@@ -537,45 +537,45 @@ public partial class MotherBrain : MonoBehaviour
 
         int storedScore = 0;
 
-        for (int iStepThing42 = 0; iStepThing42 < grid.row.Length; iStepThing42++) {
-            for (int iStepThing43 = 0; iStepThing43 < grid.row[iStepThing42].column.Length; iStepThing43++) {
+        for (int row = 0; row < grid.row.Length; row++) {
+            for (int column = 0; column < grid.row[row].column.Length; column++) {
                 // A tile holding an attackable unit is scored only as an attack, even if it also
                 // has a building.
-                if (grid.row[iStepThing42].column[iStepThing43] != null && grid.row[iStepThing42].column[iStepThing43].reachable && grid.row[iStepThing42].column[iStepThing43].unit && !isAlly(grid.row[iStepThing42].column[iStepThing43].unit.faction, activeFaction) && validTarget(selectedUnit, grid.row[iStepThing42].column[iStepThing43].unit)) {
+                if (grid.row[row].column[column] != null && grid.row[row].column[column].reachable && grid.row[row].column[column].unit && !isAlly(grid.row[row].column[column].unit.faction, activeFaction) && validTarget(selectedUnit, grid.row[row].column[column].unit)) {
                     if (bestTarget == null && bestCapture == null) {
-                        bestTarget = grid.row[iStepThing42].column[iStepThing43].unit;
-                        storedScore = (int) comparisonMachine(grid.row[iStepThing42].column[iStepThing43].unit, true);
+                        bestTarget = grid.row[row].column[column].unit;
+                        storedScore = (int) comparisonMachine(grid.row[row].column[column].unit, true);
                         this.storedComparisonScore = storedScore;
 
 
                     } else {
-                        float localEnemyScore = comparisonMachine(grid.row[iStepThing42].column[iStepThing43].unit, true);
+                        float localEnemyScore = comparisonMachine(grid.row[row].column[column].unit, true);
 
                         if (!(localEnemyScore <= storedScore)) {
                             storedScore = (int) localEnemyScore;
                             this.storedComparisonScore = storedScore;
-                            bestTarget = grid.row[iStepThing42].column[iStepThing43].unit;
+                            bestTarget = grid.row[row].column[column].unit;
                             bestCapture = null;
                         }
 
 
                     }
-                } else if (selectedUnit.canCapture && grid.row[iStepThing42].column[iStepThing43] != null && grid.row[iStepThing42].column[iStepThing43].reachable && grid.row[iStepThing42].column[iStepThing43].building && !isAlly(grid.row[iStepThing42].column[iStepThing43].building.faction, activeFaction)) {
+                } else if (selectedUnit.canCapture && grid.row[row].column[column] != null && grid.row[row].column[column].reachable && grid.row[row].column[column].building && !isAlly(grid.row[row].column[column].building.faction, activeFaction)) {
                     if (bestCapture == null && bestTarget == null) {
-                        bestCapture = grid.row[iStepThing42].column[iStepThing43];
-                        storedScore = (int) comparisonMachineCapture(grid.row[iStepThing42].column[iStepThing43], true);
+                        bestCapture = grid.row[row].column[column];
+                        storedScore = (int) comparisonMachineCapture(grid.row[row].column[column], true);
                         this.storedComparisonScore = storedScore;
 
 
                     } else {
-                        float localCaptureScore = comparisonMachineCapture(grid.row[iStepThing42].column[iStepThing43], true);
+                        float localCaptureScore = comparisonMachineCapture(grid.row[row].column[column], true);
 
 
                         if (!(localCaptureScore <= storedScore)) {
 
                             storedScore = (int) localCaptureScore;
                             this.storedComparisonScore = storedScore;
-                            bestCapture = grid.row[iStepThing42].column[iStepThing43];
+                            bestCapture = grid.row[row].column[column];
                             bestTarget = null;
                         }
                     }
