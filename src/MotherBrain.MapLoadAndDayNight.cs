@@ -192,61 +192,61 @@ public partial class MotherBrain : MonoBehaviour {
 	/// suspended game.
 	/// </summary>
 	public virtual void loadMap(int whichMap, bool suspendedMap){
-		string[] terrainParser1;
-		string[] terrainParser2;
+		string[] sections;
+		string[] fields;
 		if (suspendedMap){
 			// Cleared here so the suspended game is only resumed once.
 			DB.loadingSuspendedMap = false;
 			resuming = true;
 			// Section 10 is read before anything else because DB.levelToLoad is set here and later
 			// picks the unit permissions for this map.
-			terrainParser1 = DB.suspendedMap.Split("*"[0]);
-			terrainParser2 = terrainParser1[10].Split("|"[0]);
-			DB.levelToLoad = int.Parse(terrainParser2[0]); //current map
-			currentRound = int.Parse(terrainParser2[1]);
+			sections = DB.suspendedMap.Split("*"[0]);
+			fields = sections[10].Split("|"[0]);
+			DB.levelToLoad = int.Parse(fields[0]); //current map
+			currentRound = int.Parse(fields[1]);
 			currentRoundText.text = currentRound.ToString();
-			activeFaction = int.Parse(terrainParser2[2]);
-			killsByPlayer = int.Parse(terrainParser2[3]);
-			deathsByPlayer = int.Parse(terrainParser2[4]);
-			DB.activeStoryChapter = int.Parse(terrainParser2[5]);
-			DB.activeChallengeChapter = int.Parse(terrainParser2[6]);
+			activeFaction = int.Parse(fields[2]);
+			killsByPlayer = int.Parse(fields[3]);
+			deathsByPlayer = int.Parse(fields[4]);
+			DB.activeStoryChapter = int.Parse(fields[5]);
+			DB.activeChallengeChapter = int.Parse(fields[6]);
 			var i = 0;
 //player data
-			terrainParser2 = terrainParser1[9].Split("|"[0]);
+			fields = sections[9].Split("|"[0]);
 			// Each of the four players takes five fields: legend, money, team, status and
 			// handicap. Player i starts at 5*i, so the second player uses fields 5 to 9.
 			for (i = 0; i < 4; i ++){
-				legends[i] = (LegendEnum)int.Parse(terrainParser2[0 + (5 * i)]);
-				money[i] = int.Parse(terrainParser2[1 + (5 * i)]);
-				teams[i] = int.Parse(terrainParser2[2 + (5 * i)]);
-				players[i] = (PlayerStatus)int.Parse(terrainParser2[3 + (5 * i)]);
-				handicap[i] = int.Parse(terrainParser2[4 + (5 * i)]);
+				legends[i] = (LegendEnum)int.Parse(fields[0 + (5 * i)]);
+				money[i] = int.Parse(fields[1 + (5 * i)]);
+				teams[i] = int.Parse(fields[2 + (5 * i)]);
+				players[i] = (PlayerStatus)int.Parse(fields[3 + (5 * i)]);
+				handicap[i] = int.Parse(fields[4 + (5 * i)]);
 			}
 			// In story or challenge play, the first player's legend becomes the solo legend.
 			if (DB.activeStoryChapter != -1 || DB.activeChallengeChapter != -1){
 				DB.soloLegend = legends[0];
 			}
 		} else {
-			terrainParser1 = DB.maps[whichMap].terrain.Split("*"[0]);
+			sections = DB.maps[whichMap].terrain.Split("*"[0]);
 		}//0 terrain
-		terrainParser2 = terrainParser1[1].Split("|"[0]);//1 world borders
+		fields = sections[1].Split("|"[0]);//1 world borders
 		Vector3 borderPosition = worldBorderSW.position;
-		borderPosition.x = float.Parse(terrainParser2[0]);
+		borderPosition.x = float.Parse(fields[0]);
 		worldBorderSW.position = borderPosition;
 		borderPosition = worldBorderSW.position;
-		borderPosition.z = float.Parse(terrainParser2[1]);
+		borderPosition.z = float.Parse(fields[1]);
 		worldBorderSW.position = borderPosition;
 		borderPosition = worldBorderNE.position;
-		borderPosition.x = float.Parse(terrainParser2[2]);
+		borderPosition.x = float.Parse(fields[2]);
 		worldBorderNE.position = borderPosition;
 		borderPosition = worldBorderNE.position;
-		borderPosition.z = float.Parse(terrainParser2[3]);
+		borderPosition.z = float.Parse(fields[3]);
 		worldBorderNE.position = borderPosition;
 		// The grid is rebuilt after the borders move, so it spans the new bounds before tiles are
 		// filled.
 		generateGrid();
-		string regEx = terrainParser1[0];
-		string regExSplitter = String.Empty;
+		string terrainSection = sections[0];
+		string tileDigit = String.Empty;
 		var thisTile = 0;
 		for (var row = 0; row < grid.row.Length; row++){
 			for (var column = 0; column < grid.row[row].column.Length; column++){
@@ -255,12 +255,12 @@ public partial class MotherBrain : MonoBehaviour {
 					var thisOne = 0;
 					// Each field is one character, so terrain types and variants can only be 0 to
 					// 9.
-					regExSplitter = String.Empty + regEx[thisTile];
-					thisOne = int.Parse(regExSplitter);//get terrain type
+					tileDigit = String.Empty + terrainSection[thisTile];
+					thisOne = int.Parse(tileDigit);//get terrain type
 					tempTile.terrain = (TerrainType)thisOne;
 					thisTile++;
-					regExSplitter = String.Empty + regEx[thisTile];
-					thisOne = int.Parse(regExSplitter);//get variant
+					tileDigit = String.Empty + terrainSection[thisTile];
+					thisOne = int.Parse(tileDigit);//get variant
 					tempTile.variant = thisOne;
 					thisTile++;
 				} else {
@@ -271,51 +271,51 @@ public partial class MotherBrain : MonoBehaviour {
 			}
 		}
 		// Any value other than "1" or "0" leaves the current day flag as it is.
-		if (terrainParser1[5] == "1"){
+		if (sections[5] == "1"){
 			day = true;
-		} else if (terrainParser1[5] == "0"){
+		} else if (sections[5] == "0"){
 			day = false;
 			cameraLensNight.enabled = true;
 			cameraLens.enabled = false;
 		}//2 doodad
-		if (terrainParser1[2] != String.Empty){
-			terrainParser2 = terrainParser1[2].Split("|"[0]);//prefabIndex,x,z
+		if (sections[2] != String.Empty){
+			fields = sections[2].Split("|"[0]);//prefabIndex,x,z
 			// Each doodad takes three fields, so the loop steps by 3. The instance is named after
 			// its prefab index.
-			for (var i = 0; i < terrainParser2.Length; i+=3){
-				tempGO = Instantiate(doodadPrefabs[int.Parse(terrainParser2[i])]);
-				tempGO.transform.name = terrainParser2[i];
+			for (var i = 0; i < fields.Length; i+=3){
+				tempGO = Instantiate(doodadPrefabs[int.Parse(fields[i])]);
+				tempGO.transform.name = fields[i];
 				Vector3 doodadPosition = tempGO.transform.position;
-				doodadPosition.x = float.Parse(terrainParser2[i + 1]);
+				doodadPosition.x = float.Parse(fields[i + 1]);
 				tempGO.transform.position = doodadPosition;
 				doodadPosition = tempGO.transform.position;
-				doodadPosition.z = float.Parse(terrainParser2[i + 2]);
+				doodadPosition.z = float.Parse(fields[i + 2]);
 				tempGO.transform.position = doodadPosition;
 			}
 		}//3 buildings
-		if (terrainParser1[3] != String.Empty){
-			terrainParser2 = terrainParser1[3].Split("|"[0]);//row, column, prefabIndex, faction, health
+		if (sections[3] != String.Empty){
+			fields = sections[3].Split("|"[0]);//row, column, prefabIndex, faction, health
 			Building thisBuilding;
 			// Five fields per building: row, column, prefab index, faction and health.
-			for (var i = 0; i < terrainParser2.Length; i+=5){
-				tempGO = Instantiate(buildingPrefabs[int.Parse(terrainParser2[i + 2])]);
+			for (var i = 0; i < fields.Length; i+=5){
+				tempGO = Instantiate(buildingPrefabs[int.Parse(fields[i + 2])]);
 				thisBuilding = tempGO.GetComponent<Building>();
-				thisBuilding.faction = int.Parse(terrainParser2[i + 3]);
-				thisBuilding.health = int.Parse(terrainParser2[i + 4]);
+				thisBuilding.faction = int.Parse(fields[i + 3]);
+				thisBuilding.health = int.Parse(fields[i + 4]);
 				thisBuilding.updateHealthBar();
-				tempTile = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])];
+				tempTile = grid.row[int.Parse(fields[i])].column[int.Parse(fields[i + 1])];
 				tempTile.building = thisBuilding;
 				thisBuilding.myTile = tempTile;
 				tempGO.transform.position = tempTile.myTransform.position;
 			}
 		}//4 units
 		Unit thisUnit;
-		if (terrainParser1[4] != String.Empty){
-			terrainParser2 = terrainParser1[4].Split("|"[0]);//row, column, prefabIndex, faction, health, turn done
+		if (sections[4] != String.Empty){
+			fields = sections[4].Split("|"[0]);//row, column, prefabIndex, faction, health, turn done
 			var buildingIndex = 0;
-			for (var i = 0; i < terrainParser2.Length; i+=6){
-				buildingIndex = int.Parse(terrainParser2[i + 2]);
-				var faction = int.Parse(terrainParser2[i + 3]);
+			for (var i = 0; i < fields.Length; i+=6){
+				buildingIndex = int.Parse(fields[i + 2]);
+				var faction = int.Parse(fields[i + 3]);
 				// Outside the editor, prefab index 30 is replaced by the unit prefab of that
 				// faction's legend. Factions are 1-based.
 				if (buildingIndex == 30 && !editorMode){
@@ -327,9 +327,9 @@ public partial class MotherBrain : MonoBehaviour {
 				thisUnit = tempGO.GetComponent<Unit>();
 				thisUnit.DB = DB;
 				thisUnit.faction = faction;
-				thisUnit.health = int.Parse(terrainParser2[i + 4]);
+				thisUnit.health = int.Parse(fields[i + 4]);
 				thisUnit.updateHealthBar();
-				tempTile = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])];
+				tempTile = grid.row[int.Parse(fields[i])].column[int.Parse(fields[i + 1])];
 				tempTile.unit = thisUnit;
 				thisUnit.myTile = tempTile;
 				thisUnit.updateFactionArt();
@@ -337,38 +337,38 @@ public partial class MotherBrain : MonoBehaviour {
 				// Perks and frozen state are applied only in play, so the editor shows units as
 				// placed.
 				if (!editorMode){	thisUnit.applyPerks((int)legends[thisUnit.faction - 1], DB.allUpgradesActive);
-					if (terrainParser2[i+5] == "1"){
+					if (fields[i+5] == "1"){
 						thisUnit.turnDone = true;//freeze
 						StartCoroutine(thisUnit.freeze(0.1f));
 					}
 				}
 			}
 		}//cinematic pans
-		if (terrainParser1[6] != String.Empty){
-			terrainParser2 = terrainParser1[6].Split("|"[0]);//whichPair, x, y
+		if (sections[6] != String.Empty){
+			fields = sections[6].Split("|"[0]);//whichPair, x, y
 			var whichPair = 0;
-			for (var pairs = 0; pairs < terrainParser2.Length; pairs += 3){
-				whichPair = int.Parse(terrainParser2[pairs]);
-				cinematicTiles[whichPair].x = int.Parse(terrainParser2[pairs + 1]);
-				cinematicTiles[whichPair].y = int.Parse(terrainParser2[pairs + 2]);
+			for (var pairs = 0; pairs < fields.Length; pairs += 3){
+				whichPair = int.Parse(fields[pairs]);
+				cinematicTiles[whichPair].x = int.Parse(fields[pairs + 1]);
+				cinematicTiles[whichPair].y = int.Parse(fields[pairs + 2]);
 			}
 		}//group reinforcement
-		if (terrainParser1[7] != String.Empty){
-			terrainParser2 = terrainParser1[7].Split("|"[0]);//row, column
-			for (var i = 0; i < terrainParser2.Length; i+=2){
+		if (sections[7] != String.Empty){
+			fields = sections[7].Split("|"[0]);//row, column
+			for (var i = 0; i < fields.Length; i+=2){
 				// Each entry is a row and column pair, and a unit must already stand on that tile.
-				thisUnit = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])].unit;
+				thisUnit = grid.row[int.Parse(fields[i])].column[int.Parse(fields[i + 1])].unit;
 				thisUnit.defending = true;
 			}
 		}//8 snake oil
-		if (terrainParser1[8] != String.Empty){
-			terrainParser2 = terrainParser1[8].Split("|"[0]);//row, column, turns, power
-			for (var i = 0; i < terrainParser2.Length; i+=4){
+		if (sections[8] != String.Empty){
+			fields = sections[8].Split("|"[0]);//row, column, turns, power
+			for (var i = 0; i < fields.Length; i+=4){
 				// Snake oil entries point at units that were placed in section 4, so this runs
 				// after units.
-				thisUnit = grid.row[int.Parse(terrainParser2[i])].column[int.Parse(terrainParser2[i + 1])].unit;
-				thisUnit.snakeOilTurns = int.Parse(terrainParser2[i + 2]);
-				thisUnit.snakeOilPower = float.Parse(terrainParser2[i + 3]);
+				thisUnit = grid.row[int.Parse(fields[i])].column[int.Parse(fields[i + 1])].unit;
+				thisUnit.snakeOilTurns = int.Parse(fields[i + 2]);
+				thisUnit.snakeOilPower = float.Parse(fields[i + 3]);
 			}
 		}
 		for (var i = 0; i < unitPermissions.Length; i++){
