@@ -457,10 +457,10 @@ public partial class MotherBrain : MonoBehaviour
                         cameraCenter(grid.row[m].column[n].myTransform.position);
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.flashTile)) {
-                        int m2 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
-                        int n2 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
+                        int m = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
+                        int n = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
                         tileSelectEffect.looping = false;
-                        tileSelectEffect.Play(grid.row[m2].column[n2].myTransform.position);
+                        tileSelectEffect.Play(grid.row[m].column[n].myTransform.position);
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.restrictInput)) {
                         // An index of -1 lifts the input restriction instead of indexing
@@ -470,9 +470,9 @@ public partial class MotherBrain : MonoBehaviour
                             restrictInputToTile = new Vector2(-1f, -1f);
                         }
                         else {
-                            int m3 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
-                            int n3 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
-                            restrictInputToTile = new Vector2(m3, n3);
+                            int m = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
+                            int n = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
+                            restrictInputToTile = new Vector2(m, n);
                         }
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.advanceCinematicOnFingerDown)) {
@@ -485,36 +485,36 @@ public partial class MotherBrain : MonoBehaviour
                             tutorialArrow.position = new Vector3(-10f, 0, -10f);
                         }
                         else {
-                            int m4 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
-                            int n4 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
-                            tutorialArrow.position = grid.row[m4].column[n4].myTransform.position;
+                            int m = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
+                            int n = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
+                            tutorialArrow.position = grid.row[m].column[n].myTransform.position;
                         }
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.constantFlash)) {
-                        int m5 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
-                        int n5 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
+                        int m = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
+                        int n = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
                         tileSelectEffect.looping = true;
-                        tileSelectEffect.Play(grid.row[m5].column[n5].myTransform.position);
+                        tileSelectEffect.Play(grid.row[m].column[n].myTransform.position);
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.stopFlashing)) {
                         tileSelectEffect.looping = false;
                         tileSelectEffect.Stop();
                     }
                     else if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].tileAction == TileAction.moveUnit)) {
-                        int m6 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
-                        int n6 = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
+                        int m = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].x));
+                        int n = ((int)(cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.x))].y));
                         // For moveUnit, cinematicTile.x indexes the unit's start tile and
                         // cinematicTile.y indexes its destination.
-                        float m7 = cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.y))].x;
-                        float n7 = cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.y))].y;
+                        float destinationM = cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.y))].x;
+                        float destinationN = cinematicTiles[((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].cinematicTile.y))].y;
                         // If no unit stands on the start tile, the step does nothing and the
                         // cinematic continues.
-                        if ((grid.row[m6].column[n6].unit != null))
+                        if ((grid.row[m].column[n].unit != null))
                         {
-                            selectedUnit = grid.row[m6].column[n6].unit;
-                            selectedTile = grid.row[m6].column[n6];
+                            selectedUnit = grid.row[m].column[n].unit;
+                            selectedTile = grid.row[m].column[n];
                             selectedUnit.tileOfOrigin = selectedTile;
-                            Tile destinationTile = grid.row[((int)(m7))].column[((int)(n7))];
+                            Tile destinationTile = grid.row[((int)(destinationM))].column[((int)(destinationN))];
                             // Steps are computed with a range of 40 so a scripted move can reach
                             // its destination regardless of the unit's own range.
                             calculateSteps(40, false, false);
@@ -533,92 +533,92 @@ public partial class MotherBrain : MonoBehaviour
                     cinematicDelay = 0.01f;
                 }
             }
-            for (int i2 = 0; (i2 < (DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands.Length)); i2++)
+            for (int i = 0; (i < (DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands.Length)); i++)
             {
-                if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichPortrait == CharacterPortraitEnum.empty))
+                if ((DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichPortrait == CharacterPortraitEnum.empty))
                 {
                     // whichSlot is cast to an index into portraitSlots; clearing a slot lets
                     // animatePortraits fade it out.
-                    int j = ((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichSlot));
+                    int j = ((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichSlot));
                     portraitSlots[j].activePortrait = CharacterPortraitEnum.empty;
                 }
                 else {
-                    int j2 = ((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichSlot));
+                    int j = ((int)(DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichSlot));
                     // Only a changed portrait reloads its texture and restarts the slide-in;
                     // repeating the same portrait just makes that slot the speaker.
-                    if ((portraitSlots[j2].activePortrait != DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichPortrait)) {
-                        portraitSlots[j2].activePortrait = DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichPortrait;
-                        portraitSlots[j2].rend.material.mainTexture = portraitTextures[((int)(portraitSlots[j2].activePortrait))];
+                    if ((portraitSlots[j].activePortrait != DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichPortrait)) {
+                        portraitSlots[j].activePortrait = DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichPortrait;
+                        portraitSlots[j].rend.material.mainTexture = portraitTextures[((int)(portraitSlots[j].activePortrait))];
                         // The portrait starts 1.5 units off its resting x, on the side set by its
                         // horizontal flip, and animatePortraits slides it back.
-                        if ((portraitSlots[j2].tran.localScale.x >= 0f))
+                        if ((portraitSlots[j].tran.localScale.x >= 0f))
                         {
-                            Vector3 position = portraitSlots[j2].tran.localPosition;
-                            position.x = (portraitSlots[j2].defaultPosition - 1.5f);
-                            portraitSlots[j2].tran.localPosition = position;
+                            Vector3 position = portraitSlots[j].tran.localPosition;
+                            position.x = (portraitSlots[j].defaultPosition - 1.5f);
+                            portraitSlots[j].tran.localPosition = position;
                         }
                         else {
-                            Vector3 position = portraitSlots[j2].tran.localPosition;
-                            position.x = (portraitSlots[j2].defaultPosition + 1.5f);
-                            portraitSlots[j2].tran.localPosition = position;
+                            Vector3 position = portraitSlots[j].tran.localPosition;
+                            position.x = (portraitSlots[j].defaultPosition + 1.5f);
+                            portraitSlots[j].tran.localPosition = position;
                         }
                         // If the same character already shows in slot 1, it is hidden at once and
                         // the slot 0 portrait starts on the other side, so it appears to move
                         // across.
-                        if (((j2 == 0) && (portraitSlots[1].activePortrait == DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichPortrait)))
+                        if (((j == 0) && (portraitSlots[1].activePortrait == DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichPortrait)))
                         {
                             portraitSlots[1].activePortrait = CharacterPortraitEnum.empty;
                             Color color = portraitSlots[1].rend.material.color;
                             color.a = 0f;
                             portraitSlots[1].rend.material.color = color;
                             portraitSlots[1].rend.enabled = false;
-                            if ((portraitSlots[j2].tran.localScale.x >= 0f))
+                            if ((portraitSlots[j].tran.localScale.x >= 0f))
                             {
-                                Vector3 position = portraitSlots[j2].tran.localPosition;
-                                position.x = (portraitSlots[j2].defaultPosition + 1.5f);
-                                portraitSlots[j2].tran.localPosition = position;
+                                Vector3 position = portraitSlots[j].tran.localPosition;
+                                position.x = (portraitSlots[j].defaultPosition + 1.5f);
+                                portraitSlots[j].tran.localPosition = position;
                             }
                             else {
-                                Vector3 position = portraitSlots[j2].tran.localPosition;
-                                position.x = (portraitSlots[j2].defaultPosition - 1.5f);
-                                portraitSlots[j2].tran.localPosition = position;
+                                Vector3 position = portraitSlots[j].tran.localPosition;
+                                position.x = (portraitSlots[j].defaultPosition - 1.5f);
+                                portraitSlots[j].tran.localPosition = position;
                             }
                         }
                         else {
                             // Slot 3 mirrors the rule above, using slot 2 as its neighbour.
-                            if (((j2 == 3) && (portraitSlots[2].activePortrait == DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i2].whichPortrait)))
+                            if (((j == 3) && (portraitSlots[2].activePortrait == DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands[i].whichPortrait)))
                             {
                                 portraitSlots[2].activePortrait = CharacterPortraitEnum.empty;
                                 Color color = portraitSlots[2].rend.material.color;
                                 color.a = 0f;
                                 portraitSlots[2].rend.material.color = color;
                                 portraitSlots[2].rend.enabled = false;
-                                if ((portraitSlots[j2].tran.localScale.x >= 0f))
+                                if ((portraitSlots[j].tran.localScale.x >= 0f))
                                 {
-                                    Vector3 position = portraitSlots[j2].tran.localPosition;
-                                    position.x = (portraitSlots[j2].defaultPosition + 1.5f);
-                                    portraitSlots[j2].tran.localPosition = position;
+                                    Vector3 position = portraitSlots[j].tran.localPosition;
+                                    position.x = (portraitSlots[j].defaultPosition + 1.5f);
+                                    portraitSlots[j].tran.localPosition = position;
                                 }
                                 else {
-                                    Vector3 position = portraitSlots[j2].tran.localPosition;
-                                    position.x = (portraitSlots[j2].defaultPosition - 1.5f);
-                                    portraitSlots[j2].tran.localPosition = position;
+                                    Vector3 position = portraitSlots[j].tran.localPosition;
+                                    position.x = (portraitSlots[j].defaultPosition - 1.5f);
+                                    portraitSlots[j].tran.localPosition = position;
                                 }
                             }
                             else {
                                 // A new portrait starts fully transparent and white so it fades
                                 // in.
-                                portraitSlots[j2].rend.material.color = new Color(1, 1, 1, 0);
+                                portraitSlots[j].rend.material.color = new Color(1, 1, 1, 0);
                             }
                         }
                     }
                     // Only one slot is active at a time; the last command in a step picks the
                     // speaker.
-                    for (int j3 = 0; (j3 < (portraitSlots.Length)); j3++)
+                    for (int k = 0; (k < (portraitSlots.Length)); k++)
                     {
-                        portraitSlots[j3].active = false;
+                        portraitSlots[k].active = false;
                     }
-                    portraitSlots[j2].active = true;
+                    portraitSlots[j].active = true;
                 }
             }
         }
