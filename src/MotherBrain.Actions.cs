@@ -541,9 +541,7 @@ public partial class MotherBrain : MonoBehaviour
 				}
 				attacker.health = attacker.health - damageDone;
 				if (!(defender.moneyOnHit <= 0)) {
-					int tempMoneyGain2;
-					tempMoneyGain2 = (int)(damageDone * defender.moneyOnHit);
-					money[ defender.faction - 1] = money[ defender.faction - 1] + tempMoneyGain2;
+					money[ defender.faction - 1] = money[ defender.faction - 1] + (int)(damageDone * defender.moneyOnHit);
 				}
 				if (!(defender.healOnHit <= 0)) {
 					healAmount = (int)(damageDone * defender.healOnHit);

@@ -22,30 +22,26 @@ public partial class MotherBrain : MonoBehaviour
         if (viewBorderSW.position.x < worldBorderSW.position.x) {
             // Shifts the camera by exactly the overshoot. With the view edge at x = -1.5 and the
             // world edge at x = 0, the camera moves +1.5 so both edges line up.
-            float tempValue4 = cameraTransform.position.x + (worldBorderSW.position.x - viewBorderSW.position.x);
             Vector3 tempPos = cameraTransform.position;
-            tempPos.x = tempValue4;
+            tempPos.x = cameraTransform.position.x + (worldBorderSW.position.x - viewBorderSW.position.x);
             cameraTransform.position = tempPos;
         }
         if (viewBorderSW.position.z < worldBorderSW.position.z) {
-            float tempValue4 = cameraTransform.position.z + (worldBorderSW.position.z - viewBorderSW.position.z);
             Vector3 tempPos = cameraTransform.position;
-            tempPos.z = tempValue4;
+            tempPos.z = cameraTransform.position.z + (worldBorderSW.position.z - viewBorderSW.position.z);
             cameraTransform.position = tempPos;
         }
 
         // If the view is wider than the world, the SW and NE corrections both apply in one frame
         // and the NE one wins, because it runs last.
         if (viewBorderNE.position.x > worldBorderNE.position.x) {
-            float tempValue4 = cameraTransform.position.x - (viewBorderNE.position.x - worldBorderNE.position.x);
             Vector3 tempPos = cameraTransform.position;
-            tempPos.x = tempValue4;
+            tempPos.x = cameraTransform.position.x - (viewBorderNE.position.x - worldBorderNE.position.x);
             cameraTransform.position = tempPos;
         }
         if (viewBorderNE.position.z > worldBorderNE.position.z) {
-            float tempValue4 = cameraTransform.position.z - (viewBorderNE.position.z - worldBorderNE.position.z);
             Vector3 tempPos = cameraTransform.position;
-            tempPos.z = tempValue4;
+            tempPos.z = cameraTransform.position.z - (viewBorderNE.position.z - worldBorderNE.position.z);
             cameraTransform.position = tempPos;
         }
 
@@ -251,11 +247,10 @@ public partial class MotherBrain : MonoBehaviour
                             if (selectedUnit) { deselect(); }
                             if (endTurnHelper)
                             {
-                                int tempInt = 2;
                                 Vector3 tempPos = endTurnHelper.localPosition;
                                 // Setting y to 2 hides the end-turn helper while the menu is open;
                                 // showTurnEnd puts it back at y = 0.
-                                tempPos.y = tempInt;
+                                tempPos.y = 2;
                                 endTurnHelper.localPosition = tempPos;
                             }
                             
@@ -519,9 +514,8 @@ public partial class MotherBrain : MonoBehaviour
 
     public virtual void showTurnEnd() {
         if (players[activeFaction - 1] == PlayerStatus.player && availableUnitCount == 0 && endTurnHelper) {
-            int tempInt = 0;
             Vector3 tempPos = endTurnHelper.localPosition;
-            tempPos.y = tempInt;
+            tempPos.y = 0;
             endTurnHelper.localPosition = tempPos;
         }
     }

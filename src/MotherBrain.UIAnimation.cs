@@ -15,21 +15,17 @@ public partial class MotherBrain : MonoBehaviour {
 			if(showTopLeft && !cinematicMode && !cornerMenuOpen && availableUnitCount != 0 && players[activeFaction-1] != PlayerStatus.AI){
 				Vector3 nextButtonPos = nextButtonRoot.localPosition;
 				if(nextButtonPos.y != 0){
-					float newPosY = Mathf.Lerp(nextButtonPos.y, 0, Time.deltaTime * 15);
-					nextButtonPos.y = newPosY;
+					nextButtonPos.y = Mathf.Lerp(nextButtonPos.y, 0, Time.deltaTime * 15);
 					if(nextButtonPos.y > -0.01f){
-						int staticPosY = 0;
-						nextButtonPos.y = staticPosY;
+						nextButtonPos.y = 0;
 					}
 					nextButtonRoot.localPosition = nextButtonPos;
 				}
 			}else if(nextButtonRoot.localPosition.y != -1.7f){
 				Vector3 nextButtonPos2 = nextButtonRoot.localPosition;
-				float newPosY2 = Mathf.Lerp(nextButtonPos2.y, -1.7f, Time.deltaTime * 10);
-				nextButtonPos2.y = newPosY2;
+				nextButtonPos2.y = Mathf.Lerp(nextButtonPos2.y, -1.7f, Time.deltaTime * 10);
 				if(nextButtonPos2.y < -1.69f){
-					float staticPosY2 = -1.7f;
-					nextButtonPos2.y = staticPosY2;
+					nextButtonPos2.y = -1.7f;
 				}
 				nextButtonRoot.localPosition = nextButtonPos2;
 			}
@@ -39,8 +35,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos0.x < 0.41f){
 					starPos0.x = Mathf.Lerp(starPos0.x, 0.41f, Time.deltaTime * 9);
 					if(starPos0.x > 0.405f){
-						float staticPos0 = 0.41f;
-						starPos0.x = staticPos0;
+						starPos0.x = 0.41f;
 					}
 					objectiveStars[0].localPosition = starPos0;
 				}
@@ -48,8 +43,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos1.x < 0.41f){
 					starPos1.x = Mathf.Lerp(starPos1.x, 0.41f, Time.deltaTime * 9);
 					if(starPos1.x > 0.405f){
-						float staticPos1 = 0.41f;
-						starPos1.x = staticPos1;
+						starPos1.x = 0.41f;
 					}
 					objectiveStars[1].localPosition = starPos1;
 				}
@@ -57,8 +51,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos2.x < 0.41f){
 					starPos2.x = Mathf.Lerp(starPos2.x, 0.41f, Time.deltaTime * 9);
 					if(starPos2.x > 0.405f){
-						float staticPos2 = 0.41f;
-						starPos2.x = staticPos2;
+						starPos2.x = 0.41f;
 					}
 					objectiveStars[2].localPosition = starPos2;
 				}
@@ -67,8 +60,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos3.x > -7.6f){
 					starPos3.x = Mathf.Lerp(starPos3.x, -7.6f, Time.deltaTime * 12);
 					if(starPos3.x < -7.59f){
-						float staticPos3 = -7.6f;
-						starPos3.x = staticPos3;
+						starPos3.x = -7.6f;
 					}
 					objectiveStars[0].localPosition = starPos3;
 				}
@@ -76,8 +68,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos4.x > -6.3f){
 					starPos4.x = Mathf.Lerp(starPos4.x, -6.3f, Time.deltaTime * 12);
 					if(starPos4.x < -6.29f){
-						float staticPos4 = -6.3f;
-						starPos4.x = staticPos4;
+						starPos4.x = -6.3f;
 					}
 					objectiveStars[1].localPosition = starPos4;
 				}
@@ -85,8 +76,7 @@ public partial class MotherBrain : MonoBehaviour {
 				if(starPos5.x > -5f){
 					starPos5.x = Mathf.Lerp(starPos5.x, -5f, Time.deltaTime * 12);
 					if(starPos5.x < -4.99f){
-						float staticPos5 = -5f;
-						starPos5.x = staticPos5;
+						starPos5.x = -5f;
 					}
 					objectiveStars[2].localPosition = starPos5;
 				}

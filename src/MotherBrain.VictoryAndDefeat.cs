@@ -349,12 +349,8 @@ public partial class MotherBrain : MonoBehaviour
 						Dictionary<string, object> parameters = new Dictionary<string, object>();
 						parameters.Add("Deaths", deathsByPlayer);
 						parameters.Add("TurnsTaken", currentRound);
-						int temp;
-						temp = (int)legends[0];
-						parameters.Add("Legend", temp);
-						temp = DB.activeStoryChapter;
-						string temp2 = "Story_" + DB.activeStoryChapter;
-						Analytics.CustomEvent(temp2, parameters);
+						parameters.Add("Legend", (int)legends[0]);
+						Analytics.CustomEvent("Story_" + DB.activeStoryChapter, parameters);
 					}
 					DB.legends[(int)legends[0]].storyMissions[DB.activeStoryChapter-1].score = tempScore;
 				}
@@ -366,12 +362,8 @@ public partial class MotherBrain : MonoBehaviour
 						Dictionary<string, object> parameters = new Dictionary<string, object>();
 						parameters.Add("Deaths", deathsByPlayer);
 						parameters.Add("TurnsTaken", currentRound);
-						int temp;
-						temp = (int)legends[0];
-						parameters.Add("Legend", temp);
-						temp = DB.activeChallengeChapter;
-						string temp2 = "Challenge_" + DB.activeChallengeChapter;
-						Analytics.CustomEvent(temp2, parameters);
+						parameters.Add("Legend", (int)legends[0]);
+						Analytics.CustomEvent("Challenge_" + DB.activeChallengeChapter, parameters);
 					}
 					DB.legends[(int)legends[0]].challengeMissions[DB.activeChallengeChapter-1].score = tempScore;
 				}
