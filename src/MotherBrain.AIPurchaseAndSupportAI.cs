@@ -302,7 +302,7 @@ public partial class MotherBrain : MonoBehaviour
 		// With no positive priority left, the AI turn ends; otherwise one unit is bought per call.
 		if(indexHighest != -1)
 		{	//buy the thing that we want to buy
-			tempGO = (GameObject)Instantiate(unitPrefabs[indexHighest]);
+			tempGO = Instantiate(unitPrefabs[indexHighest]);
 			selectedUnit = tempGO.GetComponent(typeof(Unit)) as Unit;
 
 			selectedUnit.faction = activeFaction;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using System;
-using UnityScript.Lang;
 
 public partial class MotherBrain : MonoBehaviour
 {

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityScript;
-using UnityScript.Lang;
-using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 
 public partial class MotherBrain : MonoBehaviour
@@ -124,8 +120,7 @@ public partial class MotherBrain : MonoBehaviour
 		// calculateHealing must run before the text is built, because it fills minPotential and
 		// maxPotential. The text reads as a range, for example "8-12".
 		selectedUnit.calculateHealing (attackingUnit);
-		damagePreviewText[ 0] .text = RuntimeServices.op_Addition(RuntimeServices.op_Addition ( selectedUnit.minPotential
-		.ToString (), "-"),  selectedUnit.maxPotential.ToString ());
+		damagePreviewText[ 0] .text = selectedUnit.minPotential.ToString () + "-" + selectedUnit.maxPotential.ToString ();
 		damagePreviewText[ 1] .text = damagePreviewText[ 0] .text;
 		damagePreviewText[ 2] .text = damagePreviewText[ 0] .text;
 		damagePreviewFlashTimer = 0.3f;
@@ -182,8 +177,7 @@ public partial class MotherBrain : MonoBehaviour
 			damagePreviewTextGroup.localScale = textGroupScale;
 		}
 		damagePreviewAnimator.Play ( "pulse", 0,  0.0f);
-		damagePreviewText[ 0] .text = RuntimeServices.op_Addition ( selectedUnit.snakeOilBaseTurns
-		.ToString (),  " Turns");
+		damagePreviewText[ 0] .text = selectedUnit.snakeOilBaseTurns.ToString () + " Turns";
 		damagePreviewText[ 1] .text = damagePreviewText[ 0] .text;
 		damagePreviewText[ 2] .text = damagePreviewText[ 0] .text;
 		damagePreviewFlashTimer = 0.3f;
@@ -243,8 +237,7 @@ public partial class MotherBrain : MonoBehaviour
 		// calculateCaptureDamage must run before the text is built, because the label reads
 		// minPotential.
 		selectedUnit.calculateCaptureDamage (attackingBuilding);
-		damagePreviewText[ 0] .text = RuntimeServices.op_Addition(selectedUnit.minPotential
-		.ToString (),  "%");
+		damagePreviewText[ 0] .text = selectedUnit.minPotential.ToString () + "%";
 		damagePreviewText[ 1] .text = damagePreviewText[ 0] .text;
 		damagePreviewText[ 2] .text = damagePreviewText[ 0] .text;
 		damagePreviewFlashTimer = 0.3f;

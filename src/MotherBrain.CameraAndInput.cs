@@ -86,7 +86,7 @@ public partial class MotherBrain : MonoBehaviour
                     }
                 }
                 //place tile and store into grid
-                tempGO = Instantiate(tilePrefab, new Vector3(i, 0, q), Quaternion.identity) as GameObject;
+                tempGO = Instantiate(tilePrefab, new Vector3(i, 0, q), Quaternion.identity);
                 Tile tempTile = tempGO.GetComponent<Tile>();
                 tempTile.motherBrain = this;
                 grid.row[q].column[i] = tempTile;
@@ -271,7 +271,7 @@ public partial class MotherBrain : MonoBehaviour
                         // (-1,-1) means no restriction. Otherwise only the one grid cell (row x,
                         // column y) takes taps, and taps on other tiles are ignored.
                         if (restrictInputToTile != new Vector2(-1, -1)) {
-                            lastTappedTile = hit.transform.GetComponent<Tile>() as Tile;
+                            lastTappedTile = hit.transform.GetComponent<Tile>();
                             if (grid.row[(int)restrictInputToTile.x].column[(int)restrictInputToTile.y] != lastTappedTile) {
                                 restrictionFound = true;
                             }
@@ -284,7 +284,7 @@ public partial class MotherBrain : MonoBehaviour
                             // action; anything else cancels back to the undo prompt or the unit's
                             // selection.
                             if (attackingBuilding) {
-                                selectedTile = hit.transform.GetComponent<Tile>() as Tile;
+                                selectedTile = hit.transform.GetComponent<Tile>();
                                 tileSelectEffect.Play(selectedTile.myTransform.position);
                                 if (selectedTile.building && selectedTile.building == attackingBuilding) {
                                     StartCoroutine(capture(selectedUnit, attackingBuilding, false));
@@ -322,7 +322,7 @@ public partial class MotherBrain : MonoBehaviour
                                     selectUnitInTile(false);
                                 }
                             } else if (attackingUnit || conningCliff != null) {// determine if enemy or cliff tapped
-                                    selectedTile = hit.transform.GetComponent<Tile>() as Tile;
+                                    selectedTile = hit.transform.GetComponent<Tile>();
                                 tileSelectEffect.Play(selectedTile.myTransform.position);
                                 if (attackingUnit && selectedTile.unit && selectedTile.unit == attackingUnit && !isAlly(selectedTile.unit.faction, activeFaction)) {
                                     StartCoroutine(combat(selectedUnit, attackingUnit, false));
@@ -384,7 +384,7 @@ public partial class MotherBrain : MonoBehaviour
                                 }
                             } // determine if enemy or cliff tapped
                             else if (undoAvailable == true) {
-                                selectedTile = hit.transform.GetComponent<Tile>() as Tile;
+                                selectedTile = hit.transform.GetComponent<Tile>();
                                 tileSelectEffect.Play(selectedTile.myTransform.position);
                                 if (selectedTile.unit && selectedTile.unit == selectedUnit) {
                                     waitCommand();
@@ -426,7 +426,7 @@ public partial class MotherBrain : MonoBehaviour
                                     }
                                 }
                             } else {
-                                selectedTile = hit.transform.GetComponent<Tile>() as Tile;
+                                selectedTile = hit.transform.GetComponent<Tile>();
                                 tileSelectEffect.Play(selectedTile.myTransform.position);
                                 if (selectedUnit == null) {
                                     if (selectedTile.unit && selectedTile.unit.faction == activeFaction && selectedTile.unit.turnDone == false) {
@@ -529,7 +529,7 @@ public partial class MotherBrain : MonoBehaviour
         // The reach search starts from selectedTile, so the tapped tile is saved and selectedTile
         // is set to the unit's own tile first.
         selectedTile = selectedUnit.myTile;
-        AIDetermineReachableTiles((int)selectedUnit.movementRange, (int)selectedUnit.attackRange.y, true);
+        AIDetermineReachableTiles(selectedUnit.movementRange, (int)selectedUnit.attackRange.y, true);
         if (savedSelectedTile.reachable) {
             bestTarget = savedSelectedTile.unit;
             if (selectedUnit.canMoveAndAct) {

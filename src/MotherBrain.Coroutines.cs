@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using System.Collections;
 using System.Collections.Generic;
-using System;
-using System.IO.Compression;
-using UnityScript.Lang;
 
 public partial class MotherBrain : MonoBehaviour
 {
@@ -156,7 +150,7 @@ public partial class MotherBrain : MonoBehaviour
 					{
 						// The self heal is a fraction of the heal given, truncated toward zero;
 						// for example, a heal of 15 with bonusSelfHeal 0.5 adds 7.
-						attacker.health = (int)(attacker.health + (float)healAmount * attacker.bonusSelfHeal);
+						attacker.health = (int)(attacker.health + healAmount * attacker.bonusSelfHeal);
 						attacker.updateHealthBar();
 					}
 					// Both text entries get the same number.

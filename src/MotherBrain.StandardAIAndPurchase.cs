@@ -1,8 +1,5 @@
-using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 public partial class MotherBrain : MonoBehaviour
 {

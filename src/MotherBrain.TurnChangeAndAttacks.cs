@@ -1,7 +1,5 @@
 using UnityEngine;
-using System;
 using System.Collections;
-using System.Collections.Generic;
 
 public partial class MotherBrain : MonoBehaviour
 {

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Assertions;
-using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 
 

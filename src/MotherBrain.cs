@@ -145,7 +145,7 @@ public partial class MotherBrain : MonoBehaviour
         }
         else
         {
-            this.tempGO = (GameObject)GameObject.Instantiate(this.DBPrefab);
+            this.tempGO = GameObject.Instantiate(this.DBPrefab);
             this.tempGO.transform.name = "DATABASE";
             this.DB = (Database)this.tempGO.GetComponent(typeof(Database));
         }
@@ -161,8 +161,8 @@ public partial class MotherBrain : MonoBehaviour
                 this.handicap[a] = this.DB.handicap[a];
             }
         }
-        float h = (float)Screen.height;
-        float w = (float)Screen.width;
+        float h = Screen.height;
+        float w = Screen.width;
         float ar = w / h;
         // Target aspect ratio is about 16:9; offset is how much narrower the screen is than that,
         // negated so narrower screens give a positive value. For 4:3, ar = 1.3333 and offset =
@@ -186,15 +186,15 @@ public partial class MotherBrain : MonoBehaviour
             // Panels are pinned to viewport corners after the lens size is set, because
             // ViewportToWorldPoint depends on it. The z value is the distance from the camera. The
             // bottom-right panel sits at 4 and the others at 3.
-            this.UIBottomRight.position = this.cameraLens.ViewportToWorldPoint(new Vector3((float)1, (float)0, (float)4));
-            this.UIBottomLeft.position = this.cameraLens.ViewportToWorldPoint(new Vector3((float)0, (float)0, (float)3));
-            this.UITopLeft.position = this.cameraLens.ViewportToWorldPoint(new Vector3((float)0, (float)1, (float)3));
-            this.UITopRight.position = this.cameraLens.ViewportToWorldPoint(new Vector3((float)1, (float)1, (float)3));
-            this.UIBottomMid.position = this.cameraLens.ViewportToWorldPoint(new Vector3(0.5f, (float)0, (float)3));
+            this.UIBottomRight.position = this.cameraLens.ViewportToWorldPoint(new Vector3(1, 0, 4));
+            this.UIBottomLeft.position = this.cameraLens.ViewportToWorldPoint(new Vector3(0, 0, 3));
+            this.UITopLeft.position = this.cameraLens.ViewportToWorldPoint(new Vector3(0, 1, 3));
+            this.UITopRight.position = this.cameraLens.ViewportToWorldPoint(new Vector3(1, 1, 3));
+            this.UIBottomMid.position = this.cameraLens.ViewportToWorldPoint(new Vector3(0.5f, 0, 3));
             // The helper is placed at the top-right viewport corner at depth 0. Its world offset
             // from the camera on x and z gives the half-extent of the view, which camera clamping
             // can use.
-            this.cameraBorderHelper.position = this.cameraLens.ViewportToWorldPoint(new Vector3((float)1, (float)1, (float)0));
+            this.cameraBorderHelper.position = this.cameraLens.ViewportToWorldPoint(new Vector3(1, 1, 0));
             this.cameraBorderDistance.x = this.cameraBorderHelper.position.x - this.cameraTransform.position.x;
             this.cameraBorderDistance.y = this.cameraBorderHelper.position.z - this.cameraTransform.position.z;
         }
@@ -208,7 +208,7 @@ public partial class MotherBrain : MonoBehaviour
         this.cameraConfig();
         if (this.editorMode)
         {
-            ((Renderer)((Component)this.editorText).GetComponent(typeof(Renderer))).enabled = true;
+            ((Renderer)this.editorText.GetComponent(typeof(Renderer))).enabled = true;
             this.editorText.text = Convert.ToString(this.terrainBrush);
         }
         // A levelToLoad of -1 means no map was chosen, so an empty grid is generated instead.
@@ -233,7 +233,7 @@ public partial class MotherBrain : MonoBehaviour
         // endTurnHelper is kept only on level 3. On every other level it is destroyed.
         if (this.DB.levelToLoad != 3 && (bool)this.endTurnHelper)
         {
-            UnityEngine.Object.Destroy(((Component)this.endTurnHelper).gameObject);
+            UnityEngine.Object.Destroy(this.endTurnHelper.gameObject);
         }
         // The third menu button is relabelled to quit the game only when no story or challenge
         // chapter is active.
@@ -343,19 +343,19 @@ public partial class MotherBrain : MonoBehaviour
                     // by roundStartAnimationPlaying.
                     if (!this.roundStartAnimationPlaying)
                     {
-                        this.roundStartAnimation.Play("effect", 0, (float)0);
+                        this.roundStartAnimation.Play("effect", 0, 0);
                         this.roundStartAnimationPlaying = true;
                         // Without a legend the portrait is cleared and the round text shifts left
                         // to fill the space.
                         if (this.legends[this.activeFaction - 1] != LegendEnum.empty)
                         {
                             this.portraitSpriteRenderer.material.mainTexture = this.portraitTextures[(int)this.DB.legends[((int)this.legends[this.activeFaction - 1])].portrait];
-                            this.roundStartTextAnchor.localPosition = new Vector3((float)0, -0.6f, (float)4);
+                            this.roundStartTextAnchor.localPosition = new Vector3(0, -0.6f, 4);
                         }
                         else
                         {
                             this.portraitSpriteRenderer.material.mainTexture = null;
-                            this.roundStartTextAnchor.localPosition = new Vector3((float)(-1), (float)0, (float)4);
+                            this.roundStartTextAnchor.localPosition = new Vector3(-1, 0, 4);
                         }
                     }
                     // Turn-start cinematics are checked once per warm-up and only when not
@@ -420,7 +420,7 @@ public partial class MotherBrain : MonoBehaviour
         this.UIAnimation();
         // Units update from here rather than by themselves, in array order. Null entries, such as
         // destroyed units, are skipped.
-        for (int a = 0; a < UnityScript.Lang.Extensions.get_length((Array)this.masterUnitArray); a++)
+        for (int a = 0; a < this.masterUnitArray.Length; a++)
         {
             if ((bool)this.masterUnitArray[a])
             {
@@ -439,8 +439,8 @@ public partial class MotherBrain : MonoBehaviour
     {
         GameObject[] sourceArray = null;
         sourceArray = GameObject.FindGameObjectsWithTag("Unit");
-        this.masterUnitArray = (Unit[])new Unit[UnityScript.Lang.Extensions.get_length((Array)sourceArray)];
-        for (int a = 0; a < UnityScript.Lang.Extensions.get_length((Array)sourceArray); a++)
+        this.masterUnitArray = new Unit[sourceArray.Length];
+        for (int a = 0; a < sourceArray.Length; a++)
         {
             this.masterUnitArray[a] = (Unit)sourceArray[a].GetComponent(typeof(Unit));
         }
@@ -452,11 +452,11 @@ public partial class MotherBrain : MonoBehaviour
     /// </summary>
     public virtual void LateUpdate()
     {
-        for (int a = 0; a < UnityScript.Lang.Extensions.get_length((Array)this.grid.row); a++)
+        for (int a = 0; a < this.grid.row.Length; a++)
         {
-            for (int b = 0; b < UnityScript.Lang.Extensions.get_length((Array)this.grid.row[a].column); b++)
+            for (int b = 0; b < this.grid.row[a].column.Length; b++)
             {
-                if ((bool)this.grid.row[a].column[b] && ((Behaviour)this.grid.row[a].column[b]).enabled)
+                if ((bool)this.grid.row[a].column[b] && this.grid.row[a].column[b].enabled)
                 {
                     this.grid.row[a].column[b].RemoteLateUpdate();
                 }

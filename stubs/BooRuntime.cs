@@ -61,4 +61,3 @@ namespace UnityScript.Lang
         public static int get_length(Array a) { return a.Length; }
     }
 }
-namespace UnityScript { internal class Unused { } }

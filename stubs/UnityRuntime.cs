@@ -221,8 +221,3 @@ namespace UnityEngine.Analytics
         }
     }
 }
-
-namespace UnityEngine.EventSystems { internal class Unused { } }
-namespace UnityEngine.UI { internal class Unused { } }
-namespace UnityEngine.Playables { internal class Unused { } }
-namespace UnityEngine.Assertions { internal class Unused { } }
