@@ -572,10 +572,10 @@ public partial class MotherBrain : MonoBehaviour
 							continue;
 						}
 						prefabIndex = (int)building.buildableUnits[unitIndex];
-						// Buildable type 30 is replaced by the faction's legend prefab, which is
+						// The buildable LEGEND type is replaced by the faction's legend prefab, which is
 						// offered only if it builds at this building type and the faction has no
 						// living legend unit already.
-						if (prefabIndex == 30)
+						if (prefabIndex == (int)UnitType.LEGEND)
 						{
 							legend = brain.legends[brain.activeFaction - 1];
 							prefabIndex = brain.DB.legends[(int)legend].unitPrefab;

@@ -316,9 +316,9 @@ public partial class MotherBrain : MonoBehaviour {
 			for (var i = 0; i < fields.Length; i+=6){
 				buildingIndex = int.Parse(fields[i + 2]);
 				var faction = int.Parse(fields[i + 3]);
-				// Outside the editor, prefab index 30 is replaced by the unit prefab of that
+				// Outside the editor, the LEGEND prefab index is replaced by the unit prefab of that
 				// faction's legend. Factions are 1-based.
-				if (buildingIndex == 30 && !editorMode){
+				if (buildingIndex == (int)UnitType.LEGEND && !editorMode){
 					buildingIndex = DB.legends[(int)legends[faction - 1]].unitPrefab;
 				}
 				// The loop steps by 6 because each unit has six fields: row, column, prefab index,

@@ -383,8 +383,8 @@ public partial class MotherBrain : MonoBehaviour
 		for (int x = 0; x < legends.Length; x++)
 		{
 			int theLegend = (int)legends[x];
-			// Legends with value 999 and factions whose legend powers are off are skipped.
-			if (theLegend != 999 && legendPowers[x] != LegendPowerSetting.off)
+			// Empty legend slots and factions whose legend powers are off are skipped.
+			if (theLegend != (int)LegendEnum.empty && legendPowers[x] != LegendPowerSetting.off)
 			{
 				int howManyPerks = DB.legends[theLegend].perkList.Length;
 				for (int y = 0; y < howManyPerks; y++)
