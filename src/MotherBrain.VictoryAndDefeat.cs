@@ -596,8 +596,4 @@ public partial class MotherBrain : MonoBehaviour
 		}
 		money[whichFaction-1] += howMuch;
 	}
-
-    public virtual void Main()
-	{
-	}
 }
