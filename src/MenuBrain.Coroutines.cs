@@ -11,77 +11,77 @@ public partial class MenuBrain : MonoBehaviour
 {
 	public virtual IEnumerator cancelToMain()
 	{
-		return new cc(this).GetEnumerator();
+		return new CancelToMainCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator cancelToLegendSelect()
 	{
-		return new ce(this).GetEnumerator();
+		return new CancelToLegendSelectCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator centerIAPButton()
 	{
-		return new cg(this).GetEnumerator();
+		return new CenterIAPButtonCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator executeIAP()
 	{
-		return new ci(this).GetEnumerator();
+		return new ExecuteIAPCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator hitOptions()
 	{
-		return new ck(this).GetEnumerator();
+		return new HitOptionsCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator hitCustom()
 	{
-		return new cm(this).GetEnumerator();
+		return new HitCustomCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator hitCloud()
 	{
-		return new co(this).GetEnumerator();
+		return new HitCloudCoroutine(this).GetEnumerator();
 	}
 
 	public virtual IEnumerator levelUpToast(float initialDelay)
 	{
-		return new cq(initialDelay, this).GetEnumerator();
+		return new LevelUpToastCoroutine(initialDelay, this).GetEnumerator();
 	}
 
-	internal sealed partial class cc : GenericGenerator<WaitForSeconds>
+	internal sealed partial class CancelToMainCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public cc(MenuBrain self_)
+		public CancelToMainCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cd(menu);
+			return new Enumerator(menu);
 		}
 
-		internal sealed partial class cd : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int nl;
+			internal int customMapZ;
 
-			internal Vector3 nm;
+			internal Vector3 customMapPosition;
 
-			internal int nn;
+			internal int customParentZ;
 
-			internal Vector3 no;
+			internal Vector3 customParentPosition;
 
-			internal int np;
+			internal int optionsZ;
 
-			internal Vector3 nq;
+			internal Vector3 optionsPosition;
 
-			internal MenuBrain nr;
+			internal MenuBrain menu;
 
-			public cd(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
-				nr = self_;
+				menu = self_;
 			}
 
 			public override bool MoveNext()
@@ -91,42 +91,42 @@ public partial class MenuBrain : MonoBehaviour
 				// Input stays locked for the 0.15 s between hiding the other screens and showing
 				// the main menu.
 				default:
-					nr.storyMode = false;
-					nr.challengeMode = false;
-					nr.legendMode = false;
-					nr.lockInput = true;
-					nr.soundPool.Play(1);
-					nr.mainMenuButtons[0].reset();
-					nr.mainMenuButtons[1].reset();
-					nr.mainMenuButtons[2].reset();
-					nr.mainMenuButtons[3].reset();
-					nr.mainMenuButtons[4].reset();
-					nr.partialDim = false;
-					nr.showLegendSelect = false;
+					menu.storyMode = false;
+					menu.challengeMode = false;
+					menu.legendMode = false;
+					menu.lockInput = true;
+					menu.soundPool.Play(1);
+					menu.mainMenuButtons[0].reset();
+					menu.mainMenuButtons[1].reset();
+					menu.mainMenuButtons[2].reset();
+					menu.mainMenuButtons[3].reset();
+					menu.mainMenuButtons[4].reset();
+					menu.partialDim = false;
+					menu.showLegendSelect = false;
 					// Options are saved only if the options screen was actually open when
 					// returning to the main menu.
-					if (nr.showOptionsMenu)
+					if (menu.showOptionsMenu)
 					{
-						nr.DB.saveOptionsOnly();
+						menu.DB.saveOptionsOnly();
 					}
-					nr.showOptionsMenu = false;
-					nl = -15;
-					nm = nr.customMapRoot.localPosition;
-					nm.z = nl;
-					nr.customMapRoot.localPosition = nm;
-					nn = -50;
-					no = nr.customMapParent.position;
-					no.z = nn;
-					nr.customMapParent.position = no;
-					nr.settingUpCustomGame = false;
-					np = -50;
-					nq = nr.optionsRoot.localPosition;
-					nq.z = np;
-					nr.optionsRoot.localPosition = nq;
+					menu.showOptionsMenu = false;
+					customMapZ = -15;
+					customMapPosition = menu.customMapRoot.localPosition;
+					customMapPosition.z = customMapZ;
+					menu.customMapRoot.localPosition = customMapPosition;
+					customParentZ = -50;
+					customParentPosition = menu.customMapParent.position;
+					customParentPosition.z = customParentZ;
+					menu.customMapParent.position = customParentPosition;
+					menu.settingUpCustomGame = false;
+					optionsZ = -50;
+					optionsPosition = menu.optionsRoot.localPosition;
+					optionsPosition.z = optionsZ;
+					menu.optionsRoot.localPosition = optionsPosition;
 					return Yield(2, new WaitForSeconds(0.15f));
 				case 2:
-					nr.showMainMenu = true;
-					nr.lockInput = false;
+					menu.showMainMenu = true;
+					menu.lockInput = false;
 					YieldDefault(1);
 					break;
 				case 1:
@@ -138,22 +138,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class ce : GenericGenerator<WaitForSeconds>
+	internal sealed class CancelToLegendSelectCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public ce(MenuBrain self_)
+		public CancelToLegendSelectCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cf(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class cf : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int priceY;
 
@@ -177,7 +177,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public cf(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -261,22 +261,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class cg : GenericGenerator<WaitForSeconds>
+	internal sealed class CenterIAPButtonCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public cg(MenuBrain self_)
+		public CenterIAPButtonCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ch(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class ch : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal float priceY;
 
@@ -304,7 +304,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public ch(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -373,22 +373,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class ci : GenericGenerator<WaitForSeconds>
+	internal sealed class ExecuteIAPCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public ci(MenuBrain self_)
+		public ExecuteIAPCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cj(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class cj : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int boosterIndex;
 
@@ -442,7 +442,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public cj(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -596,22 +596,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class ck : GenericGenerator<WaitForSeconds>
+	internal sealed class HitOptionsCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public ck(MenuBrain self_)
+		public HitOptionsCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cl(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class cl : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int optionsZ;
 
@@ -619,7 +619,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public cl(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -658,22 +658,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class cm : GenericGenerator<WaitForSeconds>
+	internal sealed class HitCustomCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public cm(MenuBrain self_)
+		public HitCustomCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cn(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class cn : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int customMapZ;
 
@@ -681,7 +681,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public cn(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -742,26 +742,26 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class co : GenericGenerator<WaitForSeconds>
+	internal sealed class HitCloudCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public co(MenuBrain self_)
+		public HitCloudCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cp(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class cp : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal MenuBrain menu;
 
-			public cp(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
@@ -791,13 +791,13 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class cq : GenericGenerator<WaitForSeconds>
+	internal sealed class LevelUpToastCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal float initialDelay;
 
 		internal MenuBrain menu;
 
-		public cq(float initialDelay, MenuBrain self_)
+		public LevelUpToastCoroutine(float initialDelay, MenuBrain self_)
 		{
 			this.initialDelay = initialDelay;
 			menu = self_;
@@ -805,11 +805,11 @@ public partial class MenuBrain : MonoBehaviour
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new cr(initialDelay, menu);
+			return new Enumerator(initialDelay, menu);
 		}
 
 		[Serializable]
-		internal sealed class cr : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal string legendName;
 
@@ -825,7 +825,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public cr(float initialDelay, MenuBrain self_)
+			public Enumerator(float initialDelay, MenuBrain self_)
 			{
 				this.initialDelay = initialDelay;
 				menu = self_;
@@ -898,22 +898,22 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class cs : GenericGenerator<WaitForSeconds>
+	internal sealed class HitSelectMapCoroutine : GenericGenerator<WaitForSeconds>
 	{
 		internal MenuBrain menu;
 
-		public cs(MenuBrain self_)
+		public HitSelectMapCoroutine(MenuBrain self_)
 		{
 			menu = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ct(menu);
+			return new Enumerator(menu);
 		}
 
 		[Serializable]
-		internal sealed class ct : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int customMapZ;
 
@@ -929,7 +929,7 @@ public partial class MenuBrain : MonoBehaviour
 
 			internal MenuBrain menu;
 
-			public ct(MenuBrain self_)
+			public Enumerator(MenuBrain self_)
 			{
 				menu = self_;
 			}
