@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -208,10 +206,10 @@ public partial class MenuBrain : MonoBehaviour
 						menu.IAPCollisionC.enabled = false;
 						// The perk description is indexed by the node's myScore, and the chapter
 						// label is restored only when a map node is selected.
-						if ((bool)(UnityEngine.Object)menu.selectedMapNode)
+						if ((bool)menu.selectedMapNode)
 						{
 							menu.mapTextPrint.printText(menu.DB.legends[(int)menu.validLegendList[menu.selectedLegendSlot]].perkList[menu.selectedMapNode.myScore].description);
-							menu.chapterText[0].text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", (object)menu.selectedMapNode.chapterNumber);
+							menu.chapterText[0].text = "Level " + menu.selectedMapNode.chapterNumber;
 							menu.chapterText[1].text = menu.chapterText[0].text;
 						}
 					}
@@ -543,7 +541,7 @@ public partial class MenuBrain : MonoBehaviour
 				// boosterIndex is a field, so this loop resumes where it stopped after each yield.
 				// Cases 2 to 5 bump it past the booster that caused the yield, and the default
 				// case restarts from 0. A booster index is also used as the index into DB.legends.
-				for (; boosterIndex < UnityScript.Lang.Extensions.get_length(menu.boosters); boosterIndex++)
+				for (; boosterIndex < menu.boosters.Length; boosterIndex++)
 				{
 					// A booster pushed past x = 0.5 counts as a granted purchase and one past -0.5
 					// as a failed one. Its x is set back to 0 in both branches, so the same
@@ -558,7 +556,7 @@ public partial class MenuBrain : MonoBehaviour
 						// unlocked and the save is synced before any pop-up is shown.
 						menu.DB.legends[boosterIndex].level = menu.DB.maxLevel;
 						menu.DB.legends[boosterIndex].xp = 0;
-						print(Boo.Lang.Runtime.RuntimeServices.op_Addition("Boosting ", menu.DB.legends[boosterIndex].shortName));
+						print("Boosting " + menu.DB.legends[boosterIndex].shortName);
 						menu.DB.unlockPerks();
 						menu.saveAndUpdateCloud();
 						// The loop pauses only when a purchase prompt is open (state 2) or a
@@ -857,7 +855,7 @@ public partial class MenuBrain : MonoBehaviour
 						}
 						else
 						{
-							menu.toastField.printText(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("@b", legendName), "@n 已在@b 挑战模式@n 和@b 做游戏中解锁."));
+							menu.toastField.printText("@b" + legendName + "@n 已在@b 挑战模式@n 和@b 做游戏中解锁.");
 						}
 						menu.DB.unlockLegend = -1;
 						menu.DB.unlockPerks();
@@ -870,12 +868,12 @@ public partial class MenuBrain : MonoBehaviour
 						menu.soundPool.Play(4);
 						menu.toastAnimator.localScale = new Vector3(0, 0, 0);
 						menu.showToastWindow = true;
-						level = (int)menu.DB.legends[(int)menu.DB.soloLegend].level;
+						level = menu.DB.legends[(int)menu.DB.soloLegend].level;
 						// This picks the perk for the oldest level in the batch. Example: level 5
 						// with levelsGained 2 gives perkOrder[3]; the next run, with levelsGained
 						// 1, gives perkOrder[4].
 						previousLevel = level - menu.DB.levelsGained;
-						perkIndex = (int)menu.DB.legends[(int)menu.DB.soloLegend].perkOrder[previousLevel];
+						perkIndex = menu.DB.legends[(int)menu.DB.soloLegend].perkOrder[previousLevel];
 						perkDescription = menu.DB.legends[(int)menu.DB.soloLegend].perkList[perkIndex].description;
 						menu.toastField.printText(perkDescription);
 						menu.DB.levelsGained = menu.DB.levelsGained - 1;

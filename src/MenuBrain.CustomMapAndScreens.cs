@@ -303,7 +303,7 @@ public virtual  void Main () {
 public virtual  void generateGrid(){
 	for (int q = 0; q < grid.row.Length; q++) {
 		for (int i = 0; i < grid.row[q].column.Length; i++) {
-			tempGO = (GameObject)Instantiate (tilePrefab);
+			tempGO = Instantiate(tilePrefab);
 			tempGO.transform.parent = customMapParent;
 			tempGO.transform.localPosition = new Vector3 (i, 0, q);
 			tempTile = (Tile)tempGO.GetComponent (typeof(Tile));
@@ -353,7 +353,7 @@ public virtual  void displayMap(){
 		terrainParser2 = terrainParser1 [3].Split ("|"[0]);
 		for (int i = 0; i < terrainParser2.Length; i += 5) {
 			tempTile = grid.row [int.Parse (terrainParser2 [i])].column [int.Parse (terrainParser2 [i + 1])];
-			tempGO = (GameObject)Instantiate (buildingPrefabs [int.Parse (terrainParser2 [i + 2])]);
+			tempGO = Instantiate(buildingPrefabs[int.Parse(terrainParser2[i + 2])]);
 			tempTile.building = (Building)tempGO.GetComponent (typeof(Building));
 			tempTile.building.faction = int.Parse (terrainParser2 [i + 3]);
 			tempGO.transform.parent = tempTile.myTransform;

@@ -1,8 +1,5 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using UnityScript.Lang;
 
 public partial class MenuBrain : MonoBehaviour
 {
@@ -116,7 +113,7 @@ public partial class MenuBrain : MonoBehaviour
         // Clears the selection so the first selectMapNode call below does not call hideScore on a
         // node from the destroyed row.
         selectedMapNode = null;
-        for (int i = 0; i < UnityScript.Lang.Extensions.get_length(miniHeroes); i++)
+        for (int i = 0; i < miniHeroes.Length; i++)
         {
             miniHeroes[i].myTransform.parent = miniHeroGroup;
             miniHeroes[i].myTransform.localPosition = new Vector3(0, 0, 0);
@@ -129,7 +126,7 @@ public partial class MenuBrain : MonoBehaviour
             // group still exists next to the new one.
             UnityEngine.Object.Destroy(missionMapRoot.Find("group").gameObject);
         }
-        tempGO = ((GameObject)UnityEngine.Object.Instantiate(emptyGroupPrefab));
+        tempGO = UnityEngine.Object.Instantiate(emptyGroupPrefab);
         var tempTran = tempGO.transform;
         tempTran.parent = missionMapRoot;
         tempTran.localPosition = new Vector3(0, 0, 0);
@@ -137,10 +134,10 @@ public partial class MenuBrain : MonoBehaviour
         tempTran.name = "group";
         if (storyMode)
         {
-            totalMapNodes = UnityScript.Lang.Extensions.get_length(DB.legends[whichLegend].storyMissions);
+            totalMapNodes = DB.legends[whichLegend].storyMissions.Length;
             for (int i = 0; i < totalMapNodes; i++)
             {
-                tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapNodePrefab));
+                tempGO = UnityEngine.Object.Instantiate(mapNodePrefab);
                 var tempTran2 = tempGO.transform;
                 var tempMap = (MapNode)tempGO.GetComponent(typeof(MapNode));
                 tempTran2.parent = tempTran;
@@ -165,12 +162,12 @@ public partial class MenuBrain : MonoBehaviour
                 }
                 // Nodes are spaced 3 units apart. This matches the -3 per chapter in
                 // selectMapNode, so chapter 4 scrolls the row to x = -9.
-                tempTran2.localPosition = new Vector3(((float)i) * 3.0f, 0, 0);
+                tempTran2.localPosition = new Vector3(i * 3.0f, 0, 0);
                 // A connecting line is placed at every node except the last. With 5 missions that
                 // makes 4 lines.
-                if (i < (UnityScript.Lang.Extensions.get_length(DB.legends[whichLegend].storyMissions) - 1))
+                if (i < (DB.legends[whichLegend].storyMissions.Length - 1))
                 {
-                    tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapLinePrefab));
+                    tempGO = UnityEngine.Object.Instantiate(mapLinePrefab);
                     tempGO.transform.parent = tempTran;
                     tempGO.transform.localScale = new Vector3(1, 1, 1);
                     tempGO.transform.localPosition = tempTran2.localPosition;
@@ -191,10 +188,10 @@ public partial class MenuBrain : MonoBehaviour
         }
         else if (challengeMode)
         {
-            totalMapNodes = UnityScript.Lang.Extensions.get_length(DB.legends[whichLegend].challengeMissions);
+            totalMapNodes = DB.legends[whichLegend].challengeMissions.Length;
             for (int i = 0; i < totalMapNodes; i++)
             {
-                tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapNodePrefab));
+                tempGO = UnityEngine.Object.Instantiate(mapNodePrefab);
                 var tempTran2 = tempGO.transform;
                 var tempMap = (MapNode)tempGO.GetComponent(typeof(MapNode));
                 tempTran2.parent = tempTran;
@@ -213,10 +210,10 @@ public partial class MenuBrain : MonoBehaviour
                     tempMap.locked = true;
                     tempMap.mySprite.sprite = lockedMapSprite;
                 }
-                tempTran2.localPosition = new Vector3(((float)i) * 3.0f, 0, 0);
-                if (i < (UnityScript.Lang.Extensions.get_length(DB.legends[whichLegend].challengeMissions) - 1))
+                tempTran2.localPosition = new Vector3(i * 3.0f, 0, 0);
+                if (i < (DB.legends[whichLegend].challengeMissions.Length - 1))
                 {
-                    tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapLinePrefab));
+                    tempGO = UnityEngine.Object.Instantiate(mapLinePrefab);
                     tempGO.transform.parent = tempTran;
                     tempGO.transform.localScale = new Vector3(1, 1, 1);
                     tempGO.transform.localPosition = tempTran2.localPosition;
@@ -237,7 +234,7 @@ public partial class MenuBrain : MonoBehaviour
             // at least that many entries.
             for (int i = 0; i < DB.maxLevel; i++)
             {
-                tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapNodePrefab2));
+                tempGO = UnityEngine.Object.Instantiate(mapNodePrefab2);
                 var tempTran2 = tempGO.transform;
                 var tempMap = (MapNode)tempGO.GetComponent(typeof(MapNode));
                 tempTran2.parent = tempTran;
@@ -262,10 +259,10 @@ public partial class MenuBrain : MonoBehaviour
                 }
                 // Level nodes are 2 units apart, matching the -2 per chapter used in
                 // selectMapNode's hero-level branch.
-                tempTran2.localPosition = new Vector3(((float)(i * 2)), 0, 0);
+                tempTran2.localPosition = new Vector3(i * 2, 0, 0);
                 if (i < (DB.maxLevel - 1))
                 {
-                    tempGO = ((GameObject)UnityEngine.Object.Instantiate(mapLinePrefab2));
+                    tempGO = UnityEngine.Object.Instantiate(mapLinePrefab2);
                     tempGO.transform.parent = tempTran;
                     tempGO.transform.localScale = new Vector3(1, 1, 1);
                     tempGO.transform.localPosition = tempTran2.localPosition;
@@ -322,11 +319,11 @@ public partial class MenuBrain : MonoBehaviour
             {
                 selectedMapNode.showScore();
                 // Chapters are numbered from 1, so chapter 1 scrolls to x = 0.
-                mapTargetPosition.x = (((float)(selectedMapNode.chapterNumber - 1)) * (-3.0f));
+                mapTargetPosition.x = ((selectedMapNode.chapterNumber - 1) * (-3.0f));
             }
             else
             {
-                mapTargetPosition.x = (((float)(selectedMapNode.chapterNumber - 1)) * (-2.0f));
+                mapTargetPosition.x = ((selectedMapNode.chapterNumber - 1) * (-2.0f));
             }
             if (storyMode)
             {
@@ -422,10 +419,10 @@ public partial class MenuBrain : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             DB.handicap[i] = 0;
-            DB.activeLegends[i] = DB.maps[(int)DB.levelToLoad].activeLegends[i];
-            DB.activePlayers[i] = DB.maps[(int)DB.levelToLoad].activePlayers[i];
-            DB.activeTeams[i] = DB.maps[(int)DB.levelToLoad].activeTeams[i];
-            DB.legendPowers[i] = DB.maps[(int)DB.levelToLoad].legendPowers[i];
+            DB.activeLegends[i] = DB.maps[DB.levelToLoad].activeLegends[i];
+            DB.activePlayers[i] = DB.maps[DB.levelToLoad].activePlayers[i];
+            DB.activeTeams[i] = DB.maps[DB.levelToLoad].activeTeams[i];
+            DB.legendPowers[i] = DB.maps[DB.levelToLoad].legendPowers[i];
         }
         // Slot 0 is overwritten after the copy so the player's chosen hero replaces the map's
         // default for slot 0.
@@ -440,7 +437,7 @@ public partial class MenuBrain : MonoBehaviour
     /// </summary>
     public virtual void executeCinematicStep()
     {
-        if (currentCinematicStep >= Extensions.get_length(DB.cinematics[activeCinematic].steps))
+        if (currentCinematicStep >= DB.cinematics[activeCinematic].steps.Length)
         {
             StartCoroutine(startMission());
         }
@@ -456,7 +453,7 @@ public partial class MenuBrain : MonoBehaviour
             {
                 soundPool.Play(DB.cinematics[activeCinematic].steps[currentCinematicStep].soundTrigger);
             }
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands); i++)
+            for (int i = 0; i < DB.cinematics[activeCinematic].steps[currentCinematicStep].portraitCommands.Length; i++)
             {
                 // A command with the empty portrait clears the slot's active portrait but leaves
                 // its renderer, color and position as they are.
@@ -526,7 +523,7 @@ public partial class MenuBrain : MonoBehaviour
                     }
                     // Exactly one slot is marked active: the last slot a non-empty command touched
                     // in this step.
-                    for (int a = 0; a < UnityScript.Lang.Extensions.get_length(portraitSlots); a++)
+                    for (int a = 0; a < portraitSlots.Length; a++)
                     {
                         portraitSlots[a].active = false;
                     }

@@ -597,7 +597,7 @@ public partial class MenuBrain : UnityEngine.MonoBehaviour
                 if (!(this.mainMenuTransforms[i].localPosition.x <= -2 - i))
                 {
                     UnityEngine.Vector3 itemPosition = this.mainMenuTransforms[i].localPosition;
-                    itemPosition.x = UnityEngine.Mathf.Lerp(itemPosition.x, (float)(-2 - i), UnityEngine.Time.deltaTime * 10f);
+                    itemPosition.x = UnityEngine.Mathf.Lerp(itemPosition.x, -2 - i, UnityEngine.Time.deltaTime * 10f);
                     this.mainMenuTransforms[i].localPosition = itemPosition;
                     if (!(this.mainMenuTransforms[i].localPosition.x > -2 - i + 0.01f))
                     {

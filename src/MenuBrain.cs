@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 [System.Serializable]
 public partial class MenuBrain 
@@ -190,7 +189,7 @@ public partial class MenuBrain
         if (((bool)(GameObject.Find("DATABASE")))) {
             DB = ((Database)(GameObject.Find("DATABASE").GetComponent(typeof(Database))));
         } else {
-            tempGO = ((GameObject)(GameObject.Instantiate(DBPrefab)));
+            tempGO = GameObject.Instantiate(DBPrefab);
             tempGO.transform.name = "DATABASE";
             DB = ((Database)(tempGO.GetComponent(typeof(Database))));
         }
@@ -201,8 +200,8 @@ public partial class MenuBrain
         // The camera starts one unit tighter than its default size. The return paths below set the
         // full size straight away.
         cameraLens.orthographicSize = (defaultOrthoSize - 1);
-        float originalWidth = ((float)(Screen.width));
-        float originalHeight = ((float)(Screen.height));
+        float originalWidth = Screen.width;
+        float originalHeight = Screen.height;
         float currentAspect = (originalWidth / originalHeight);
         // The layout adjustment is 0 at an aspect of 1.778706 or wider and grows as the screen
         // narrows. Dividing by 0.4446768 makes it exactly 1 at an aspect of about 1.334. For
@@ -318,7 +317,7 @@ public partial class MenuBrain
         // The text field serves as a mailbox, with "_" meaning empty. Any other text is loaded as
         // save data, then reset to "_" so each value is loaded only once.
         if (((CloudDataTransfer_Load.text) != "_")) {
-            string loadThis = ((string)(CloudDataTransfer_Load.text));
+            string loadThis = CloudDataTransfer_Load.text;
             DB.load(loadThis);
             CloudDataTransfer_Load.text = "_";
         }

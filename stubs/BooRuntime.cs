@@ -54,10 +54,4 @@ namespace UnityScript.Lang
         }
         public static int parseInt(float f) { return (int)f; }
     }
-
-    public static class Extensions
-    {
-        public static int get_length(string s) { return s.Length; }
-        public static int get_length(Array a) { return a.Length; }
-    }
 }
