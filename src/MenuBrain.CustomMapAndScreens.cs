@@ -331,16 +331,16 @@ public virtual  void displayMap(){
 	} else if (customPlayerCount == 4) {
 		whichMap = fourPlayerMaps [selectedMap];
 	}
-	string[] terrainParser1 = DB.maps [whichMap].terrain.Split ("*"[0]);
-	string[] terrainParser2 = terrainParser1 [1].Split ("|"[0]);
-	worldBorderSW.localPosition = new Vector3 (float.Parse (terrainParser2 [0]), 0, float.Parse (terrainParser2 [1]));
-	worldBorderNE.localPosition = new Vector3 (float.Parse (terrainParser2 [2]), 0, float.Parse (terrainParser2 [3]));
+	string[] sections = DB.maps [whichMap].terrain.Split ("*"[0]);
+	string[] fields = sections [1].Split ("|"[0]);
+	worldBorderSW.localPosition = new Vector3 (float.Parse (fields [0]), 0, float.Parse (fields [1]));
+	worldBorderNE.localPosition = new Vector3 (float.Parse (fields [2]), 0, float.Parse (fields [3]));
 	int thisTile = 0;
 	for (int row = 0; row < grid.row.Length; row++) {
 		for (int column = 0; column < grid.row[row].column.Length; column++) {
 			tempTile = grid.row [row].column [column];
-			tempTile.terrain = (TerrainType)int.Parse (terrainParser1 [0] [thisTile].ToString ());
-			tempTile.variant = int.Parse (terrainParser1 [0] [thisTile + 1].ToString ());
+			tempTile.terrain = (TerrainType)int.Parse (sections [0] [thisTile].ToString ());
+			tempTile.variant = int.Parse (sections [0] [thisTile + 1].ToString ());
 			thisTile += 2;
 			if (tempTile.building) {
 				Destroy (tempTile.building.gameObject);
@@ -349,13 +349,13 @@ public virtual  void displayMap(){
 		}
 	}
 	drawTerrain ();
-	if (terrainParser1 [3] != string.Empty) {
-		terrainParser2 = terrainParser1 [3].Split ("|"[0]);
-		for (int i = 0; i < terrainParser2.Length; i += 5) {
-			tempTile = grid.row [int.Parse (terrainParser2 [i])].column [int.Parse (terrainParser2 [i + 1])];
-			tempGO = Instantiate(buildingPrefabs[int.Parse(terrainParser2[i + 2])]);
+	if (sections [3] != string.Empty) {
+		fields = sections [3].Split ("|"[0]);
+		for (int i = 0; i < fields.Length; i += 5) {
+			tempTile = grid.row [int.Parse (fields [i])].column [int.Parse (fields [i + 1])];
+			tempGO = Instantiate(buildingPrefabs[int.Parse(fields[i + 2])]);
 			tempTile.building = (Building)tempGO.GetComponent (typeof(Building));
-			tempTile.building.faction = int.Parse (terrainParser2 [i + 3]);
+			tempTile.building.faction = int.Parse (fields [i + 3]);
 			tempGO.transform.parent = tempTile.myTransform;
 			tempGO.transform.localPosition = Vector3.zero;
 		}
