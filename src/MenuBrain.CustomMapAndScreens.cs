@@ -294,8 +294,6 @@ public virtual  IEnumerator hitLegend(){
 	}
 	lockInput = false;
 }
-public virtual  void Main () {
-}
 /// <summary>
 /// Builds the custom game preview once: one tile per grid cell at local (column, 0, row) under
 /// customMapParent. Neighbours are linked in a second pass, once every tile exists.
