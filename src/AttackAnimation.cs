@@ -84,10 +84,10 @@ flipScale.x = a;
 this.flippers[i].localScale = flipScale;
 // Nested animations on the flippers take over the flip state, so their own muzzle effects also
 // face the same way.
-var   aa= this.flippers[i].GetComponent(typeof(AttackAnimation)) as AttackAnimation;
-if (aa)
+var   flipper= this.flippers[i].GetComponent(typeof(AttackAnimation)) as AttackAnimation;
+if (flipper)
 {
-aa.currentlyFlipped = true;
+flipper.currentlyFlipped = true;
 }
 i = i + 1;
 }
@@ -102,10 +102,10 @@ var   b= 1;
 var   flipScale= this.flippers[i].localScale;
 flipScale.x = b;
 this.flippers[i].localScale = flipScale;
-var   aa= this.flippers[i].GetComponent(typeof(AttackAnimation)) as AttackAnimation;
-if (aa)
+var   flipper= this.flippers[i].GetComponent(typeof(AttackAnimation)) as AttackAnimation;
+if (flipper)
 {
-aa.currentlyFlipped = false;
+flipper.currentlyFlipped = false;
 }
 i = i + 1;
 }

@@ -29,7 +29,7 @@ public class Building : UnityEngine.MonoBehaviour
     
     public virtual void Awake()
     {
-        myTransform=((UnityEngine.Component)this).transform;
+        myTransform=this.transform;
         myJiggler.enabled=false;
     }
     
@@ -38,7 +38,7 @@ public class Building : UnityEngine.MonoBehaviour
         healthBarAnimation();
         // Art is refreshed only when the sprite no longer matches the faction, so changing faction
         // is enough to repaint it.
-        if((UnityEngine.Object)myRenderer.sprite!=(UnityEngine.Object)variants[faction])
+        if(myRenderer.sprite != variants[faction])
         {
             updateFactionArt();
         }
@@ -185,9 +185,9 @@ public class Building : UnityEngine.MonoBehaviour
             {
                 // The flash fades out over a quarter second.
                 float fadedAlpha=healthBarFlash.color.a-UnityEngine.Time.deltaTime*4;
-                UnityEngine.Color o=healthBarFlash.color;
-                o.a=fadedAlpha;
-                healthBarFlash.color=o;
+                UnityEngine.Color flashColor=healthBarFlash.color;
+                flashColor.a=fadedAlpha;
+                healthBarFlash.color=flashColor;
                 if(!(healthBarFlash.color.a>0))
                 {
                     healthBarFlash.enabled=false;
@@ -201,14 +201,14 @@ public class Building : UnityEngine.MonoBehaviour
         {
             // The deficit shrinks 20 units per second, so a full bar drains in one second.
             float shrunkWidth=healthBarDeficit.localScale.x-UnityEngine.Time.deltaTime*20;
-            UnityEngine.Vector3 q=healthBarDeficit.localScale;
-            q.x=shrunkWidth;
-            healthBarDeficit.localScale=q;
+            UnityEngine.Vector3 deficitScale=healthBarDeficit.localScale;
+            deficitScale.x=shrunkWidth;
+            healthBarDeficit.localScale=deficitScale;
             if(!(healthBarDeficit.localScale.x>=0))
             {
-                UnityEngine.Vector3 rk=healthBarDeficit.localScale;
-                rk.x=0;
-                healthBarDeficit.localScale=rk;
+                UnityEngine.Vector3 clampedScale=healthBarDeficit.localScale;
+                clampedScale.x=0;
+                healthBarDeficit.localScale=clampedScale;
             }
             
         }

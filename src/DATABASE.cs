@@ -52,9 +52,9 @@ public class Database : MonoBehaviour
 		this.maxLevel = 40;
 		this.activeChallengeChapter = -1;
 		this.activeStoryChapter = -1;
-		this.masterVolume = (float)1;
-		this.musicVolume = (float)1;
-		this.SFXVolume = (float)1;
+		this.masterVolume = 1;
+		this.musicVolume = 1;
+		this.SFXVolume = 1;
 		this.allUpgradesActive = true;
 		this.cloudData = string.Empty;
 	}

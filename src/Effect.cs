@@ -26,9 +26,9 @@ public class Effect : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        if(!(UnityEngine.Object)myTransform)
+        if(!myTransform)
         {
-            myTransform=((UnityEngine.Component)this).transform;
+            myTransform=this.transform;
         }
         
         this.enabled=false;
@@ -56,7 +56,7 @@ public class Effect : UnityEngine.MonoBehaviour
         int i;
         // While this effect is still alive, a repeat request goes to the backup effect with this
         // one's y rotation, so overlapping plays don't restart it.
-        if((UnityEngine.Object)backupEffect&&!(this.life<=0))
+        if(backupEffect && !(this.life<=0))
         {
             float y=myTransform.localEulerAngles.y;
             UnityEngine.Vector3 z=backupEffect.myTransform.localEulerAngles;
@@ -72,7 +72,7 @@ public class Effect : UnityEngine.MonoBehaviour
         i=0;
         for(; i<renderers.Length; i++)
         {
-            if((UnityEngine.Object)renderers[i])
+            if(renderers[i])
             {
                 renderers[i].enabled=true;
                 // initialAlpha must be at least as long as renderers.
@@ -94,10 +94,10 @@ public class Effect : UnityEngine.MonoBehaviour
         i=0;
         for(; i<randomRotation.Length; i++)
         {
-            UnityEngine.Vector3 ae=randomRotation[i].tran.localEulerAngles;
+            UnityEngine.Vector3 angles=randomRotation[i].tran.localEulerAngles;
             // Resetting y before rotating keeps random rotations from accumulating across plays.
-            ae.y=0;
-            randomRotation[i].tran.localEulerAngles=ae;
+            angles.y=0;
+            randomRotation[i].tran.localEulerAngles=angles;
             randomRotation[i].tran.Rotate(new UnityEngine.Vector3(0, UnityEngine.Random.Range(randomRotation[i].min, randomRotation[i].max), 0));
         }
         
@@ -111,7 +111,7 @@ public class Effect : UnityEngine.MonoBehaviour
             particleSystems[i].Play();
             if(worldParticles)
             {
-                ((UnityEngine.Component)particleSystems[i]).transform.position=where-new UnityEngine.Vector3(0, 0.3f, 0);
+                particleSystems[i].transform.position=where-new UnityEngine.Vector3(0, 0.3f, 0);
             }
             
         }
@@ -126,7 +126,7 @@ public class Effect : UnityEngine.MonoBehaviour
         i=0;
         for(; i<renderers.Length; i++)
         {
-            if((UnityEngine.Object)renderers[i])
+            if(renderers[i])
             {
                 renderers[i].enabled=false;
             }
@@ -177,7 +177,7 @@ public class Effect : UnityEngine.MonoBehaviour
                     i=0;
                     for(; i<renderers.Length; i++)
                     {
-                        if((UnityEngine.Object)renderers[i])
+                        if(renderers[i])
                         {
                             renderers[i].enabled=false;
                         }
@@ -204,7 +204,7 @@ public class Effect : UnityEngine.MonoBehaviour
         i=0;
         for(; i<renderers.Length; i++)
         {
-            if((UnityEngine.Object)renderers[i]&&(UnityEngine.Object)alpha[i])
+            if(renderers[i] && alpha[i])
             {
                 float x=alpha[i].localScale.x;
                 UnityEngine.Color c=renderers[i].color;
@@ -213,11 +213,11 @@ public class Effect : UnityEngine.MonoBehaviour
             }
             else 
             {
-                if((UnityEngine.Object)renderers[i]&&(UnityEngine.Object)alpha[i]==(UnityEngine.Object)null)
+                if(renderers[i] && alpha[i] == null)
                 {
-                    UnityEngine.Color ri=renderers[i].color;
-                    ri.a=1;
-                    renderers[i].color=ri;
+                    UnityEngine.Color c=renderers[i].color;
+                    c.a=1;
+                    renderers[i].color=c;
                 }
                 
             }

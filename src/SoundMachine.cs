@@ -10,14 +10,14 @@ public class SoundMachine : UnityEngine.MonoBehaviour
     
     public virtual void Start()
     {
-        if((UnityEngine.Object)UnityEngine.GameObject.Find("MOTHERBRAIN"))
+        if(UnityEngine.GameObject.Find("MOTHERBRAIN"))
         {
-            motherBrain=((MotherBrain)(((UnityEngine.Component)UnityEngine.GameObject.Find("MOTHERBRAIN").GetComponent(typeof(MotherBrain)))));
+            motherBrain=((MotherBrain)UnityEngine.GameObject.Find("MOTHERBRAIN").GetComponent(typeof(MotherBrain)));
         }
         
-        if((UnityEngine.Object)UnityEngine.GameObject.Find("MENUBRAIN"))
+        if(UnityEngine.GameObject.Find("MENUBRAIN"))
         {
-            menuBrain=((MenuBrain)(((UnityEngine.Component)UnityEngine.GameObject.Find("MENUBRAIN").GetComponent(typeof(MenuBrain)))));
+            menuBrain=((MenuBrain)UnityEngine.GameObject.Find("MENUBRAIN").GetComponent(typeof(MenuBrain)));
         }
         
     }
@@ -32,13 +32,13 @@ public class SoundMachine : UnityEngine.MonoBehaviour
         // The integer Range overload excludes its maximum, so every clip index is valid; an empty
         // clip array gives 0 and then fails on lookup.
         whichClip=UnityEngine.Random.Range(0, mySounds[whichSound].theAudio.Length);
-        if((UnityEngine.Object)motherBrain)
+        if(motherBrain)
         {
             this.motherBrain.PlaySound(mySounds[whichSound].theAudio[whichClip], mySounds[whichSound].theVolume, UnityEngine.Random.Range(mySounds[whichSound].pitchRange.x, mySounds[whichSound].pitchRange.y));
         }
         else 
         {
-            if((UnityEngine.Object)menuBrain)
+            if(menuBrain)
             {
                 this.menuBrain.PlaySound(mySounds[whichSound].theAudio[whichClip], mySounds[whichSound].theVolume, UnityEngine.Random.Range(mySounds[whichSound].pitchRange.x, mySounds[whichSound].pitchRange.y));
             }

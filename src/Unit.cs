@@ -899,7 +899,7 @@ public class Unit : MonoBehaviour{
 				
 				GameObject go;
 					
-				go =( GameObject )Instantiate(motherBrain.unitPrefabs[0]);
+				go = Instantiate(motherBrain.unitPrefabs[0]);
 				Unit tempUnit=(Unit)go.GetComponent( typeof(Unit) );
 						
 				tempUnit.faction=faction;
@@ -945,7 +945,7 @@ public class Unit : MonoBehaviour{
 			if(tempTile){
 			GameObject go;
 			
-			go =( GameObject )Instantiate(motherBrain.unitPrefabs[(int)whichUnitTypeToRaise]);
+			go = Instantiate(motherBrain.unitPrefabs[(int)whichUnitTypeToRaise]);
 			Unit tempUnit=(Unit)go.GetComponent( typeof(Unit) );
 			
 			tempUnit.faction=whoKilledMe.faction;
@@ -981,7 +981,7 @@ public class Unit : MonoBehaviour{
 		}
 
 		//calculate attacker health as a factor of damage
-		float tempHealth=(float)health;
+		float tempHealth=health;
 		float tempHealthMultiplier=(float)tempHealth/100;
 		float tempDamageLoss=1-tempHealthMultiplier;
 
@@ -997,38 +997,38 @@ public class Unit : MonoBehaviour{
 		float tempDefenseBonus=victim.defenseBonuses[(int)tempTerrainType];
 
 		//the damage calculated based on attacker health vs defenders health
-		minPotential=(int)( (float)attackValues[(int)tempVictimType].damage.x * tempHealthMultiplier * tempDefenseBonus );
-		maxPotential=(int)( (float)attackValues[(int)tempVictimType].damage.y * tempHealthMultiplier * tempDefenseBonus );
+		minPotential=(int)(attackValues[(int)tempVictimType].damage.x * tempHealthMultiplier * tempDefenseBonus );
+		maxPotential=(int)(attackValues[(int)tempVictimType].damage.y * tempHealthMultiplier * tempDefenseBonus );
 
 
 		//converts damage from hitpoints to percent of defenders health
-		minPotential=(int)((float)minPotential/(float)victim.maxHealth*100);
-		maxPotential=(int)((float)maxPotential/(float)victim.maxHealth*100);
+		minPotential=(int)(minPotential / victim.maxHealth * 100);
+		maxPotential=(int)(maxPotential / victim.maxHealth * 100);
 
 		//modify damage based on day/night time
 		if(motherBrain.day){
-			minPotential=(int)( (float)minPotential * daytimeDamageMod );
-			maxPotential=(int)( (float)maxPotential * daytimeDamageMod );
+			minPotential=(int)(minPotential * daytimeDamageMod );
+			maxPotential=(int)(maxPotential * daytimeDamageMod );
 		}
 		else if(!motherBrain.day){
-			minPotential=(int)( (float)minPotential * nightDamageMod );
-			maxPotential=(int)( (float)maxPotential * nightDamageMod );
+			minPotential=(int)(minPotential * nightDamageMod );
+			maxPotential=(int)(maxPotential * nightDamageMod );
 		}
 
 		//apply faction wide damage modifiers
-		minPotential=(int)( (float)minPotential * minDamageModifier );
-		maxPotential=(int)( (float)maxPotential * maxDamageModifier );
+		minPotential=(int)(minPotential * minDamageModifier );
+		maxPotential=(int)(maxPotential * maxDamageModifier );
 
 		//apply snake oil buff if applicable
 		if(snakeOilTurns>0){
-			minPotential=(int)( (float)minPotential * (1 + snakeOilPower));
-			maxPotential=(int)( (float)maxPotential * (1 + snakeOilPower));
+			minPotential=(int)(minPotential * (1 + snakeOilPower));
+			maxPotential=(int)(maxPotential * (1 + snakeOilPower));
 		}
 
 		//check to see if unit is at full health for bonus
 		if(health==100){
-			minPotential=(int)( (float)minPotential * fullHealthDamageModifier);
-			maxPotential=(int)( (float)maxPotential * fullHealthDamageModifier);
+			minPotential=(int)(minPotential * fullHealthDamageModifier);
+			maxPotential=(int)(maxPotential * fullHealthDamageModifier);
 		}
 
 		//apply the air superiority buff
@@ -1050,8 +1050,8 @@ public class Unit : MonoBehaviour{
 			}
 
 			float tempAirMod=1+airCount*airSuperiority;
-			minPotential=(int)( (float)minPotential * tempAirMod);
-			maxPotential=(int)( (float)maxPotential * tempAirMod);
+			minPotential=(int)(minPotential * tempAirMod);
+			maxPotential=(int)(maxPotential * tempAirMod);
 
 		}
 
@@ -1059,87 +1059,87 @@ public class Unit : MonoBehaviour{
 		if(moneyModifier>0){
 			// Each 5000 banked money adds moneyModifier to the multiplier. With 5000 money and
 			// modifier 0.1, damage is multiplied by 1.1.
-			float tempMoney=(float)motherBrain.money[faction-1];
+			float tempMoney=motherBrain.money[faction-1];
 			float tempModifier=tempMoney/5000;
-			tempModifier*=(float)moneyModifier;
-			minPotential=(int)( (float)minPotential * (tempModifier+1));
-			maxPotential=(int)( (float)maxPotential * (tempModifier+1));
+			tempModifier*=moneyModifier;
+			minPotential=(int)(minPotential * (tempModifier+1));
+			maxPotential=(int)(maxPotential * (tempModifier+1));
 		}
 
 		//apply bonus for gathering power stacks
 		if(gatheringPowerStacks>0){
 			// Each gathering power stack adds 2 percent, so 5 stacks give 1.1.
-			minPotential=(int)( (float)minPotential * (1+gatheringPowerStacks*.02f));
-			maxPotential=(int)( (float)maxPotential * (1+gatheringPowerStacks*.02f));
+			minPotential=(int)(minPotential * (1+gatheringPowerStacks*.02f));
+			maxPotential=(int)(maxPotential * (1+gatheringPowerStacks*.02f));
 		}
 
 		//apply damage aura from nearby units
 		float auraPotential=checkAuraBuffing(this);
 		if(!buffAuraOnlyEffectsMaxDamage){
-			minPotential=(int)( (float)minPotential * (auraPotential) );
+			minPotential=(int)(minPotential * (auraPotential) );
 		}
-		maxPotential=(int)( (float)maxPotential * (auraPotential) );
+		maxPotential=(int)(maxPotential * (auraPotential) );
 
 		//damage vs humans modifier
 		if(victim.isHuman){
-			minPotential=(int)( (float)minPotential * bonusVsHumans );
-			maxPotential=(int)( (float)maxPotential * bonusVsHumans );
+			minPotential=(int)(minPotential * bonusVsHumans );
+			maxPotential=(int)(maxPotential * bonusVsHumans );
 		}
 
 		//shortrange and longrange armor
 		if(longRange){
 			//apply defender's resistance to long range attacks, if any
-			minPotential=(int)( (float)minPotential * victim.longRangeArmor );
-			maxPotential=(int)( (float)maxPotential * victim.longRangeArmor );
+			minPotential=(int)(minPotential * victim.longRangeArmor );
+			maxPotential=(int)(maxPotential * victim.longRangeArmor );
 		}
 		else{
 			//apply defender's resistance to short range attacks, if any
-			minPotential=(int)( (float)minPotential * victim.shortRangeArmor );
-			maxPotential=(int)( (float)maxPotential * victim.shortRangeArmor );
+			minPotential=(int)(minPotential * victim.shortRangeArmor );
+			maxPotential=(int)(maxPotential * victim.shortRangeArmor );
 		}
 
 		//apply snake oil effect on defender, if defender is under snake oil effects. Snake oil makes the victim take less damage
 		if(victim.snakeOilTurns>0){
-			minPotential=(int)( (float)minPotential * (1-victim.snakeOilPower) );
-			maxPotential=(int)( (float)maxPotential * (1-victim.snakeOilPower) );
+			minPotential=(int)(minPotential * (1-victim.snakeOilPower) );
+			maxPotential=(int)(maxPotential * (1-victim.snakeOilPower) );
 		}
 
 		//machine armor
 		if(victim.machineArmor!=1 && isMechanical){
-			minPotential=(int)( (float)minPotential * victim.machineArmor );
-			maxPotential=(int)( (float)maxPotential * victim.machineArmor );
+			minPotential=(int)(minPotential * victim.machineArmor );
+			maxPotential=(int)(maxPotential * victim.machineArmor );
 		}
 
 		//extra cover bonus
 		if(victim.extraCoverBonus>0){
 			if(tempTerrainType==TerrainType.cover || tempTerrainType==TerrainType.rubble){
-				minPotential=(int)( (float)minPotential * (1-victim.extraCoverBonus) );
-				maxPotential=(int)( (float)maxPotential * (1-victim.extraCoverBonus) );
+				minPotential=(int)(minPotential * (1-victim.extraCoverBonus) );
+				maxPotential=(int)(maxPotential * (1-victim.extraCoverBonus) );
 			}
 		}
 
 		//monster armor
 		if(victim.monsterArmor!=1 && isMonster){
-			minPotential=(int)( (float)minPotential * victim.monsterArmor );
-			maxPotential=(int)( (float)maxPotential * victim.monsterArmor );
+			minPotential=(int)(minPotential * victim.monsterArmor );
+			maxPotential=(int)(maxPotential * victim.monsterArmor );
 		}
 
 		//counter armor
 		if(counter && victim.counterArmor!=1){
-			minPotential=(int)( (float)minPotential * victim.counterArmor );
-			maxPotential=(int)( (float)maxPotential * victim.counterArmor );
+			minPotential=(int)(minPotential * victim.counterArmor );
+			maxPotential=(int)(maxPotential * victim.counterArmor );
 		}
 
 		//human armor
 		if(victim.humanArmor!=1 && isHuman){
-			minPotential=(int)( (float)minPotential * victim.humanArmor );
-			maxPotential=(int)( (float)maxPotential * victim.humanArmor );
+			minPotential=(int)(minPotential * victim.humanArmor );
+			maxPotential=(int)(maxPotential * victim.humanArmor );
 		}
 
 		//structure and unit shielding
 		float tempShieldResult=checkShielding(victim);
-		minPotential=(int)( (float)minPotential * tempShieldResult );
-		maxPotential=(int)( (float)maxPotential * tempShieldResult );
+		minPotential=(int)(minPotential * tempShieldResult );
+		maxPotential=(int)(maxPotential * tempShieldResult );
 
 		//override for unintended results, you can never hit 0 and max mustn't be less than 5
 		if(minPotential<=0){
@@ -1157,7 +1157,7 @@ public class Unit : MonoBehaviour{
 	/// </summary>
 	public void calculateCaptureDamage(Building victim){
 		//calculate attacker health as a factor of damage
-		float donorHealth=(float)health;
+		float donorHealth= health;
 
 
 		//static capture damage
@@ -1167,7 +1167,7 @@ public class Unit : MonoBehaviour{
 			minPotential=tempBaseCap;
 		}
 		else{
-			minPotential=(int)((float)tempBaseCap*(donorHealth/100));
+			minPotential=(int)(tempBaseCap * (donorHealth/100));
 		}
 
 		if(snakeOilTurns>0){
@@ -1176,10 +1176,10 @@ public class Unit : MonoBehaviour{
 
 		//not all graveyards are the same!
 		if(victim.buildingType==BuildingType.graveyard){
-			minPotential=(int)((float)minPotential*graveyardCaptureBonus);
+			minPotential=(int)(minPotential * graveyardCaptureBonus);
 
 			if(victim.faction!=0){
-				minPotential=(int)((float)minPotential*motherBrain.graveyardArmor[victim.faction-1]);
+				minPotential=(int)(minPotential * motherBrain.graveyardArmor[victim.faction-1]);
 			}
 		}
 
@@ -1201,25 +1201,25 @@ public class Unit : MonoBehaviour{
 
 		UnitType tempVictimType=victim.unitType;
 
-		float donorHealth=(float)health;
+		float donorHealth= health;
 		float tempMod;
 		if(alwaysDoFullHealing){
 			tempMod=1;
 		}
 		else{
-			tempMod=(float)donorHealth/(float)100;
+			tempMod=(float)donorHealth/ 100;
 		}
 
 		minPotential=(int)(attackValues[(int)tempVictimType].healing.x*tempMod);
 		maxPotential=(int)(attackValues[(int)tempVictimType].healing.y*tempMod);
 
 		//converts healing from hitpoints to percent of target's health
-		minPotential=(int)((float)minPotential/(float)victim.maxHealth*100);
-		maxPotential=(int)((float)maxPotential/(float)victim.maxHealth*100);
+		minPotential=(int)(minPotential / victim.maxHealth * 100);
+		maxPotential=(int)(maxPotential / victim.maxHealth * 100);
 
 
-		minPotential=(int)((float)minPotential*healingMod);
-		maxPotential=(int)((float)maxPotential*healingMod);
+		minPotential=(int)(minPotential * healingMod);
+		maxPotential=(int)(maxPotential * healingMod);
 
 		if(minPotential<=0){
 			minPotential=1;

@@ -33,7 +33,7 @@ public class UnitPurchaseSlot : MonoBehaviour
 		myUnit = whichUnit;
 		myUnit.myTransform.position = myTransform.position;
 		myUnit.myTransform.parent = myTransform;
-		myUnit.faction = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(assignFaction);
+		myUnit.faction = (int)assignFaction;
 		myUnit.updateFacingArt();
 		myUnit.updateFactionArt();
 		myCollider.enabled = true;
@@ -48,27 +48,23 @@ public class UnitPurchaseSlot : MonoBehaviour
 		// 1/60 s frame becomes 1.3.
 		if(myTransform.localScale.x > 1.00)
 		{
-			var lerpPos = Mathf.Lerp(myTransform.localScale.x, 1, Time.deltaTime * 15);
 			var tmpScale = myTransform.localScale;
-			tmpScale.x = lerpPos;
+			tmpScale.x = Mathf.Lerp(myTransform.localScale.x, 1, Time.deltaTime * 15);
 			myTransform.localScale = tmpScale;
 			
 			if(myTransform.localScale.x <= 1.01f)
 			{
-				var tmp = 1;
 				var tmpScale0 = myTransform.localScale;
-				tmpScale0.x = tmp;
+				tmpScale0.x = 1;
 				myTransform.localScale = tmpScale0;
 			}
 			
-			var hi0 = myTransform.localScale.x;
 			var tmpScale1 = myTransform.localScale;
-			tmpScale1.y = hi0;
+			tmpScale1.y = myTransform.localScale.x;
 			myTransform.localScale = tmpScale1;
 			
-			var hi1 = myTransform.localScale.x;
 			var tmpScale2 = myTransform.localScale;
-			tmpScale2.z = hi1;
+			tmpScale2.z = myTransform.localScale.x;
 			myTransform.localScale = tmpScale2;
 		}
 

@@ -1,5 +1,5 @@
-// Working replacement of the UnityScript runtime the port uses (Boo.Lang generators and
-// RuntimeServices, UnityScript.Lang builtins); no NuGet package serves them.
+// Working replacement of the UnityScript runtime the port uses (Boo.Lang generators and the
+// UnityScript.Lang builtins); no NuGet package serves them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,15 +29,6 @@ namespace Boo.Lang
     }
 }
 
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(object a, object b) { return Convert.ToString(a) + Convert.ToString(b); }
-        public static int UnboxInt32(object o) { return Convert.ToInt32(o); }
-    }
-}
-
 namespace UnityScript.Lang
 {
     public static class UnityBuiltins
@@ -52,6 +43,5 @@ namespace UnityScript.Lang
             int v;
             return int.TryParse(s.Substring(0, i), out v) ? v : 0;
         }
-        public static int parseInt(float f) { return (int)f; }
     }
 }
