@@ -1,13 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty component; Main is an empty method with no callers in these files.
+/// Empty component.
 /// </summary>
 [System.Serializable]
 public class AnalyticBox : MonoBehaviour
 {	
-	public virtual void Main()
-	{
-	}
-	
 }

@@ -27,8 +27,4 @@ if (DB)
 }
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

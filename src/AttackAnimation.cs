@@ -216,8 +216,4 @@ this.motherBrain.globalEffects[whichEffect].Play(this.effectPivot2.position);
 this.motherBrain.globalEffects[whichEffect].Play(this.motherBrain.hitEffectPosition);
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

@@ -265,8 +265,4 @@ this.lastChallengeLegendSelected = PlayerPrefs.GetInt("ChallengeLegend");
 }
 	}
 	
-	public virtual void Main()
-	{
-	}
-	
 }

@@ -1290,7 +1290,7 @@ public class Unit : MonoBehaviour{
 
 	//apply any legend powers/perks
 	public void applyPerks(int whichLegend, bool forceUnlock){
-		if(whichLegend!=999 && motherBrain.legendPowers[faction-1]!=LegendPowerSetting.off){
+		if(whichLegend!=(int)LegendEnum.empty && motherBrain.legendPowers[faction-1]!=LegendPowerSetting.off){
 			for(int i=0; i<DB.legends[whichLegend].perkList.Length; i++){
 				if(DB.legends[whichLegend].perkList[i].unlocked || forceUnlock || motherBrain.legendPowers[faction-1]==LegendPowerSetting.all){
 					for(int j=0; j<DB.legends[whichLegend].perkList[i].effects.Length; j++){
