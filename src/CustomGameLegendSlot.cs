@@ -30,8 +30,8 @@ public class CustomGameLegendSlot : MonoBehaviour{
 	/// </summary>
 	void Start() {
 		defaultPosition = myTransform.localPosition;
-		// Swaps to Undertaker only when legend index 3 has a nonzero level.
-		if (grabHarvey && menuBrain.DB.legends[3].level != 0) {
+		// Swaps to Undertaker only when his legend has a nonzero level.
+		if (grabHarvey && menuBrain.DB.legends[(int)LegendEnum.Undertaker].level != 0) {
 			myLegend = LegendEnum.Undertaker;
 		}
 	}
