@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The battle's jobs (B2-B12), played by taps on the story, challenge and custom maps.
+// The battle's jobs, played by taps on the story, challenge and custom maps.
 public class BattleJobTests
 {
     static MotherBrain Brain { get { return Host.Brain; } }
@@ -35,7 +35,7 @@ public class BattleJobTests
         MenuJobTests.Tap("StartBattle", 6);
     }
 
-    // B9: the briefing runs its dialog and tile actions and is advanced by taps.
+    // The briefing runs its dialog and tile actions and is advanced by taps.
     [Fact]
     public void BriefingCinematicAdvancesByTap()
     {
@@ -47,7 +47,7 @@ public class BattleJobTests
         Assert.Equal(new Vector2(6, 6), Brain.cinematicTiles[1]);
     }
 
-    // B2 and B8: ending the turn runs the AI's turn (it buys and moves) and a new round starts
+    // Ending the turn runs the AI's turn (it buys and moves) and a new round starts
     // with income paid.
     [Fact]
     public void EndTurnRunsTheAITurnAndANewRound()
@@ -65,7 +65,7 @@ public class BattleJobTests
         Assert.Empty(Engine.errors);
     }
 
-    // B3: a unit moves by path cost within its range; a tap elsewhere undoes the move; a tap
+    // A unit moves by path cost within its range; a tap elsewhere undoes the move; a tap
     // beyond its reach does nothing.
     [Fact]
     public void MoveUndoAndOutOfReach()
@@ -91,7 +91,7 @@ public class BattleJobTests
         TapTile(1, 3, 2);
     }
 
-    // B4: the attack preview shows a damage range, then combat takes the defender's health.
+    // The attack preview shows a damage range, then combat takes the defender's health.
     [Fact]
     public void AttackPreviewThenCombat()
     {
@@ -103,7 +103,7 @@ public class BattleJobTests
         Assert.True(At(1, 3).unit.turnDone);
     }
 
-    // B4: damage falls with the victim's cover and a monster armour perk against a monster; a unit
+    // Damage falls with the victim's cover and a monster armour perk against a monster; a unit
     // of the attacker's side beside the victim does not shield it.
     [Fact]
     public void DamageFallsWithCoverAndArmourNotWithTheAttackersShield()
@@ -135,7 +135,7 @@ public class BattleJobTests
         At(row, column).unit = unit;
     }
 
-    // B2: at upkeep a graveyard heals the wounded units of its owner beside it, not its enemies.
+    // At upkeep a graveyard heals the wounded units of its owner beside it, not its enemies.
     [Fact]
     public void GraveyardHealsOnlyItsOwnersUnits()
     {
@@ -153,7 +153,7 @@ public class BattleJobTests
         Assert.Equal(50, rifleman.health);
     }
 
-    // B8: an AI buy rule for a small army adds its bonus once, however many units stand on the board.
+    // An AI buy rule for a small army adds its bonus once, however many units stand on the board.
     [Fact]
     public void AIBuyBonusCountsOncePerRule()
     {
@@ -170,7 +170,7 @@ public class BattleJobTests
         finally { gunslinger.priorityInfo.adjustments = shipped; }
     }
 
-    // B5: the doctor heals a wounded ally; the snake oil man oils an ally.
+    // The doctor heals a wounded ally; the snake oil man oils an ally.
     [Fact]
     public void HealAndBuff()
     {
@@ -186,7 +186,7 @@ public class BattleJobTests
         Assert.Equal(0.1f, At(3, 2).unit.snakeOilPower, 3);
     }
 
-    // B6: a capture wears the building down; the engineer blasts a cliff into rubble.
+    // A capture wears the building down; the engineer blasts a cliff into rubble.
     [Fact]
     public void CaptureAndDestroyCliff()
     {
@@ -203,7 +203,7 @@ public class BattleJobTests
         Assert.Equal(TerrainType.rubble, At(4, 5).terrain);
     }
 
-    // B7: recruiting previews on the first tap, buys on the second, and places the unit.
+    // Recruiting previews on the first tap, buys on the second, and places the unit.
     [Fact]
     public void RecruitAndPlace()
     {
@@ -234,7 +234,7 @@ public class BattleJobTests
         Host.Frames(1);
     }
 
-    // B10: the scene's ChangeVictoryCondition sets its map's rule: McGraw's mission needs every
+    // The scene's ChangeVictoryCondition sets its map's rule: McGraw's mission needs every
     // other faction beaten, Romanov's only factions 2 and 4 while the allied 3 stands.
     [Fact]
     public void MapVictoryRulesNameTheFactionsToBeat()
@@ -254,7 +254,7 @@ public class BattleJobTests
         Assert.Equal(PlayerStatus.AI, Brain.players[2]);
     }
 
-    // B10: surrendering twice is a defeat, which the victory key does not turn into a win, and
+    // Surrendering twice is a defeat, which the victory key does not turn into a win, and
     // the game goes back to the menu.
     [Fact]
     public void SurrenderIsADefeat()
@@ -270,7 +270,7 @@ public class BattleJobTests
         Assert.Equal(0, MenuJobTests.DB.legends[0].storyMissions[0].score);
     }
 
-    // B12: the editor paints terrain, draws cliff art by the neighbours, places a doodad and
+    // The editor paints terrain, draws cliff art by the neighbours, places a doodad and
     // units, marks a cinematic tile, and saves the map in loadMap's format.
     [Fact]
     public void EditorPaintsAndSavesTheMap()

@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// S1: progress and options saved through PlayerPrefs and read back, perks unlocked by level.
+// Progress and options saved through PlayerPrefs and read back, perks unlocked by level.
 public class DatabaseTests
 {
     static Legend MakeLegend(int stories, int challenges)

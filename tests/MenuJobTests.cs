@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The main menu's jobs (M2-M8), played by taps as the start program plays them.
+// The main menu's jobs, played by taps as the start program plays them.
 public class MenuJobTests
 {
     internal static Database DB { get { return GameObject.Find("DATABASE").GetComponent<Database>(); } }
@@ -25,7 +25,7 @@ public class MenuJobTests
         Tap("Select", 2);
     }
 
-    // M2: hero picker, mission map, story cinematic, then the mission loads.
+    // Hero picker, mission map, story cinematic, then the mission loads.
     [Fact]
     public void StoryModeRunsTheCinematicThenLoadsTheMission()
     {
@@ -40,7 +40,7 @@ public class MenuJobTests
         Assert.Empty(Engine.errors);
     }
 
-    // M2: swiping the picker moves to the next hero and wraps back to the first.
+    // Swiping the picker moves to the next hero and wraps back to the first.
     [Fact]
     public void HeroPickerSwipesAndWraps()
     {
@@ -53,7 +53,7 @@ public class MenuJobTests
         Assert.Contains("McGraw", Host.ScreenText());
     }
 
-    // M3: a challenge mission starts on the tap of the selected node.
+    // A challenge mission starts on the tap of the selected node.
     [Fact]
     public void ChallengeModeLoadsTheChallengeMap()
     {
@@ -64,7 +64,7 @@ public class MenuJobTests
         Assert.Equal(4, DB.levelToLoad);
     }
 
-    // M4: the store stand-in answers unpaid, so the boost fails; a paid answer boosts the hero.
+    // The store stand-in answers unpaid, so the boost fails; a paid answer boosts the hero.
     [Fact]
     public void HeroBoostFailsUnpaidAndMaxesTheLevelWhenPaid()
     {
@@ -81,7 +81,7 @@ public class MenuJobTests
         Assert.True(DB.legends[0].perkList[4].unlocked);
     }
 
-    // M5: the custom setup picks a map by player count, edits a slot and starts the battle;
+    // The custom setup picks a map by player count, edits a slot and starts the battle;
     // a game with one team is refused.
     [Fact]
     public void CustomGameNeedsTwoTeams()
@@ -107,7 +107,7 @@ public class MenuJobTests
         Assert.Equal(new[] { 1, 2 }, new[] { DB.activeTeams[0], DB.activeTeams[1] });
     }
 
-    // M6: volumes change, show and are saved; the cloud save comes back through the mailbox.
+    // Volumes change, show and are saved; the cloud save comes back through the mailbox.
     [Fact]
     public void OptionsSaveVolumesAndLoadTheCloudSave()
     {
@@ -126,7 +126,7 @@ public class MenuJobTests
         Assert.Equal(6, DB.legends[0].level);
     }
 
-    // M7 and B11: save and exit suspends the battle; the menu's mode button resumes it.
+    // Save and exit suspends the battle; the menu's mode button resumes it.
     [Fact]
     public void SuspendedStoryResumesWhereItStopped()
     {
@@ -147,7 +147,7 @@ public class MenuJobTests
         Assert.Null(Host.Brain.grid.row[2].column[2].unit);
     }
 
-    // M8 and B10: a won challenge shows the victory screen, returns to the challenge map with the
+    // A won challenge shows the victory screen, returns to the challenge map with the
     // score kept, and toasts the level gained.
     [Fact]
     public void ChallengeVictoryReturnsToTheMapWithScoreAndLevel()

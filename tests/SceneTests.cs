@@ -25,7 +25,7 @@ public class SceneTests
         Host.Tap(p.Value);
     }
 
-    // M1: a tap after the warm-up shows the main menu; Escape quits.
+    // A tap after the warm-up shows the main menu; Escape quits.
     [Fact]
     public void TitleThenMainMenu()
     {
@@ -43,7 +43,7 @@ public class SceneTests
         Assert.Empty(Engine.errors);
     }
 
-    // B1: the battle scene loads the map: terrain, buildings and units on the board.
+    // The battle scene loads the map: terrain, buildings and units on the board.
     [Fact]
     public void BattleStartPutsTheMapOnTheBoard()
     {
@@ -60,7 +60,7 @@ public class SceneTests
         Assert.Equal(1, saloon.building.faction);
         Assert.Equal(TerrainType.road, brain.grid.row[2].column[2].terrain);
         Assert.Equal(UnitType.gunslinger, brain.grid.row[2].column[1].unit.unitType);
-        // The hero slot (prefab 30) becomes the unit of faction 1's legend, Johnny.
+        // The hero slot (LEGEND) becomes the unit of faction 1's legend, Johnny.
         Assert.Equal((UnitType)db.legends[0].unitPrefab, brain.grid.row[1].column[2].unit.unitType);
         Assert.Equal(2, brain.grid.row[7].column[8].unit.faction);
         Assert.Empty(Engine.errors);

@@ -2,11 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Shared parts: sound and music (S2), the typing text printer (S3), the dialog frame and
-// effects (S4).
+// Shared parts: sound and music, the typing text printer, the dialog frame and effects.
 public class SharedTests
 {
-    // S2: the sound pool plays through the brain's speakers; the faction's hero brings its music.
+    // The sound pool plays through the brain's speakers; the faction's hero brings its music.
     [Fact]
     public void SoundsGoToTheSpeakersAndTheHeroMusicPlays()
     {
@@ -19,7 +18,7 @@ public class SharedTests
         Assert.Contains(brain.speakers, s => s.lastOneShot == brain.soundPool.mySounds[7].theAudio[0]);
     }
 
-    // S3: text is typed over time; "@b" and "@n" go on in the next mesh in the other colour.
+    // Text is typed over time; "@b" and "@n" go on in the next mesh in the other colour.
     [Fact]
     public void TextPrintTypesAndSwitchesColour()
     {
@@ -37,7 +36,7 @@ public class SharedTests
         Assert.False(print.enabled);
     }
 
-    // S4: the dialog's frame is laid out between its corners every frame; the top middle piece
+    // The dialog's frame is laid out between its corners every frame; the top middle piece
     // (unit wide) stretches over the gap and follows a moved corner.
     [Fact]
     public void DialogWindowStretchesTheFrameBetweenItsCorners()
@@ -54,7 +53,7 @@ public class SharedTests
         Assert.Equal(piece[8].position.x, piece[2].position.x, 3);
     }
 
-    // S4: an effect played as soon as it is made keeps its animators running past the first pose.
+    // An effect played as soon as it is made keeps its animators running past the first pose.
     [Fact]
     public void EffectPlayedAtOnceKeepsItsAnimatorsRunning()
     {
