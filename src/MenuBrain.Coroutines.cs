@@ -63,15 +63,9 @@ public partial class MenuBrain : MonoBehaviour
 
 		internal sealed partial class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int customMapZ;
-
 			internal Vector3 customMapPosition;
 
-			internal int customParentZ;
-
 			internal Vector3 customParentPosition;
-
-			internal int optionsZ;
 
 			internal Vector3 optionsPosition;
 
@@ -108,18 +102,15 @@ public partial class MenuBrain : MonoBehaviour
 						menu.DB.saveOptionsOnly();
 					}
 					menu.showOptionsMenu = false;
-					customMapZ = -15;
 					customMapPosition = menu.customMapRoot.localPosition;
-					customMapPosition.z = customMapZ;
+					customMapPosition.z = -15;
 					menu.customMapRoot.localPosition = customMapPosition;
-					customParentZ = -50;
 					customParentPosition = menu.customMapParent.position;
-					customParentPosition.z = customParentZ;
+					customParentPosition.z = -50;
 					menu.customMapParent.position = customParentPosition;
 					menu.settingUpCustomGame = false;
-					optionsZ = -50;
 					optionsPosition = menu.optionsRoot.localPosition;
-					optionsPosition.z = optionsZ;
+					optionsPosition.z = -50;
 					menu.optionsRoot.localPosition = optionsPosition;
 					return Yield(2, new WaitForSeconds(0.15f));
 				case 2:
@@ -153,23 +144,13 @@ public partial class MenuBrain : MonoBehaviour
 		[Serializable]
 		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int priceY;
-
 			internal Vector3 pricePosition;
-
-			internal float mapY;
 
 			internal Vector3 mapPosition;
 
-			internal float chapterY;
-
 			internal Vector3 chapterPosition;
 
-			internal int legendSelectZ;
-
 			internal Vector3 legendSelectPosition;
-
-			internal int mapSelectZ;
 
 			internal Vector3 mapSelectPosition;
 
@@ -191,17 +172,14 @@ public partial class MenuBrain : MonoBehaviour
 					{
 						menu.soundPool.Play(1);
 						menu.IAPbuttonState = 1;
-						priceY = -50;
 						pricePosition = menu.priceRoot.localPosition;
-						pricePosition.y = priceY;
+						pricePosition.y = -50;
 						menu.priceRoot.localPosition = pricePosition;
-						mapY = 0.7f;
 						mapPosition = menu.missionMapRoot.localPosition;
-						mapPosition.y = mapY;
+						mapPosition.y = 0.7f;
 						menu.missionMapRoot.localPosition = mapPosition;
-						chapterY = 0.41f;
 						chapterPosition = menu.chapterTextRoot.localPosition;
-						chapterPosition.y = chapterY;
+						chapterPosition.y = 0.41f;
 						menu.chapterTextRoot.localPosition = chapterPosition;
 						menu.IAPCollisionC.enabled = false;
 						// The perk description is indexed by the node's myScore, and the chapter
@@ -235,14 +213,12 @@ public partial class MenuBrain : MonoBehaviour
 				case 2:
 					menu.showLegendSelect = true;
 					menu.legendSelectMenuScaleRoot.localScale = new Vector3(1, 1, 1);
-					legendSelectZ = 0;
 					legendSelectPosition = menu.legendSelectMenuScaleRoot.localPosition;
-					legendSelectPosition.z = legendSelectZ;
+					legendSelectPosition.z = 0;
 					menu.legendSelectMenuScaleRoot.localPosition = legendSelectPosition;
 					menu.showMissionSelect = false;
-					mapSelectZ = -15;
 					mapSelectPosition = menu.mapSelectMenuScaleRoot.localPosition;
-					mapSelectPosition.z = mapSelectZ;
+					mapSelectPosition.z = -15;
 					menu.mapSelectMenuScaleRoot.localPosition = mapSelectPosition;
 					menu.legendSelected = false;
 					menu.fadeMiddleLegend = false;
@@ -276,27 +252,15 @@ public partial class MenuBrain : MonoBehaviour
 		[Serializable]
 		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal float priceY;
-
 			internal Vector3 pricePosition;
-
-			internal int chapterY;
 
 			internal Vector3 chapterPosition;
 
-			internal int mapY;
-
 			internal Vector3 mapPosition;
-
-			internal int cancelY;
 
 			internal Vector3 cancelPosition;
 
-			internal int hiddenPriceY;
-
 			internal Vector3 hiddenPricePosition;
-
-			internal float processingY;
 
 			internal Vector3 processingPosition;
 
@@ -320,17 +284,14 @@ public partial class MenuBrain : MonoBehaviour
 					// and not a restore.
 					if (menu.IAPbuttonState == 2.0f)
 					{
-						cancelY = 100;
 						cancelPosition = menu.cancelButtonRoot.localPosition;
-						cancelPosition.y = cancelY;
+						cancelPosition.y = 100;
 						menu.cancelButtonRoot.localPosition = cancelPosition;
-						hiddenPriceY = -50;
 						hiddenPricePosition = menu.priceRoot.localPosition;
-						hiddenPricePosition.y = hiddenPriceY;
+						hiddenPricePosition.y = -50;
 						menu.priceRoot.localPosition = hiddenPricePosition;
-						processingY = -0.497f;
 						processingPosition = menu.processingRoot.localPosition;
-						processingPosition.y = processingY;
+						processingPosition.y = -0.497f;
 						menu.processingRoot.localPosition = processingPosition;
 						// purchaseProcessing is set back to false only by the success or failure
 						// branches of the booster loop.
@@ -341,18 +302,15 @@ public partial class MenuBrain : MonoBehaviour
 					}
 					// First tap: the price and prompt text are shown and the map and chapter text
 					// are moved aside. The state is set to 2 so the next tap buys.
-					priceY = -0.497f;
 					pricePosition = menu.priceRoot.localPosition;
-					pricePosition.y = priceY;
+					pricePosition.y = -0.497f;
 					menu.priceRoot.localPosition = pricePosition;
-					chapterY = 50;
 					chapterPosition = menu.chapterTextRoot.localPosition;
-					chapterPosition.y = chapterY;
+					chapterPosition.y = 50;
 					menu.chapterTextRoot.localPosition = chapterPosition;
 					menu.IAPbuttonState = 2;
-					mapY = 50;
 					mapPosition = menu.missionMapRoot.localPosition;
-					mapPosition.y = mapY;
+					mapPosition.y = 50;
 					menu.missionMapRoot.localPosition = mapPosition;
 					menu.mapTextPrint.printText("这是一次@b 应用程序式购买@n 可以迅速提升你的@b 角色至@n 最大级, 解锁其全部能力.  再次点击按钮继续购买");
 					return Yield(2, new WaitForSeconds(0.1f));
@@ -390,51 +348,27 @@ public partial class MenuBrain : MonoBehaviour
 		{
 			internal int boosterIndex;
 
-			internal int boostedX;
-
 			internal Vector3 boostedPosition;
-
-			internal float cancelY;
 
 			internal Vector3 cancelPosition;
 
-			internal int processingY;
-
 			internal Vector3 processingPosition;
-
-			internal float mapY;
 
 			internal Vector3 mapPosition;
 
-			internal float chapterY;
-
 			internal Vector3 chapterPosition;
-
-			internal float successAlpha;
 
 			internal Color successColor;
 
-			internal int resetX;
-
 			internal Vector3 resetPosition;
-
-			internal float failCancelY;
 
 			internal Vector3 failCancelPosition;
 
-			internal int failProcessingY;
-
 			internal Vector3 failProcessingPosition;
-
-			internal float failMapY;
 
 			internal Vector3 failMapPosition;
 
-			internal float failChapterY;
-
 			internal Vector3 failChapterPosition;
-
-			internal float failAlpha;
 
 			internal Color failColor;
 
@@ -455,31 +389,26 @@ public partial class MenuBrain : MonoBehaviour
 				// the selected hero, so it shows the new level.
 				case 2:
 					menu.soundPool.Play(4);
-					cancelY = 2.990995f;
 					cancelPosition = menu.cancelButtonRoot.localPosition;
-					cancelPosition.y = cancelY;
+					cancelPosition.y = 2.990995f;
 					menu.cancelButtonRoot.localPosition = cancelPosition;
 					menu.IAPButtonAnimation.reset();
 					menu.purchaseProcessing = false;
 					menu.IAPbuttonState = 0;
-					processingY = -50;
 					processingPosition = menu.processingRoot.localPosition;
-					processingPosition.y = processingY;
+					processingPosition.y = -50;
 					menu.processingRoot.localPosition = processingPosition;
-					mapY = 0.7f;
 					mapPosition = menu.missionMapRoot.localPosition;
-					mapPosition.y = mapY;
+					mapPosition.y = 0.7f;
 					menu.missionMapRoot.localPosition = mapPosition;
-					chapterY = 0.41f;
 					chapterPosition = menu.chapterTextRoot.localPosition;
-					chapterPosition.y = chapterY;
+					chapterPosition.y = 0.41f;
 					menu.chapterTextRoot.localPosition = chapterPosition;
 					menu.buildStoryModeMap((int)menu.validLegendList[menu.selectedLegendSlot]);
 					menu.purchaseText.text = "购买成功！";
 					menu.purchaseSuccess.enabled = true;
-					successAlpha = 3f;
 					successColor = menu.purchaseSuccess.material.color;
-					successColor.a = successAlpha;
+					successColor.a = 3f;
 					menu.purchaseSuccess.material.color = successColor;
 					boosterIndex++;
 					break;
@@ -497,30 +426,25 @@ public partial class MenuBrain : MonoBehaviour
 				// where a tap reopens the prompt.
 				case 4:
 					menu.soundPool.Play(5);
-					failCancelY = 2.990995f;
 					failCancelPosition = menu.cancelButtonRoot.localPosition;
-					failCancelPosition.y = failCancelY;
+					failCancelPosition.y = 2.990995f;
 					menu.cancelButtonRoot.localPosition = failCancelPosition;
 					menu.IAPButtonAnimation.reset();
 					menu.purchaseProcessing = false;
 					menu.IAPbuttonState = 1;
-					failProcessingY = -50;
 					failProcessingPosition = menu.processingRoot.localPosition;
-					failProcessingPosition.y = failProcessingY;
+					failProcessingPosition.y = -50;
 					menu.processingRoot.localPosition = failProcessingPosition;
-					failMapY = 0.7f;
 					failMapPosition = menu.missionMapRoot.localPosition;
-					failMapPosition.y = failMapY;
+					failMapPosition.y = 0.7f;
 					menu.missionMapRoot.localPosition = failMapPosition;
-					failChapterY = 0.41f;
 					failChapterPosition = menu.chapterTextRoot.localPosition;
-					failChapterPosition.y = failChapterY;
+					failChapterPosition.y = 0.41f;
 					menu.chapterTextRoot.localPosition = failChapterPosition;
 					menu.purchaseText.text = "购买失败！";
 					menu.purchaseSuccess.enabled = true;
-					failAlpha = 3f;
 					failColor = menu.purchaseSuccess.material.color;
-					failColor.a = failAlpha;
+					failColor.a = 3f;
 					menu.purchaseSuccess.material.color = failColor;
 					boosterIndex++;
 					break;
@@ -548,9 +472,8 @@ public partial class MenuBrain : MonoBehaviour
 					// booster is not acted on twice.
 					if (menu.boosters[boosterIndex].position.x > 0.5f)
 					{
-						boostedX = 0;
 						boostedPosition = menu.boosters[boosterIndex].position;
-						boostedPosition.x = boostedX;
+						boostedPosition.x = 0;
 						menu.boosters[boosterIndex].position = boostedPosition;
 						// The granted hero goes straight to DB.maxLevel with xp cleared. Perks are
 						// unlocked and the save is synced before any pop-up is shown.
@@ -573,9 +496,8 @@ public partial class MenuBrain : MonoBehaviour
 					}
 					else if (menu.boosters[boosterIndex].position.x < -0.5f)
 					{
-						resetX = 0;
 						resetPosition = menu.boosters[boosterIndex].position;
-						resetPosition.x = resetX;
+						resetPosition.x = 0;
 						menu.boosters[boosterIndex].position = resetPosition;
 						if (menu.IAPbuttonState == 2.0f)
 						{
@@ -611,8 +533,6 @@ public partial class MenuBrain : MonoBehaviour
 		[Serializable]
 		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int optionsZ;
-
 			internal Vector3 optionsPosition;
 
 			internal MenuBrain menu;
@@ -641,9 +561,8 @@ public partial class MenuBrain : MonoBehaviour
 					menu.updateOptionsMenu();
 					menu.lockInput = false;
 					menu.showOptionsMenu = true;
-					optionsZ = 0;
 					optionsPosition = menu.optionsRoot.localPosition;
-					optionsPosition.z = optionsZ;
+					optionsPosition.z = 0;
 					menu.optionsRoot.localPosition = optionsPosition;
 					YieldDefault(1);
 					break;
@@ -673,8 +592,6 @@ public partial class MenuBrain : MonoBehaviour
 		[Serializable]
 		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int customMapZ;
-
 			internal Vector3 customMapPosition;
 
 			internal MenuBrain menu;
@@ -723,9 +640,8 @@ public partial class MenuBrain : MonoBehaviour
 					return Yield(4, new WaitForSeconds(0.15f));
 				case 4:
 					menu.lockInput = false;
-					customMapZ = 0;
 					customMapPosition = menu.customMapRoot.localPosition;
-					customMapPosition.z = customMapZ;
+					customMapPosition.z = 0;
 					menu.customMapRoot.localPosition = customMapPosition;
 					menu.settingUpCustomGame = true;
 					menu.displayMap();
@@ -913,15 +829,9 @@ public partial class MenuBrain : MonoBehaviour
 		[Serializable]
 		internal sealed class Enumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int customMapZ;
-
 			internal Vector3 customMapPosition;
 
-			internal int customParentZ;
-
 			internal Vector3 customParentPosition;
-
-			internal int detailsZ;
 
 			internal Vector3 detailsPosition;
 
@@ -945,18 +855,15 @@ public partial class MenuBrain : MonoBehaviour
 					return Yield(2, new WaitForSeconds(0.15f));
 				case 2:
 					menu.selectMapButton.reset();
-					customMapZ = -50;
 					customMapPosition = menu.customMapRoot.localPosition;
-					customMapPosition.z = customMapZ;
+					customMapPosition.z = -50;
 					menu.customMapRoot.localPosition = customMapPosition;
-					customParentZ = -50;
 					customParentPosition = menu.customMapParent.localPosition;
-					customParentPosition.z = customParentZ;
+					customParentPosition.z = -50;
 					menu.customMapParent.localPosition = customParentPosition;
 					menu.lockInput = false;
-					detailsZ = 0;
 					detailsPosition = menu.customDetailsRoot.localPosition;
-					detailsPosition.z = detailsZ;
+					detailsPosition.z = 0;
 					menu.customDetailsRoot.localPosition = detailsPosition;
 					menu.updateCustomDetails();
 					YieldDefault(1);

@@ -252,9 +252,8 @@ public partial class MenuBrain
         // The legend select menu starts at zero scale, so it is invisible until the menu animation
         // scales it up.
         legendSelectMenuScaleRoot.localScale = new Vector3(0, 0, 0);
-        int x = -15;
         Vector3 legendScaleRootPosition = legendSelectMenuScaleRoot.localPosition;
-        legendScaleRootPosition.z = x;
+        legendScaleRootPosition.z = -15;
         legendSelectMenuScaleRoot.localPosition = legendScaleRootPosition;
         // This pins the side anchor to the left edge of the view, halfway up.
         side.position = cameraLens.ViewportToWorldPoint(new Vector3(0, 0.5f, 0));
