@@ -208,9 +208,8 @@ public class Tile : MonoBehaviour
 			glowRenderers[t].enabled = true;
 			// Starts fully transparent; the "open" animation then drives alpha up through
 			// glowAlpha.
-			var lerpPos = 0;
 			var tmpColor = glowRenderers[t].color;
-			tmpColor.a = lerpPos;
+			tmpColor.a = 0;
 			glowRenderers[t].color = tmpColor;
 			skipAFrame = true;
 		}
