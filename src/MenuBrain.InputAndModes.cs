@@ -41,9 +41,8 @@ public partial class MenuBrain : MonoBehaviour {
         // The wiper slides left at 70 units per second while wipe stays true. Nothing here resets
         // wipe; the callers set it just before loading a scene.
         if (wipe) {
-            float newX = (wiper.position.x - (Time.deltaTime * 70f));
             Vector3 wiperPosition = wiper.position;
-            wiperPosition.x = newX;
+            wiperPosition.x = wiper.position.x - (Time.deltaTime * 70f);
             wiper.position = wiperPosition;
             // The wiper comes to rest at x = 0. Any step that would carry it below 0 is snapped
             // back, so its resting x never goes negative.

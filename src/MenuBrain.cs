@@ -213,18 +213,15 @@ public partial class MenuBrain
             widescreenAdjAmt = 0;
         }
         widescreenAdjAmt /= 0.4446768f;
-        float artOffsetX = (-0.5f * widescreenAdjAmt);
         Vector3 artPosition = lostFrontierArtAnchor.localPosition;
-        artPosition.x = artOffsetX;
+        artPosition.x = -0.5f * widescreenAdjAmt;
         lostFrontierArtAnchor.localPosition = artPosition;
-        float textOffsetX = (2.9f * widescreenAdjAmt);
         Vector3 textPosition = lostFrontierTextAnchor.localPosition;
-        textPosition.x = textOffsetX;
+        textPosition.x = 2.9f * widescreenAdjAmt;
         lostFrontierTextAnchor.localPosition = textPosition;
         // At an adjustment of 1 this scale is 0.74; at 0.627 it is about 0.837.
-        float legendScale = (1 - (widescreenAdjAmt * 0.26f));
         Vector3 legendRootScale = legendSelectMenuRoot.localScale;
-        legendRootScale.x = legendScale;
+        legendRootScale.x = 1 - (widescreenAdjAmt * 0.26f);
         legendSelectMenuRoot.localScale = legendRootScale;
         // Y and Z are copied from X so the legend menu root scales uniformly. The roots below copy
         // this finished scale, so they must be assigned after these three steps.
