@@ -184,9 +184,8 @@ public class Building : UnityEngine.MonoBehaviour
             if(!(healthBarFlash.color.a<=0))
             {
                 // The flash fades out over a quarter second.
-                float fadedAlpha=healthBarFlash.color.a-UnityEngine.Time.deltaTime*4;
                 UnityEngine.Color flashColor=healthBarFlash.color;
-                flashColor.a=fadedAlpha;
+                flashColor.a=healthBarFlash.color.a-UnityEngine.Time.deltaTime*4;
                 healthBarFlash.color=flashColor;
                 if(!(healthBarFlash.color.a>0))
                 {
@@ -200,9 +199,8 @@ public class Building : UnityEngine.MonoBehaviour
         if(!(healthBarDeficit.localScale.x<=healthBar.localScale.x))
         {
             // The deficit shrinks 20 units per second, so a full bar drains in one second.
-            float shrunkWidth=healthBarDeficit.localScale.x-UnityEngine.Time.deltaTime*20;
             UnityEngine.Vector3 deficitScale=healthBarDeficit.localScale;
-            deficitScale.x=shrunkWidth;
+            deficitScale.x=healthBarDeficit.localScale.x-UnityEngine.Time.deltaTime*20;
             healthBarDeficit.localScale=deficitScale;
             if(!(healthBarDeficit.localScale.x>=0))
             {

@@ -153,9 +153,8 @@ public class Tile : MonoBehaviour
 			{
 				if(glowRenderers[t])
 				{
-					var lerpPos = glowAlpha[t].localScale.x;
 					var tmpColor = glowRenderers[t].color;
-					tmpColor.a = lerpPos;
+					tmpColor.a = glowAlpha[t].localScale.x;
 					glowRenderers[t].color = tmpColor;
 				}
 			}
